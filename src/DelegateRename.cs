@@ -1,0 +1,7 @@
+namespace UPTData
+{
+	/// <summary>
+	/// Receives the TopoElement being renamed.
+	/// </summary>
+	public delegate void DelegateRename(TopoElement el);
+}
