@@ -25,7 +25,7 @@ namespace UPTData
         /// <summary>
         /// Device ids are handed out across all topologies, so one registry serves every instance.
         /// </summary>
-        private static UPT.Com.Naming.DeviceIdRegistry _deviceIds = new UPT.Com.Naming.DeviceIdRegistry();
+        private static UPT.Com.Naming.DeviceIds _deviceIds = new UPT.Com.Naming.DeviceIds();
 
         private BusList _busses;
         private TOPOMODE _mode = TOPOMODE.NC;
@@ -58,7 +58,7 @@ namespace UPTData
             _busses.ParentTopo = this;
             Name = name;
             _lastchange = lastChange;
-            _varHandler = new TopoDOVarHandler(new UzEntryFactory(), this);
+            _varHandler = new TopoDOVarHandler(UTZEntryFactory.Instance, this);
             _admData = new ADMData(this);
         }
         #endregion
@@ -227,7 +227,7 @@ namespace UPTData
         }
 
         [Browsable(false), XmlIgnore]
-        public UPT.Com.Naming.DeviceIdRegistry DeviceIds
+        public UPT.Com.Naming.DeviceIds DeviceIds
         {
             get { return _deviceIds; }
         }
@@ -290,19 +290,14 @@ namespace UPTData
         {
             base.ResetModified();
             GetComps().ForEach(comp => comp.ResetModified());
-            if (_varHandler.VarLib != null)
-            {
-                _varHandler.VarLib.ResetModified();
-                foreach (DOVar var in _varHandler.VarLib.Vars)
-                    var.ResetModified();
-            }
+            _varHandler.ResetModified();
             _admData.ResetModified();
         }
 
         public override bool IsSubModified()
         {
             return GetComps().Exists(comp => comp.Modified)
-                || (_varHandler.VarLib != null && (_varHandler.VarLib.Modified || _varHandler.VarLib.Vars.Exists(var => var.Modified || var.IsSubModified())))
+                || _varHandler.Modified || _varHandler.IsSubModified()
                 || _admData.Modified || _admData.IsSubModified();
         }
 
@@ -322,6 +317,7 @@ namespace UPTData
                 }
             }
             _varHandler.ParentTopo = this;
+            _varHandler.SetParents();
             _admData.ParentObject = this;
             _admData.SetParents();
         }
@@ -366,28 +362,8 @@ namespace UPTData
             if (!deep)
                 return MemberwiseClone() as Topo;
 
-            // The parent chain (library, project, views) must not be copied along.
-            TopoObject parent = ParentObject;
-            ParentObject = null;
-            Topo clone;
-            try
-            {
-                clone = base.Clone() as Topo;
-            }
-            finally
-            {
-                ParentObject = parent;
-            }
-            clone.SetParents();
-            TopoDOVarLib lib = clone.VarHandler.VarLib;
-            if (lib != null)
-            {
-                foreach (TopoDOVar var in lib.Vars)
-                {
-                    var.ParentLib = lib;
-                    var.SetParents();
-                }
-            }
+            // The copy has no parent; TopoObject.Clone sets its inner parent links again.
+            Topo clone = base.Clone() as Topo;
             // The links from variables to their components are not copied; setting each
             // component's variable again lists it there.
             foreach (Component comp in clone.GetComps())
