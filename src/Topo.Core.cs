@@ -156,7 +156,9 @@ namespace UPTData
         [Browsable(false), XmlIgnore]
         public string PDPath
         {
-            get { return Path.Combine(Path.GetDirectoryName(typeof(Topo).Assembly.Location), "PD"); }
+            // The code base is the folder the library was loaded from, also when it runs from a
+            // shadow copy.
+            get { return Path.Combine(Path.GetDirectoryName(new Uri(typeof(Topo).Assembly.CodeBase).LocalPath), "PD"); }
         }
 
         [UpPropertyOrder(6), ReadOnly(true)]
@@ -327,7 +329,6 @@ namespace UPTData
             base.Rename(name);
             if (_ncData != null)
                 _ncData.FilePath = Name;
-            SetModified();
         }
         #endregion
 
