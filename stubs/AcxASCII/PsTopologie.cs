@@ -1,5 +1,11 @@
 // Stand-in for AcxASCII.PsTopologie, CompElement and CompChild of the maker's parameter-document
 // library: the component graph of a control unit, written into its parameter-set document.
+// The maker's parameter layout for the graph is not known; this stand-in writes it as follows:
+//   p9902 (one word per index): count of components, then per component in list order
+//         ID, Type, Index, and for each child list in the order CliQ, power, analog, mechanical,
+//         option slot: the number of children followed by CompId, PortIdx of each child.
+//   p9903 (one text per component, index = position in the list):
+//         Name|HwSerialNo|HullMLFB|MLFB (an unset text is empty).
 using System;
 using System.Collections.Generic;
 
@@ -17,9 +23,39 @@ namespace AcxASCII
             get { return _components; }
         }
 
+        public const int WordsParameter = 9902;
+        public const int TextsParameter = 9903;
+
+        /// <summary>
+        /// Writes the graph into the document (layout in the file header); replaces earlier
+        /// topology parameters.
+        /// </summary>
         public void Write(ASCIIPsDocument doc)
         {
-            throw new NotImplementedException();
+            ASCIIParameter words = new ASCIIParameter(WordsParameter);
+            ASCIIParameter texts = new ASCIIParameter(TextsParameter);
+            uint w = 0;
+            words.SetUInt(w++, (uint)_components.Count);
+            for (int i = 0; i < _components.Count; i++)
+            {
+                CompElement el = _components[i];
+                words.SetUInt(w++, el.ID);
+                words.SetUInt(w++, el.Type);
+                words.SetUInt(w++, el.Index);
+                foreach (List<CompChild> childs in new List<CompChild>[] { el.CliQChilds, el.PowerChilds, el.AnalogChilds, el.MechChilds, el.OptionSlotChilds })
+                {
+                    words.SetUInt(w++, (uint)childs.Count);
+                    foreach (CompChild child in childs)
+                    {
+                        words.SetUInt(w++, child.CompId);
+                        words.SetUInt(w++, child.PortIdx);
+                    }
+                }
+                texts.SetString((uint)i, string.Join("|", el.Name ?? string.Empty, el.HwSerialNo ?? string.Empty,
+                    el.HullMLFB ?? string.Empty, el.MLFB ?? string.Empty));
+            }
+            doc.SetParameter(words);
+            doc.SetParameter(texts);
         }
     }
 
