@@ -14,6 +14,11 @@ namespace UPTData
 		[XmlEnum("1")]
 		ACTIVE,
 		[XmlEnum("2")]
-		MISSING
+		MISSING,
+		/// <summary>
+		/// Not present (offline view).
+		/// </summary>
+		[XmlEnum("3")]
+		NOTEXIST
 	}
 }

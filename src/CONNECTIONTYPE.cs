@@ -14,6 +14,10 @@ namespace UPTData
 		OPTION = 0x42,
 		POWER = 4,
 		POWER_HLA = 0x14,
-		MECHANISCH = 8
+		MECHANISCH = 8,
+		/// <summary>
+		/// Keeps the base bits, drops the variant bits.
+		/// </summary>
+		MASK_INDIRECTION = 0x0F
 	}
 }

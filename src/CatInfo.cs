@@ -16,7 +16,7 @@ namespace UPTData
         /// </summary>
         /// <param name="group">Katalogklassengruppe</param>
         /// <param name="classes">Katalogklassen der Gruppe</param>
-        public CatInfo(string group, string[] classes)
+        public CatInfo(string group, params string[] classes)
         {
             Group = group;
             Classes = classes;

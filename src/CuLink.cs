@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 
 using UPTX;
-using UPTD.UPRes;
+using UPRes;
 using UpControlLib;
 using System.ComponentModel;
 using UPTX.Syntax;

@@ -28,6 +28,18 @@ namespace UPTData
         private string _endVers;
 
         /// <summary>
+        /// Shape bits of rows shown inside their device.
+        /// </summary>
+        public static class SHPATTR
+        {
+            /// <summary>
+            /// Row of an internal component: the short (type) row, where the state is in column
+            /// CELLSTY.COMPSTATE instead of CELLS.COMPSTATE; the same bit as SHAPEMASKS.TYPE.
+            /// </summary>
+            public static readonly VIEW_ITEM_SHAPE_MASKS InternalComp = 0x10;
+        }
+
+        /// <summary>
         /// Alle internen Cliqs
         /// </summary>
         [Browsable(false)]

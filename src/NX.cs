@@ -224,7 +224,7 @@ namespace UPTData
         public override string GetImageKey()
         {
             // Eine interne LM
-            if ( Device is UPTX.MultiCompDevice )
+            if ( Device is MultiCompDevice )
                 return "LMINT";
             return "LM";
         }
@@ -293,7 +293,7 @@ namespace UPTData
                 bool[] result = base.CellReadOnlyStates;
                 // The state column is writable in both layouts even when the base marks it
                 // read-only.
-                if ( ( _shapeMask & UPTX.Device.SHPATTR.InternalComp ) == UPTX.Device.SHPATTR.InternalComp )
+                if ( ( _shapeMask & Device.SHPATTR.InternalComp ) == Device.SHPATTR.InternalComp )
                 {
                     if ( result != null && result.Length >= 5 )
                         result[5] = false;
@@ -395,8 +395,8 @@ namespace UPTData
 
             if ( attributes.Name.Equals( PropertyHandler.GetPropertyName<ADMCtrlEntry>( () => this.ADMCtrlEntry ) ) )
             {
-                // In observer access mode the ADM entry is hidden from the property grid.
-                if ( this.ParentTopo != null && this.ParentTopo.ADMMode == UPDD.DDAccessType.AccessObserver )
+                // Without an ADM mode the ADM entry is hidden from the property grid.
+                if ( this.ParentTopo != null && this.ParentTopo.ADMMode == ADMMODE.NONE )
                     attributes.IsBrowsable = false;
                 // Without a DO variant the ADM entry cannot be edited.
                 if ( this.DOVar == null )
@@ -751,7 +751,7 @@ namespace UPTData
         /// <returns>Imagekey</returns>
         public override string GetImageKey()
         {
-            if ( Device is UPTX.MultiCompDevice )
+            if ( Device is MultiCompDevice )
                 return "MMINT";
             return "MM";
         }

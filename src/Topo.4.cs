@@ -304,7 +304,7 @@ namespace UPTData
                         {
                             // For other encoders, the first sensor module with SmNr 1 that carries
                             // an encoder is used, excluding the motor's own parent.
-                            OCModule ocItem = si.ParentSlave.GetDOComps((si as DOSubComp).DOVar).Find(c =>
+                            SensorModule ocItem = si.ParentSlave.GetDOComps((si as DOSubComp).DOVar).Find(c =>
                                 !c.Equals(si.ParentComp) && c is SensorModule && (c as SensorModule).Enc != null
                                     && ((c as SensorModule).SmNr == 1)) as SensorModule;
 

@@ -121,7 +121,7 @@ namespace UPTData
 			foreach (Bus bus in Busses)
 				foreach (Slave slave in bus.Slaves)
 				{
-					string[] deviceNames = slave.GetDeviceNames();
+					string[] deviceNames = slave.GetDeviceNames().ToArray();
 					foreach (string deviceName in deviceNames)
 					{
 						ComponentList comps = slave.GetInternalCompsOfDevice(deviceName);

@@ -478,7 +478,7 @@ namespace UPTData
 		public override List<VerifyResult> Verify()
 		{
 			List<VerifyResult> res = base.Verify();
-			if ((ParentLib?.ParentHandler?.ParentTopo != null ? ParentLib.ParentHandler.ParentTopo.Mode : ButtonUPT.UPT_MODE.OLD) != ButtonUPT.UPT_MODE.OLD)
+			if ((ParentLib?.ParentHandler?.ParentTopo != null ? ParentLib.ParentHandler.ParentTopo.Mode : (TOPOMODE)0) != (TOPOMODE)0)
 			{
 				if (DOType != DOTYPE.NONE)
 				{

@@ -2,7 +2,7 @@ using AcxASCIIDoc;
 using System;
 using UPTX;
 using UzLib;
-using UzLib.Uz;
+using static UzLib.Uz;
 using System.Xml;
 using UpControlLib;
 using System.Linq;

@@ -14,7 +14,7 @@ using UpControlLib;
 using UPRes;
 using UPTX;
 using UzLib;
-using UzLib.Uz;
+using static UzLib.Uz;
 
 namespace UPTData
 {

@@ -1,6 +1,6 @@
 using System;
 using UPTX;
-using UzLib.Uz;
+using static UzLib.Uz;
 
 namespace UPTData {
     [Serializable]

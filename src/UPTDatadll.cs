@@ -146,6 +146,11 @@ namespace UPTData {
         /// </summary>
         UTZ492 = 49,
         /// <summary>
+        /// Read but not offered for selection; UNKNOWN is the same value.
+        /// </summary>
+        UTZUnknown = 50,
+        UNKNOWN = UTZUnknown,
+        /// <summary>
         /// Marks a topology whose controllers use differing versions; uint.MaxValue stays clear of
         /// any real version number.
         /// </summary>

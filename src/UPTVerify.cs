@@ -6,7 +6,7 @@ using System.Threading;
 
 using System.Linq;
 using System.Linq.Expressions;
-using SinCatalog;
+using static UPTData.SinCatalog;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

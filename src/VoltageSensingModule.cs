@@ -9,6 +9,7 @@ using UPTData;
 using UPConfig;
 using UPRes;
 using UPDData.Extensions;
+using UpControlLib;
 
 namespace UPTData
 {
