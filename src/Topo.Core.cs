@@ -40,6 +40,11 @@ namespace UPTData
         private uint _id;
         internal ushort _deviceId;
         private TopoDOVarHandler _varHandler;
+        /// <summary>
+        /// The NC data of an archive folder are not copied with the topology; a copy reads them
+        /// from the original.
+        /// </summary>
+        [NonSerialized]
         private UPDData.NC _ncData;
         private ADMData _admData;
         /// <summary>
@@ -355,8 +360,8 @@ namespace UPTData
 
         #region public methods
         /// <summary>
-        /// Copy of the topology. The deep copy holds its own busses, variables, NC and ADM data
-        /// and is not attached to a library.
+        /// Copy of the topology. The deep copy holds its own busses, variables and ADM data, shares
+        /// the NC data and is not attached to a library.
         /// </summary>
         public Topo Clone(bool deep)
         {
@@ -365,6 +370,7 @@ namespace UPTData
 
             // The copy has no parent; TopoObject.Clone sets its inner parent links again.
             Topo clone = base.Clone() as Topo;
+            clone._ncData = _ncData;
             // The links from variables to their components are not copied; setting each
             // component's variable again lists it there.
             foreach (Component comp in clone.GetComps())
