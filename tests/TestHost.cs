@@ -1,0 +1,41 @@
+using System.Collections.Generic;
+using System.Windows.Forms;
+using UpControlLib;
+using Xunit;
+
+// The library's message handler is one global object, so the tests run one after the other.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace UPTData.Tests
+{
+    /// <summary>
+    /// Hands in what a host program hands in: message handlers that record each message instead of
+    /// showing a dialog. Questions are answered Yes/OK; errors stop the job (false).
+    /// </summary>
+    public static class TestHost
+    {
+        public static readonly List<string> Messages = new List<string>();
+
+        public static Msg Reset()
+        {
+            Messages.Clear();
+            Msg msg = UpStuff.GetGlobalMessageHandler();
+            msg.InformationHandler = m => record("info", m);
+            msg.WarningHandler = m => record("warning", m);
+            msg.ErrorHandler = m => { record("error", m); return false; };
+            msg.ExceptionHandler = m => { record("error", m); return false; };
+            msg.ExceptionExHandler = (m, ex) => { record("error", m + " " + ex); return false; };
+            msg.ExceptionDetailHandler = (m, d) => { record("error", m + " " + d); return false; };
+            msg.QuestionHandler = m => { record("question", m); return DialogResult.Yes; };
+            msg.OkCancelHandler = m => { record("question", m); return DialogResult.OK; };
+            msg.YesAllNoAllCancelHandler = m => { record("question", m); return DialogResult.Yes; };
+            msg.OkChkHandler = (string m, string c, ref bool chk) => record("info", m);
+            return msg;
+        }
+
+        private static void record(string kind, string m)
+        {
+            lock (Messages) Messages.Add(kind + ": " + m);
+        }
+    }
+}
