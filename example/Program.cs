@@ -8,7 +8,7 @@ namespace UPTData.Example
     /// <summary>
     /// Starts the library as a host does: hands in message handlers that write to the console,
     /// creates a project with its catalog, opens the given project file, prints its topologies
-    /// and saves it again.
+    /// and saves it as &lt;name&gt;.uptz in the output folder (default: the file's folder).
     /// Usage: UPTData.Example.exe &lt;project file&gt; [&lt;output folder&gt;]
     /// </summary>
     internal static class Program
@@ -53,6 +53,8 @@ namespace UPTData.Example
                     }
                 }
             }
+            // Saves as <name>.uptz in the output folder; the opened file is left as it was.
+            project.SourcePath = Path.Combine(outDir, Path.GetFileNameWithoutExtension(projectFile) + ".uptz");
             bool saved = project.Save();
             Console.WriteLine(saved ? "saved " + project.SourcePath : "not saved");
             project.Dispose();
