@@ -57,6 +57,8 @@ namespace UPTData.Example
             project.SourcePath = Path.Combine(outDir, Path.GetFileNameWithoutExtension(projectFile) + ".uptz");
             bool saved = project.Save();
             Console.WriteLine(saved ? "saved " + project.SourcePath : "not saved");
+            // Unbinding closes the topologies, which removes their data folders in the temp folder.
+            project.Init(null);
             project.Dispose();
             return saved ? 0 : 1;
         }

@@ -145,7 +145,9 @@ namespace UPTData.Tests
             Assert.Equal(text, File.ReadAllText(src));
             project.Init(null);
             project.Dispose();
-            Assert.Equal("Old:3/3/1 NCU_01 NCUModule,3/3/2 MM_01 MotorModule", describe(open(Path.Combine(dir, "old.uptz"))));
+            UPTProject again = open(Path.Combine(dir, "old.uptz"));
+            Assert.Equal("Old:3/3/1 NCU_01 NCUModule,3/3/2 MM_01 MotorModule", describe(again));
+            again.Init(null);
             Directory.Delete(dir, true);
         }
 
