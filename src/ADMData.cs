@@ -173,7 +173,8 @@ namespace UPTData
 
         /// <summary>
         /// Encoder rows follow the drives: an encoder row with a DO uses the drive slot of the
-        /// controller row of that DO. The axis data then take the drive numbers of their rows.
+        /// controller row of that DO. The axis data then take the drive numbers of their rows, and
+        /// a DO that an axis row took over loses its non-axis row.
         /// </summary>
         public void UpdateEncEntryDats()
         {
@@ -187,6 +188,7 @@ namespace UPTData
                     ConnectHWDataToDOData(enc);
                 }
                 syncAxDats();
+                updateNonAxEntries();
             }
         }
 

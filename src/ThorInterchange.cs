@@ -484,13 +484,17 @@ namespace UPTData
                     }
                     // With "_SPEC" class references that keep pointing at further "_SPEC" classes,
                     // this loop keeps running until a device is found or the lookup fails. A
-                    // missing spec class leaves catClass unchanged and the loop never ends.
+                    // missing spec class ends the loop like any other miss.
                     if (device == null && catClass.EndsWith("_SPEC"))
                     {
                         SinCatalog.CompClass specClass = baseCat.CompClassesNode.CompClasses.Find(c => c.ID == catClass);
                         if (specClass != null)
                         {
                             catClass = specClass.ClassRef;
+                        }
+                        else
+                        {
+                            group = null;
                         }
                     }
                     else if (device == null && group.ID.StartsWith("SGR_MOT"))
