@@ -24,6 +24,12 @@ namespace UzLib
         protected abstract Uz.Entry createDirEntry(string path);
         protected abstract Uz.Entry createFileEntry(string path);
 
+        /// <summary>Top container of an entry tree for the parent, e.g. the tree shown in a host's views.</summary>
+        public IEntriesContainer<P> CreateEntriesContainer<P>(string workingDir, P parent) where P : class, IEntriesContainerParent
+        {
+            return createEntriesContainer(workingDir, parent);
+        }
+
         public Uz.Entry CreateFileEntry(string path)
         {
             return createFileEntry(path);
