@@ -29,7 +29,9 @@ namespace UPTData
         /// </summary>
         public static string CatBaseDir
         {
-            get { return Path.Combine(Path.GetDirectoryName(typeof(SinCatalog).Assembly.Location), "Catalog"); }
+            // The code base is the folder the library was loaded from, also when it runs from a
+            // shadow copy.
+            get { return Path.Combine(Path.GetDirectoryName(new Uri(typeof(SinCatalog).Assembly.CodeBase).LocalPath), "Catalog"); }
         }
 
         /// <summary>
