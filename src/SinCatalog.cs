@@ -25,12 +25,11 @@ namespace UPTData
         #region static
 
         /// <summary>
-        /// The folder "Catalog" beside the library.
+        /// The folder "Catalog" beside the library (its code base, also when it runs from a shadow
+        /// copy).
         /// </summary>
         public static string CatBaseDir
         {
-            // The code base is the folder the library was loaded from, also when it runs from a
-            // shadow copy.
             get { return Path.Combine(Path.GetDirectoryName(new Uri(typeof(SinCatalog).Assembly.CodeBase).LocalPath), "Catalog"); }
         }
 
