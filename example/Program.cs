@@ -52,6 +52,7 @@ namespace UPTData.Example
                             Console.WriteLine("      {0} {1} ({2})", comp.CompNr, comp.Name, comp.GetType().Name);
                     }
                 }
+                Verify.Run(topo);
             }
             // Saves as <name>.uptz in the output folder; the opened file is left as it was.
             project.SourcePath = Path.Combine(outDir, Path.GetFileNameWithoutExtension(projectFile) + ".uptz");
