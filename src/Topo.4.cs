@@ -114,9 +114,9 @@ namespace UPTData
                     // The bus, slave and parameter file numbers are taken from the path. For
                     // example, "...BUS1.DIR\SLAVE12.DIR\PS000099.TEA" gives the section header
                     // "[B1_S12_PS99]", because int.Parse drops the leading zeros of the ps group.
-                    // If the path does not match, no job entry is written, but the merge below
-                    // still runs.
-                    Regex regexPath = new Regex(@"BUS(?<bus>[0-9]+)\.DIR\\SLAVE(?<slave>[0-9]+)\.DIR\\PS(?<ps>[0-9]+)\..+$", RegexOptions.IgnoreCase);
+                    // Either separator is taken, since Path.Combine gives '/' under Mono. If the
+                    // path does not match, no job entry is written, but the merge below still runs.
+                    Regex regexPath = new Regex(@"BUS(?<bus>[0-9]+)\.DIR[\\/]SLAVE(?<slave>[0-9]+)\.DIR[\\/]PS(?<ps>[0-9]+)\..+$", RegexOptions.IgnoreCase);
                     Match match = regexPath.Match(psPath);
                     if (match.Success)
                     {
