@@ -143,11 +143,12 @@ namespace UPTData
                         return false;
                     }
                     // Components are relinked to the instance now held in the library, which may
-                    // be an existing entry rather than the imported object.
+                    // be an existing entry rather than the imported object. Relinking takes a
+                    // component off var's list, so a copy of the list is walked.
                     TopoDOVar dv = _vars.GetVarByVarName(var.Name) as TopoDOVar;
-                    for (int i = 0; i < var.LinkedComps.Count; i++)
+                    foreach (DOCompBase comp in var.LinkedComps.ToArray())
                     {
-                        var.LinkedComps[i].DOVar = dv;
+                        comp.DOVar = dv;
                     }
                 }
             }
