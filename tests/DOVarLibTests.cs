@@ -28,8 +28,8 @@ namespace UPTData.Tests
         public DOVarLibTests()
         {
             TestHost.Reset();
-            Directory.CreateDirectory(_dir);
             _project = new UPTProject(null);
+            Directory.CreateDirectory(_dir);
         }
 
         public void Dispose()
