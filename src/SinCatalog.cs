@@ -25,11 +25,12 @@ namespace UPTData
         #region static
 
         /// <summary>
-        /// The folder "Catalog" beside the library.
+        /// The folder "Catalog" beside the library (where it was loaded from, also when it runs
+        /// from a shadow copy).
         /// </summary>
         public static string CatBaseDir
         {
-            get { return Path.Combine(Path.GetDirectoryName(typeof(SinCatalog).Assembly.Location), "Catalog"); }
+            get { return Path.Combine(Path.GetDirectoryName(new Uri(typeof(SinCatalog).Assembly.CodeBase).LocalPath), "Catalog"); }
         }
 
         /// <summary>
