@@ -25,8 +25,8 @@ namespace UPTData
         #region static
 
         /// <summary>
-        /// The folder "Catalog" beside the library (where it was loaded from, also when it runs
-        /// from a shadow copy).
+        /// The folder "Catalog" beside the library (its code base, also when it runs from a shadow
+        /// copy).
         /// </summary>
         public static string CatBaseDir
         {
