@@ -25,11 +25,12 @@ namespace UPTData
         #region static
 
         /// <summary>
-        /// The folder "Catalog" beside the library.
+        /// The folder "Catalog" beside the library (its original place, also when the library runs
+        /// from a shadow copy).
         /// </summary>
         public static string CatBaseDir
         {
-            get { return Path.Combine(Path.GetDirectoryName(typeof(SinCatalog).Assembly.Location), "Catalog"); }
+            get { return Path.Combine(Path.GetDirectoryName(new Uri(typeof(SinCatalog).Assembly.CodeBase).LocalPath), "Catalog"); }
         }
 
         /// <summary>
@@ -134,8 +135,9 @@ namespace UPTData
         /// <summary>
         /// Gives each component (all, or only the checked ones) its prototype device: the class of
         /// this library whose static SinamicsCatInfo names the component's group and class. A
-        /// component class is wrapped into its device by Device.Create. Components without such a
-        /// class get no TopoDevice.
+        /// component class is wrapped into its single-component device, as Device.Create does with
+        /// a lone component (Device.Create itself never returns for a lone component that
+        /// HLA.Create does not take). Components without such a class get no TopoDevice.
         /// </summary>
         public void GenerateTopoComps(bool all)
         {
@@ -158,7 +160,7 @@ namespace UPTData
                     && ct.Value.Classes.Contains(comp.ParentCompType.ClassRef)))
                 {
                     object obj = createInstance(ct.Key);
-                    comp.TopoDevice = obj is Component ? Device.Create(obj as Component) : obj as Device;
+                    comp.TopoDevice = obj is Component ? wrapComp(obj as Component) : obj as Device;
                     if (comp.TopoDevice != null)
                         break;
                 }
@@ -221,6 +223,17 @@ namespace UPTData
                     ct.Comps.ForEach(c => c.ParentCompType = ct);
                 }
             }
+        }
+
+        private static Device wrapComp(Component comp)
+        {
+            foreach (Type t in typeof(SingleCompDevice).Assembly.GetTypes().Where(t => t.IsClass && !t.IsAbstract && t.IsSubclassOf(typeof(SingleCompDevice))))
+            {
+                ConstructorInfo cons = t.GetConstructor(new Type[] { comp.GetType() });
+                if (cons != null)
+                    return cons.Invoke(new object[] { comp }) as Device;
+            }
+            return null;
         }
 
         /// <summary>
