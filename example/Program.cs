@@ -52,6 +52,7 @@ namespace UPTData.Example
                             Console.WriteLine("      {0} {1} ({2})", comp.CompNr, comp.Name, comp.GetType().Name);
                     }
                 }
+                Graph.WritePng(topo, outDir);
             }
             bool saved = project.Save();
             Console.WriteLine(saved ? "saved " + project.SourcePath : "not saved");
