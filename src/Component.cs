@@ -476,7 +476,7 @@ namespace UPTData
 
 		public virtual void CorrectCliqs()
 		{
-			int maxCliqCount = 0;
+			int maxCliqCount = this.CliqCount;
 			this.Cliqs.Sort();
 			
 			// remove bad cliqs, not exisiting for this module or empty dummys
