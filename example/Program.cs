@@ -54,6 +54,7 @@ namespace UPTData.Example
                 }
                 Verify.Run(topo);
                 UtzExport.Write(topo, outDir);
+                Graph.WritePng(topo, outDir);
             }
             // Saves as <name>.uptz in the output folder; the opened file is left as it was.
             project.SourcePath = Path.Combine(outDir, Path.GetFileNameWithoutExtension(projectFile) + ".uptz");
