@@ -31,14 +31,7 @@ namespace UPTX
     /// <summary>
     /// Shows a drive-object variable expandable, with its variable name as text.
     /// </summary>
-    public class DOVarTypeConverter : ExpandableObjectConverter
+    public class DOVarTypeConverter : SiComponentTypeConverter
     {
-        public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
-        {
-            DOVar var = value as DOVar;
-            if (destinationType == typeof(string) && var != null)
-                return var.Name;
-            return base.ConvertTo(context, culture, value, destinationType);
-        }
     }
 }
