@@ -48,7 +48,7 @@ namespace UPTData {
     /// <returns>true если загрузки произведена</returns>
     public static bool CheckUpdates() {
       string updDir = StringsUPD.cfgUpdateDir;
-      return Config.CheckUpdates(typeof(ConfigTopo), updDir);
+      return Config.CheckUpdates(typeof(ConfigADM), updDir);
     }
 
     public ConfigADM() : base() {

@@ -215,6 +215,9 @@ namespace UPTData
           {
             // Index is decremented after RemoveAt so the element shifted into slot i is checked on
             // the next pass; without it every entry following a removed one would be skipped.
+            // The DO's non-axis row goes with it, and its axis rows are emptied.
+            this.ADMData.ADMEntries.RemoveAll(e => e is ADMNonAxEntry && e.DOData == dat);
+            this.ADMData.ADMEntries.FindAll(e => e.DOData == dat).ForEach(e => e.Clear(false));
             this.ADMData.DODats.RemoveAt(i--);
           }
         }
