@@ -743,9 +743,7 @@ namespace UPTData
         {
             get 
             {
-                // This expects ParentTopo and Cu to be set, even though the next line tests Cu for
-                // null.
-                this.ParentTopo.GetSinamicsVersionFromUtzVers(this.Cu.UTZVersion);
+                // This expects ParentTopo to be set.
                 return this.Name + ((this.Cu != null) && (this.ParentTopo.Mode != TOPOMODE.UST)
                     ? String.Format("     (Version: {0})", UPLocalizedEnumConverter.ConvertToString(this.Cu.UTZVersion)) : "");
             }

@@ -8,9 +8,10 @@ using System.Globalization;
 namespace UPTX
 {
     /// <summary>
-    /// Shows a component expandable, with its name as text.
+    /// Shows a component expandable, with its name as text, and lists its properties as
+    /// UpPropertiesTypeConverter does.
     /// </summary>
-    public class SiComponentTypeConverter : ExpandableObjectConverter
+    public class SiComponentTypeConverter : UpControlLib.UpPropertiesTypeConverter
     {
         public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
         {

@@ -55,10 +55,12 @@ namespace UpControlLib
                 UpGlobalizedPropertyAttribute globalized = find<UpGlobalizedPropertyAttribute>(pd);
                 if (globalized != null && globalized.BaseName != null)
                     res = getResources(pd.ComponentType, globalized.BaseName);
+                // The keys start with the DisplayNameAttribute's text, the property name without one.
+                string key = pd.DisplayName;
                 props.Add(new UpPropertyDescriptor(pd,
-                    getText(res, pd.Name + "DisplayName") ?? pd.DisplayName,
-                    getText(res, pd.Name + "Description") ?? pd.Description,
-                    getText(res, pd.Name + "Category") ?? pd.Category,
+                    getText(res, key + "DisplayName") ?? pd.DisplayName,
+                    getText(res, key + "Description") ?? pd.Description,
+                    getText(res, key + "Category") ?? pd.Category,
                     state.IsReadOnly, state.ChildsReadOnly));
             }
             PropertyDescriptor[] ordered = props
