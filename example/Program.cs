@@ -52,11 +52,16 @@ namespace UPTData.Example
                             Console.WriteLine("      {0} {1} ({2})", comp.CompNr, comp.Name, comp.GetType().Name);
                     }
                 }
+                Verify.Run(topo);
+                UtzExport.Write(topo, outDir);
+                Graph.WritePng(topo, outDir);
             }
             // Saves as <name>.uptz in the output folder; the opened file is left as it was.
             project.SourcePath = Path.Combine(outDir, Path.GetFileNameWithoutExtension(projectFile) + ".uptz");
             bool saved = project.Save();
             Console.WriteLine(saved ? "saved " + project.SourcePath : "not saved");
+            // Unbinding closes the topologies, which removes their data folders in the temp folder.
+            project.Init(null);
             project.Dispose();
             return saved ? 0 : 1;
         }
