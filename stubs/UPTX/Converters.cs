@@ -8,9 +8,10 @@ using System.Globalization;
 namespace UPTX
 {
     /// <summary>
-    /// Shows a component expandable, with its name as text.
+    /// Shows a component expandable, with its name as text, and lists its properties as
+    /// UpPropertiesTypeConverter does.
     /// </summary>
-    public class SiComponentTypeConverter : ExpandableObjectConverter
+    public class SiComponentTypeConverter : UpControlLib.UpPropertiesTypeConverter
     {
         public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
         {
@@ -31,14 +32,7 @@ namespace UPTX
     /// <summary>
     /// Shows a drive-object variable expandable, with its variable name as text.
     /// </summary>
-    public class DOVarTypeConverter : ExpandableObjectConverter
+    public class DOVarTypeConverter : SiComponentTypeConverter
     {
-        public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
-        {
-            DOVar var = value as DOVar;
-            if (destinationType == typeof(string) && var != null)
-                return var.Name;
-            return base.ConvertTo(context, culture, value, destinationType);
-        }
     }
 }
