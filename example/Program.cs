@@ -53,8 +53,9 @@ namespace UPTData.Example
                     }
                 }
                 Verify.Run(topo);
-                UtzExport.Write(topo, outDir);
                 Graph.WritePng(topo, outDir);
+                // The export prepares the live topology for the simulator, so it comes last.
+                UtzExport.Write(topo, outDir);
             }
             // Saves as <name>.uptz in the output folder; the opened file is left as it was.
             project.SourcePath = Path.Combine(outDir, Path.GetFileNameWithoutExtension(projectFile) + ".uptz");
