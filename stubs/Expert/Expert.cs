@@ -32,7 +32,7 @@ namespace Expert
             {
                 if (cfg == null || package == null || !File.Exists(cfg) || !File.Exists(package))
                     throw new FileNotFoundException("missing settings or package file");
-                Dictionary<string, string> settings = readSettings(cfg);
+                Dictionary<string, string> settings = UpcfgSettings.Read(cfg);
                 string dir = Path.GetDirectoryName(Path.GetFullPath(package));
                 string packageDir = Path.Combine(dir, Path.GetFileNameWithoutExtension(package));
                 foreach (string name in new[] { "Up.$Dialog.PackageConfig.CfgFile", "Up.$Dialog.DriveTopology.UstFile" })
@@ -73,27 +73,6 @@ namespace Expert
         {
             int i = Array.IndexOf(args, option);
             return i >= 0 && i + 1 < args.Length ? args[i + 1] : null;
-        }
-
-        /// <summary>
-        /// Settings by name; a quoted value loses its quotes, an enum value keeps its last name.
-        /// </summary>
-        private static Dictionary<string, string> readSettings(string cfg)
-        {
-            Dictionary<string, string> settings = new Dictionary<string, string>();
-            foreach (string line in File.ReadAllLines(cfg, Encoding.Default))
-            {
-                int eq = line.IndexOf('=');
-                if (eq < 0)
-                    continue;
-                string value = line.Substring(eq + 1).Trim();
-                if (value.Length > 1 && value[0] == '"' && value[value.Length - 1] == '"')
-                    value = value.Substring(1, value.Length - 2);
-                else
-                    value = value.Substring(value.LastIndexOf('.') + 1);
-                settings[line.Substring(0, eq).Trim()] = value;
-            }
-            return settings;
         }
 
         private static void add(ZipArchive zip, string file, string name, XmlDocument doc)

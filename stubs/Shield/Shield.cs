@@ -32,7 +32,7 @@ namespace Shield
                 error = "missing batch or settings file " + batch;
             else
             {
-                settings = readSettings(cfg);
+                settings = UpcfgSettings.Read(cfg);
                 foreach (string line in File.ReadAllLines(batch, Encoding.Default))
                 {
                     string step = line.Split(';')[0].Trim();
@@ -50,28 +50,6 @@ namespace Shield
             if (settings.TryGetValue(Dialog + "PackageEnd.LogDir", out logDir) && settings.TryGetValue(Dialog + "PackageEnd.LogName", out logName))
                 File.WriteAllLines(Path.Combine(Path.GetFullPath(logDir), logName + ".log"), log);
             return error == null ? 0 : 1;
-        }
-
-        /// <summary>
-        /// Settings by name; a quoted value loses its quotes, an enum value keeps its last name
-        /// (Up.$Dialog.SystemConfig.NcSources.ARCHIVE gives ARCHIVE).
-        /// </summary>
-        private static Dictionary<string, string> readSettings(string cfg)
-        {
-            Dictionary<string, string> settings = new Dictionary<string, string>();
-            foreach (string line in File.ReadAllLines(cfg, Encoding.Default))
-            {
-                int eq = line.IndexOf('=');
-                if (eq < 0)
-                    continue;
-                string value = line.Substring(eq + 1).Trim();
-                if (value.Length > 1 && value[0] == '"' && value[value.Length - 1] == '"')
-                    value = value.Substring(1, value.Length - 2);
-                else
-                    value = value.Substring(value.LastIndexOf('.') + 1);
-                settings[line.Substring(0, eq).Trim()] = value;
-            }
-            return settings;
         }
 
         /// <summary>
