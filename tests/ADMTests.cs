@@ -22,10 +22,7 @@ namespace UPTData.Tests
 
         private static UPTProject open(string path)
         {
-            UPTProject project = new UPTProject(null);
-            Assert.True(project.Init(path));
-            Assert.True(project.Load(), string.Join("\n", TestHost.Messages));
-            return project;
+            return TestHost.Open(path);
         }
 
         private static string tempDir()

@@ -77,10 +77,7 @@ namespace UPTData.Tests
         {
             TestHost.Reset();
             Directory.CreateDirectory(_dir);
-            string file = Path.Combine(_dir, "plant.upt");
-            File.WriteAllText(file, Project);
-            _project = new UPTProject(null);
-            Assert.True(_project.Init(file) && _project.Load());
+            _project = TestHost.Open(Path.Combine(_dir, "plant.upt"), Project);
             Topo topo = _project.TopoLib.Topos.Single();
             string slave = Path.Combine(topo.ArcPathAbs, "DRV", "BUS3.DIR", "SLAVE3.DIR");
             Directory.CreateDirectory(slave);

@@ -56,10 +56,7 @@ namespace UPTData.Tests
         {
             TestHost.Reset();
             Directory.CreateDirectory(_dir);
-            string file = Path.Combine(_dir, "plant.uptz");
-            File.WriteAllText(file, Project);
-            _project = new UPTProject(null);
-            Assert.True(_project.Init(file) && _project.Load());
+            _project = TestHost.Open(Path.Combine(_dir, "plant.uptz"), Project);
             return _project.TopoLib.Topos.Single();
         }
 

@@ -28,17 +28,15 @@ namespace UPTData.Tests
             TestHost.Reset();
             string dir = Path.Combine(Path.GetTempPath(), "uptgraph_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
-            UPTProject project = new UPTProject(null);
+            UPTProject project = null;
             try
             {
-                string file = Path.Combine(dir, "plant.upt");
-                File.WriteAllText(file, ProjectXml);
-                Assert.True(project.Init(file) && project.Load());
+                project = TestHost.Open(Path.Combine(dir, "plant.upt"), ProjectXml);
                 test(project.TopoLib.Topos.Single());
             }
             finally
             {
-                project.Dispose();
+                project?.Dispose();
                 Directory.Delete(dir, true);
             }
         }

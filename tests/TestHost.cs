@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Windows.Forms;
 using UpControlLib;
 using Xunit;
@@ -31,6 +32,18 @@ namespace UPTData.Tests
             msg.YesAllNoAllCancelHandler = m => { record("question", m); return DialogResult.Yes; };
             msg.OkChkHandler = (string m, string c, ref bool chk) => record("info", m);
             return msg;
+        }
+
+        /// <summary>
+        /// Writes the project file (when the XML is given) and opens it as the host does.
+        /// </summary>
+        public static UPTProject Open(string file, string xml = null)
+        {
+            if (xml != null)
+                File.WriteAllText(file, xml);
+            UPTProject project = new UPTProject(null);
+            Assert.True(project.Init(file) && project.Load(), string.Join("\n", Messages));
+            return project;
         }
 
         private static void record(string kind, string m)

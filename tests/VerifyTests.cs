@@ -49,9 +49,7 @@ namespace UPTData.Tests
                     varsXml("CU_1", 60) + varsXml("CU_2", 60))
                 + wiring("Ust", "UST", "<bus subsystem=\"3\">" + slaveXml("CU_U", 2).Replace("\"MM_02", "\" MM_02") + "</bus>", varsXml("CU_U", 3))
                 + "</wirings>");
-            UPTProject project = new UPTProject(null);
-            Assert.True(project.Init(file) && project.Load());
-            return project;
+            return TestHost.Open(file);
         }
 
         private static Topo topo(UPTProject project, string name)
