@@ -47,7 +47,8 @@ namespace UPTData.Example
                     Console.WriteLine("  bus {0}", bus.Subsystem);
                     foreach (Slave slave in bus.Slaves)
                     {
-                        Console.WriteLine("    slave {0}", slave.Address);
+                        Console.WriteLine("    slave {0}, catalog {1}", slave.Address,
+                            slave.Catalog != null ? slave.Catalog.TargetProduct + " " + slave.Catalog.TargetVersion : "none");
                         foreach (Component comp in slave.GetComps())
                             Console.WriteLine("      {0} {1} ({2})", comp.CompNr, comp.Name, comp.GetType().Name);
                     }

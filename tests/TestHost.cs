@@ -35,13 +35,14 @@ namespace UPTData.Tests
         }
 
         /// <summary>
-        /// Writes the project file (when the XML is given) and opens it as the host does.
+        /// Writes the project file (when the XML is given) and opens it as the host does, with the
+        /// host's UI when one is given.
         /// </summary>
-        public static UPTProject Open(string file, string xml = null)
+        public static UPTProject Open(string file, string xml = null, IUPTProjectUI ui = null)
         {
             if (xml != null)
                 File.WriteAllText(file, xml);
-            UPTProject project = new UPTProject(null);
+            UPTProject project = new UPTProject(ui);
             Assert.True(project.Init(file) && project.Load(), string.Join("\n", Messages));
             return project;
         }
