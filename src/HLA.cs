@@ -221,9 +221,10 @@ namespace UPTData
         /// <para>Creates HLA device, takes all the needed components from the component list.</para>
         /// </summary>
         /// <param name="compList">Component list representing all the Sinamics components.</param>
-        /// <returns>The created Device.</returns>
+        /// <returns>The created Device, or null when it takes no component.</returns>
         static public HLA Create(List<Component> compList)
         {
+            int count = compList.Count;
             // The device takes its name from the first component, so compList must not be empty.
             HLA newHLAMM = new HLA(compList[0].DeviceName);
             //try to find significant connected components
@@ -259,7 +260,7 @@ namespace UPTData
                     }
                 }
             }
-            return newHLAMM;
+            return compList.Count < count ? newHLAMM : null;
         }
 
         /// <summary>

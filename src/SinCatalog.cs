@@ -136,8 +136,7 @@ namespace UPTData
         /// Gives each component (all, or only the checked ones) its prototype device: the class of
         /// this library whose static SinamicsCatInfo names the component's group and class. A
         /// component class is wrapped into its single-component device, as Device.Create does with
-        /// a lone component (Device.Create itself never returns for a lone component that
-        /// HLA.Create does not take). Components without such a class get no TopoDevice.
+        /// a lone component. Components without such a class get no TopoDevice.
         /// </summary>
         public void GenerateTopoComps(bool all)
         {

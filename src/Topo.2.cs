@@ -255,8 +255,10 @@ namespace UPTData
                 if (NCData.BUSES[bus.Subsystem.Value].SLAVES[slave.Address.Value].DOs.ContainsKey(i))
                 {
                   if (!dos.Keys.Any(dokey => dokey.Name.Equals(NCData.BUSES[bus.Subsystem.Value].SLAVES[slave.Address.Value].DOs[i].VarName) &&
-                    dokey.DONr.Equals(NCData.BUSES[bus.Subsystem.Value].SLAVES[slave.Address.Value].DOs[i].Nr)))
+                    dokey.DONr == i))
                   {
+                    // The entry registered under i stays only while a DO variable of its name has
+                    // that DO number.
                     // Removing key i and stepping i back re-tests the same DO number; the loop
                     // bound is re-evaluated each pass, so it shrinks once the highest DO number is
                     // removed.
@@ -564,11 +566,11 @@ namespace UPTData
             {
               foreach (UPDData.Data datDefault in datLDef)
               {
-                UPDData.Data datFound = var.DataList.Find(d => d.Nr == datDefault.Nr);
+                UPDData.Data datFound = var.DataList.Find(d => d.Nr == datDefault.Nr && d.Idx == datDefault.Idx);
                 if (datFound != null)
                 {
-                  // An existing parameter is marked default only if its value equals the default
-                  // value.
+                  // An existing parameter (same number and index) is marked default only if its
+                  // value equals the default value.
                   if (datFound.Value == datDefault.Value)
                     datFound.Default = true;
                 }

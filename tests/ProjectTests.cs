@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace UPTData.Tests
@@ -148,6 +149,22 @@ namespace UPTData.Tests
             UPTProject again = open(Path.Combine(dir, "old.uptz"));
             Assert.Equal("Old:3/3/1 NCU_01 NCUModule,3/3/2 MM_01 MotorModule", describe(again));
             again.Init(null);
+            Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void Open_LoneHLAMotorModuleWithoutIndex_OpensInBoundedTime()
+        {
+            TestHost.Reset();
+            string dir = tempDir();
+            string src = write(dir, "hla.upt", "<wirings version=\"4.8.0.0\">" + Machine.Replace("</line_module></cliq>",
+                "</line_module></cliq><cliq index=\"1\"><motor_module_hla compnr=\"5\" name=\"HLA_01\"/></cliq>") + "</wirings>");
+
+            // Forming its device once looped for ever.
+            Task<UPTProject> run = Task.Run(() => open(src));
+            Assert.True(run.Wait(60000));
+            Assert.EndsWith(",3/3/5 HLA_01 HLAMotorModule", describe(run.Result));
+            run.Result.Init(null);
             Directory.Delete(dir, true);
         }
 

@@ -152,6 +152,25 @@ namespace UPTData.Tests
         }
 
         [Fact]
+        public void Edit_DefaultsMergeByIndex_AndADONumberChangedBackLeavesOneNCEntry()
+        {
+            // A p107[1] equal to its default counts as default again; a missing p107[2] is restored.
+            TopoDOVar cuVar = _cu.DOVar;
+            _topo.LoadDefaultDOData(cuVar, _slave);
+            cuVar.DataList.Find(d => d.Nr == 107 && d.Idx == 1).Default = false;
+            cuVar.DataList.RemoveAll(d => d.Nr == 107 && d.Idx == 2);
+            _topo.MergeDefaultDataToDataList(_topo, cuVar, _slave);
+            Assert.True(cuVar.DataList.Find(d => d.Nr == 107 && d.Idx == 1).Default);
+            Assert.True(cuVar.DataList.Single(d => d.Nr == 107 && d.Idx == 2).Default);
+
+            _mm.DOVar.DONr = 20;
+            _topo.UpdateNCDO();
+            _mm.DOVar.DONr = 3;
+            _topo.UpdateNCDO();
+            Assert.Equal(new[] { 1, 2, 3 }, _topo.NCData.BUSES[3].SLAVES[3].DOs.Keys);
+        }
+
+        [Fact]
         public void Views_TreeListGridAndPropertyGrid()
         {
             _topo.ResetModified();
