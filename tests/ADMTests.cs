@@ -20,18 +20,6 @@ namespace UPTData.Tests
             + "<varlib><dovar var=\"CU_3_3\" dotype=\"1\" donr=\"1\"/><dovar var=\"X_AXIS\" dotype=\"11\" donr=\"3\"/>"
             + "<dovar var=\"Y_AXIS\" dotype=\"11\" donr=\"4\"/></varlib></dp></wiring></wirings>";
 
-        private static UPTProject open(string path)
-        {
-            return TestHost.Open(path);
-        }
-
-        private static string tempDir()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "adm" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            return dir;
-        }
-
         /// <summary>The rows that have a DO: axis (or "-"), encoder and its input, DO variable, drive.</summary>
         private static string rows(Topo topo)
         {
@@ -67,9 +55,8 @@ namespace UPTData.Tests
         public void UpdateADM_OneControlRowPerAxisAndEncoderRowsWithTheirInputs()
         {
             TestHost.Reset();
-            string dir = tempDir();
-            File.WriteAllText(Path.Combine(dir, "plant.upt"), Plant);
-            UPTProject project = open(Path.Combine(dir, "plant.upt"));
+            string dir = TestHost.TempDir();
+            UPTProject project = TestHost.Open(Path.Combine(dir, "plant.upt"), Plant);
             Topo topo = project.TopoLib.Topos[0] as Topo;
             // Every axis has its control row; the DOs of the motor modules have no axis yet.
             Assert.Equal(Enumerable.Range(1, 31).Select(i => (uint?)i), topo.ADMData.ADMEntries.OfType<ADMCtrlEntry>().Select(e => e.AxNr));
@@ -98,7 +85,7 @@ namespace UPTData.Tests
             Assert.True(project.Save(), string.Join("\n", TestHost.Messages));
             project.Init(null);
             project.Dispose();
-            UPTProject again = open(dest);
+            UPTProject again = TestHost.Open(dest);
             Topo reopened = again.TopoLib.Topos[0] as Topo;
             Assert.Equal(expected, rows(reopened));
             Assert.Equal(ADMMODE.ONLINE, reopened.ADMMode);
@@ -112,9 +99,8 @@ namespace UPTData.Tests
         public void UpdateADM_RemovedMotorModuleTakesItsRows()
         {
             TestHost.Reset();
-            string dir = tempDir();
-            File.WriteAllText(Path.Combine(dir, "plant.upt"), Plant);
-            UPTProject project = open(Path.Combine(dir, "plant.upt"));
+            string dir = TestHost.TempDir();
+            UPTProject project = TestHost.Open(Path.Combine(dir, "plant.upt"), Plant);
             Topo topo = project.TopoLib.Topos[0] as Topo;
             topo.ADMMode = ADMMODE.ONLINE;
             assign(topo, 1, "X_AXIS", 1);
@@ -149,7 +135,7 @@ namespace UPTData.Tests
         private static void withTempAppData(Action<string> action)
         {
             string old = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-            string dir = tempDir();
+            string dir = TestHost.TempDir();
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", dir);
             try
             {

@@ -26,8 +26,7 @@ namespace UPTData.Tests
         private static void withTopo(Action<Topo> test)
         {
             TestHost.Reset();
-            string dir = Path.Combine(Path.GetTempPath(), "uptgraph_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
+            string dir = TestHost.TempDir();
             UPTProject project = null;
             try
             {

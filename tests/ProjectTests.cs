@@ -13,13 +13,6 @@ namespace UPTData.Tests
             + "<cliq index=\"1\"><motor_module compnr=\"3\" name=\"MM_01\"><motor compnr=\"4\" name=\"MOT_01\"/></motor_module></cliq>"
             + "</line_module></cliq></control_unit_cu></slave></bus></dp></wiring>";
 
-        private static string tempDir()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "uptproj" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            return dir;
-        }
-
         private static string write(string dir, string name, string xml)
         {
             string path = Path.Combine(dir, name);
@@ -33,14 +26,6 @@ namespace UPTData.Tests
             return string.Join(" | ", project.TopoLib.Topos.Cast<Topo>().Select(topo => topo.Name + ":" + string.Join(",",
                 topo.Busses.Cast<Bus>().SelectMany(bus => bus.Slaves.Cast<Slave>().SelectMany(slave => slave.GetComps()
                     .Select(c => string.Format("{0}/{1}/{2} {3} {4}", bus.Subsystem, slave.Address, c.CompNr, c.Name, c.GetType().Name)))))));
-        }
-
-        private static UPTProject open(string path)
-        {
-            UPTProject project = new UPTProject(null);
-            Assert.True(project.Init(path));
-            Assert.True(project.Load(), string.Join("\n", TestHost.Messages));
-            return project;
         }
 
         [Fact]
@@ -97,13 +82,13 @@ namespace UPTData.Tests
         public void OpenSaveOpen_KeepsTopologiesComponentsAndNumbers()
         {
             TestHost.Reset();
-            string dir = tempDir();
+            string dir = TestHost.TempDir();
             string src = write(dir, "plant.upt", "<wirings version=\"4.8.0.0\">" + Machine
                 + "<wiring name=\"Spare\" mode=\"UST\"><dp><bus subsystem=\"1\"><slave address=\"10\">"
                 + "<control_unit_cu compnr=\"1\" name=\"CU_02\"/></slave></bus></dp></wiring></wirings>");
             string text = File.ReadAllText(src);
 
-            UPTProject project = open(src);
+            UPTProject project = TestHost.Open(src);
             string before = describe(project);
             Assert.Equal("Machine:3/3/1 CU_01 CUModule,3/3/2 LM_01 LineModule,3/3/3 MM_01 MotorModule,3/3/4 MOT_01 MotorComp"
                 + " | Spare:1/10/1 CU_02 CUModule", before);
@@ -118,7 +103,7 @@ namespace UPTData.Tests
             project.Dispose();
             Assert.Equal(text, File.ReadAllText(src));
 
-            UPTProject again = open(dest);
+            UPTProject again = TestHost.Open(dest);
             Assert.Equal(before, describe(again));
             Assert.Equal(TOPOMODE.UST, again.TopoLib.Topos[1].Mode);
             again.Init(null);
@@ -129,13 +114,13 @@ namespace UPTData.Tests
         public void Open_Old26PlainXmlIsConvertedAndRebound()
         {
             TestHost.Reset();
-            string dir = tempDir();
+            string dir = TestHost.TempDir();
             string src = write(dir, "old.upt", "<wirings><lib/><wiring name=\"Old\"><dp><bus subsystem=\"3\"><slave address=\"3\">"
                 + "<control_unit nr=\"1\" type=\"x\" name=\"NCU_01\"><cliq index=\"0\"><motor_module nr=\"2\" name=\"MM_01\"/></cliq></control_unit>"
                 + "</slave></bus></dp></wiring></wirings>");
             string text = File.ReadAllText(src);
 
-            UPTProject project = open(src);
+            UPTProject project = TestHost.Open(src);
 
             Assert.Single(TestHost.Messages, m => m.StartsWith("question:"));
             Assert.Equal("Old:3/3/1 NCU_01 NCUModule,3/3/2 MM_01 MotorModule", describe(project));
@@ -146,7 +131,7 @@ namespace UPTData.Tests
             Assert.Equal(text, File.ReadAllText(src));
             project.Init(null);
             project.Dispose();
-            UPTProject again = open(Path.Combine(dir, "old.uptz"));
+            UPTProject again = TestHost.Open(Path.Combine(dir, "old.uptz"));
             Assert.Equal("Old:3/3/1 NCU_01 NCUModule,3/3/2 MM_01 MotorModule", describe(again));
             again.Init(null);
             Directory.Delete(dir, true);
@@ -156,12 +141,12 @@ namespace UPTData.Tests
         public void Open_LoneHLAMotorModuleWithoutIndex_OpensInBoundedTime()
         {
             TestHost.Reset();
-            string dir = tempDir();
+            string dir = TestHost.TempDir();
             string src = write(dir, "hla.upt", "<wirings version=\"4.8.0.0\">" + Machine.Replace("</line_module></cliq>",
                 "</line_module></cliq><cliq index=\"1\"><motor_module_hla compnr=\"5\" name=\"HLA_01\"/></cliq>") + "</wirings>");
 
             // Forming its device once looped for ever.
-            Task<UPTProject> run = Task.Run(() => open(src));
+            Task<UPTProject> run = Task.Run(() => TestHost.Open(src));
             Assert.True(run.Wait(60000));
             Assert.EndsWith(",3/3/5 HLA_01 HLAMotorModule", describe(run.Result));
             run.Result.Init(null);
@@ -172,7 +157,7 @@ namespace UPTData.Tests
         public void Open_NewerVersionIsRefusedThroughTheErrorHandler()
         {
             TestHost.Reset();
-            string dir = tempDir();
+            string dir = TestHost.TempDir();
             string src = write(dir, "new.upt", "<wirings version=\"4.9.0.0\" appVersion=\"5.0\">" + Machine + "</wirings>");
 
             UPTProject project = new UPTProject(null);

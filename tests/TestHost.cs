@@ -47,6 +47,14 @@ namespace UPTData.Tests
             return project;
         }
 
+        /// <summary>A new empty folder in the temp folder.</summary>
+        public static string TempDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "upttest" + System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
         private static void record(string kind, string m)
         {
             lock (Messages) Messages.Add(kind + ": " + m);

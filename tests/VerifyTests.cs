@@ -40,9 +40,7 @@ namespace UPTData.Tests
         /// named with a leading blank.</summary>
         private static UPTProject open(IUPTProjectUI ui = null)
         {
-            string dir = Path.Combine(Path.GetTempPath(), "uptverify" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            string file = Path.Combine(dir, "verify.upt");
+            string file = Path.Combine(TestHost.TempDir(), "verify.upt");
             File.WriteAllText(file, "<?xml version=\"1.0\" encoding=\"utf-8\"?><wirings version=\"4.8.0.0\">"
                 + wiring("Good", "UTZ", "<bus subsystem=\"3\">" + slaveXml("CU_G", 5) + "</bus>", varsXml("CU_G", 61))
                 + wiring("Ncu", "UTZ", "<bus subsystem=\"3\">" + slaveXml("CU_N", 5).Replace("control_unit_cu", "control_unit_ncu") + "</bus>", varsXml("CU_N", 61))
