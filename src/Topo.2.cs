@@ -202,7 +202,7 @@ namespace UPTData
           else if (!this.ADMData.DODats.Exists(d => dat.DOVar == d.DOVar))
             this.ADMData.DODats.Add(dat);
         }
-        if (!ReadOnly)
+        if (withEncDats && !ReadOnly)
         {
           ADMData.UpdateEncEntryDats();
         }
@@ -383,11 +383,11 @@ namespace UPTData
     public void LoadCatalogs()
     {
       Version catalogVersion = new Version();
-      string sinumerikLine = null;
       // Any slave with a PPU control unit makes NX modules count as the 828D line for all slaves.
       bool bMasterIs828 = Busses.Exists(b => b.Slaves.Exists(s => s.Cu is PPUModule));
       Busses.ForEach(bus => bus.Slaves.ForEach(sl =>
       {
+        string sinumerikLine = null;
         if (sl.Cu is PPUModule || (sl.Cu is NXModule && bMasterIs828))
           sinumerikLine = "SINUMERIK 828D";
         else if (sl.Cu is NCUModule || (sl.Cu is NXModule && !bMasterIs828))
@@ -399,8 +399,8 @@ namespace UPTData
           else sinumerikLine = "CU320-2";
         }
         // In UST mode the catalog loads with a default Version instead of one derived from the
-        // control unit.
-        if (Mode != TOPOMODE.UST)
+        // control unit; a slave without a control unit loads none.
+        if (Mode != TOPOMODE.UST && sl.Cu != null)
         {
           catalogVersion = GetSinumerikVersionFromUtzVers(sl.Cu.UTZVersion);
         }

@@ -65,13 +65,16 @@ namespace UPTData
                     }
                     else if (item.DOType == DOTYPE.GLM_MODULE || item.DOType == DOTYPE.VMX_SWITCHING_UNIT)
                     {
-                        // Modules fill slots from 0 upward. Once pos1 reaches a slot that no
-                        // longer holds 0xFF, for example slot 6 after the control unit is set,
-                        // later modules are skipped without error.
+                        // Modules fill slots from 0 upward and pass over slot 6, which is kept for
+                        // the control unit. Once slots 0..7 are taken, later modules are skipped
+                        // without error.
+                        if (pos1 == 6)
+                            pos1++;
                         if (arr[pos1] == 0xFF)
                             arr[pos1++] = (ushort)item.DONr.Value;
                     }
-                    else if (item.DOType != DOTYPE.UNKNONW && arr[pos2] == 0)
+                    // Drive objects beyond the last slot of the vector are left out.
+                    else if (item.DOType != DOTYPE.UNKNONW && pos2 < arr.Length && arr[pos2] == 0)
                     {
                         arr[pos2++] = (ushort)item.DONr.Value;
                     }
@@ -107,8 +110,8 @@ namespace UPTData
                     int[] paramsToOverwriteSOT = new int[] { 201, 300, 400 };
                     int[] paramsDoNotOverwrite = new int[] { 840, 849, 864, 4950,4951, 4955,4956, 4957, 4985,4986,4988, 4993 };
 
-                    // This number format is built but never passed to any call below, so the
-                    // values are written with the current culture.
+                    // This culture-independent number format is passed to the value lines
+                    // below, so values are written with '.' as decimal separator.
                     NumberFormatInfo ni = new NumberFormatInfo();
                     ni.CurrencyDecimalSeparator = ".";
                     // The bus, slave and parameter file numbers are taken from the path. For
@@ -146,7 +149,7 @@ namespace UPTData
                                         // read-only parameters. The cast assumes that every loaded
                                         // parameter is an ASCIIParameter; any other kind would
                                         // give null and throw here.
-                                        swManipuJob.WriteLine(string.Format("{0}{1}[{2}]={3}", ((item as ASCIIParameter).ReadOnly ? "r": "p"), item.Number, key, value));
+                                        swManipuJob.WriteLine(string.Format(ni, "{0}{1}[{2}]={3}", ((item as ASCIIParameter).ReadOnly ? "r": "p"), item.Number, key, value));
                                     }
                                 }
                             }

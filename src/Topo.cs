@@ -439,7 +439,7 @@ namespace UPTData
                         w.WriteLine(@"Up.$Dialog.PackageConfig.ProcessMode = Up.$Dialog.ProcessModes.AUTOMATIC");
                         // With an .exe target, access to the controller is left to the user at
                         // deploy time.
-                        if (Path.GetExtension(fileName) == ".exe")
+                        if (string.Equals(Path.GetExtension(fileName), ".exe", StringComparison.OrdinalIgnoreCase))
                         {
                             w.WriteLine(@"Up.$Dialog.NcuAccess.ProcessMode = Up.$Dialog.ProcessModes.MANUAL");
                         }
@@ -473,12 +473,14 @@ namespace UPTData
                             exeProcess.StartInfo.FileName = sExpert;
                             exeProcess.StartInfo.Arguments = args;
                             exeProcess.Start();
-                            // Both output streams are read to the end before WaitForExit. This
-                            // keeps a full pipe buffer from blocking the child process.
+                            // Both output streams are read to the end before WaitForExit, the
+                            // error stream alongside the standard output. This keeps a full pipe
+                            // buffer from blocking the child process.
                             System.IO.StreamReader exeOutput = exeProcess.StandardOutput;
                             System.IO.StreamReader exeErrorOutput = exeProcess.StandardError;
+                            System.Threading.Tasks.Task<string> errorRead = exeErrorOutput.ReadToEndAsync();
                             string sOut = exeOutput.ReadToEnd();
-                            string sError = exeErrorOutput.ReadToEnd();
+                            string sError = errorRead.Result;
                             exeProcess.WaitForExit();
                             // The XML log is passed on whether the tool succeeded or failed.
                             if (File.Exists(sLog))

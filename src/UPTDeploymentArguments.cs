@@ -52,7 +52,7 @@ namespace UPTData
         {
             // Null unless both directory and name are set; a backslash is always inserted, so Dir
             // should not end with one.
-            get { return _dir != null && FileName != null ? _dir + @"\" + FileName : null; }
+            get { return _dir != null && _fileNameWitoutExtension != null ? _dir + @"\" + FileName : null; }
         }
 
         [XmlElement("deployKnowHowProtected")]

@@ -214,11 +214,7 @@ namespace UPTData {
 					//親shapeとshape
 					if ((_la_shape & LVT.VIEW_ITEM_SHAPE_POSSIBLE_FRONTGROUND) == LVT.VIEW_ITEM_SHAPE_POSSIBLE_FRONTGROUND) {
 						var pp = this.Parent as ITreeNodeItemAdapter;
-						// Unlike every other SHAPE getter, this one writes the merged flags back
-						// into the parent's tree shape, so reading a file's list shape can change
-						// the parent folder's own state. With a UTZDirEntry parent the write
-						// replaces its stored tree shape with the already-merged value.
-						return pp.SHAPE = pp.SHAPE | _la_shape;
+						return pp.SHAPE | _la_shape;
 					}
 				}
 				//shape
@@ -299,8 +295,7 @@ namespace UPTData {
 
 		/// <summary>
 		/// The root never carries flags and always reports visible, so merging children always end
-		/// up with just their own flags at the top. The setters ignore writes, which absorbs the
-		/// write-back from file entries.
+		/// up with just their own flags at the top. The setters ignore writes.
 		/// </summary>
 		public virtual LVT SHAPE { get { return default(LVT); } set {} }
 		public virtual string NodeText { get { return Name; } }

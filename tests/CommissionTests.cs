@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using UpControlLib;
 using Xunit;
@@ -37,6 +38,7 @@ namespace UPTData.Tests
         public void Dispose()
         {
             UpStuff.GetGlobalMessageHandler().LogWriter = null;
+            Environment.SetEnvironmentVariable("EXPERT_WARNINGS", null);
             if (_project != null)
                 _project.Dispose();
             if (Directory.Exists(_dir))
@@ -141,7 +143,11 @@ namespace UPTData.Tests
             var logged = new List<string>();
             UpStuff.GetGlobalMessageHandler().LogWriter = e => logged.Add(e.InnerText);
             string package = Path.Combine(_dir, "Line1.upz");
-            Assert.True(topo.ExportToNCPack(Areas.NC | Areas.DRV, package));
+            // The tool writes many warnings to its error stream; the export still ends.
+            Environment.SetEnvironmentVariable("EXPERT_WARNINGS", "5000");
+            Task<bool> export = Task.Run(() => topo.ExportToNCPack(Areas.NC | Areas.DRV, package));
+            Assert.True(export.Wait(60000), "the export hangs");
+            Assert.True(export.Result);
             Assert.DoesNotContain(TestHost.Messages, m => m.StartsWith("error"));
             Assert.Contains("written " + package, logged.Single());
             Assert.False(Directory.Exists(topo.DataPathAbs + "EXPORT"));

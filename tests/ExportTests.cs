@@ -164,6 +164,12 @@ namespace UPTData.Tests
             Assert.Contains("arc/DRV/pd000011_5200000.acx", lines);
             Assert.Equal("topo.ust", lines.Last());
             Assert.Equal(new[] { "PS000003", "TEA" }, ((IListViewItemAdapter)root.DirEntries[0].DirEntries[0].DirEntries[0].DirEntries[1].FileEntries[3]).SubItemTexts.Take(2));
+            // A file hidden in the list hides only itself, not its folder or the folder's other files.
+            var slave3 = (ITreeNodeItemAdapter)root.DirEntries[0].DirEntries[0].DirEntries[0].DirEntries[1];
+            ((IListViewItemAdapter)root.DirEntries[0].DirEntries[0].DirEntries[0].DirEntries[1].FileEntries[0]).SHAPE
+                = VIEW_ITEM_SHAPE_MASKS.VIEW_ITEM_SHAPE_POSSIBLE_FRONTGROUND | VIEW_ITEM_SHAPE_MASKS.VIEW_ITEM_MASK_BLOCK_OFF;
+            Assert.Equal(5, slave3.IListViewItemAdapters.Count);
+            Assert.True(slave3.NodeVisible);
 
             Func<string, string[]> tea = name => File.ReadAllLines(Path.Combine(_dir, "x", "arc", "DRV", "BUS3.DIR", name));
             Assert.Contains("PdFile=pd000011_5200000.acx", tea("SLAVE3.DIR/PS000003.TEA"));
@@ -174,6 +180,45 @@ namespace UPTData.Tests
                 new HashSet<string> { "p101[0]=1", "p101[1]=2", "p101[2]=3", "p101[3]=60", "p107[3]=254", "p9903[3]=MOT_X|||" });
             Assert.Subset(new HashSet<string>(tea("SLAVE13.DIR/PS000099.TEA")), new HashSet<string> { "p918[0]=13", "p978[9]=1", "p978[10]=2" });
             Assert.Contains("mode=\"UTZ\"", File.ReadAllText(Path.Combine(_dir, "x", "topo.ust")));
+        }
+
+        [Fact]
+        public void ExportToUTZ_OlderDescriptionListsTheDriveObjectsThatFitItsDOList()
+        {
+            // A CU with nine motor modules in a row, DO numbers 2 to 10.
+            string chain = string.Empty, vars = "<dovar var=\"CU_1\" donr=\"1\" />";
+            for (int i = 9; i >= 1; i--)
+            {
+                chain = "<cliq index=\"" + (i == 1 ? 0 : 1) + "\"><motor_module compnr=\"" + (i + 1) + "\" name=\"MM_" + i + "\" dovar=\"AX_" + i + "\">" + chain + "</motor_module></cliq>";
+                vars += "<dovar var=\"AX_" + i + "\" donr=\"" + (i + 1) + "\" />";
+            }
+            TestHost.Reset();
+            Directory.CreateDirectory(_dir);
+            _project = TestHost.Open(Path.Combine(_dir, "nine.uptz"), "<wirings version=\"4.8.0.0\"><varlib>" + vars + "</varlib><wiring name=\"Nine\" mode=\"UTZ\"><dp>"
+                + "<bus subsystem=\"3\"><slave address=\"3\"><control_unit_cu compnr=\"1\" name=\"CU\" dovar=\"CU_1\">" + chain + "</control_unit_cu></slave></bus></dp></wiring></wirings>");
+            Topo topo = _project.TopoLib.Topos.Single();
+            Assert.Equal(10, topo.GetDOs().Count);
+            // Descriptions of an older version, whose DO list holds 17 entries.
+            topo.Busses[0].Slaves[0].Cu.UTZVersion = UTZVERS.UTZ27;
+            string pd = Path.Combine(topo.PDPath, "2.7");
+            Directory.CreateDirectory(pd);
+            try
+            {
+                foreach (string file in Directory.GetFiles(Path.Combine(topo.PDPath, "5.20")))
+                    File.WriteAllText(Path.Combine(pd, Path.GetFileName(file)), File.ReadAllText(file).Replace("5200000", "2700000"));
+                string utz = Path.Combine(_dir, "Nine.utz");
+                Assert.True(topo.ExportToUTZ(utz), string.Join("\n", TestHost.Messages));
+                var root = new UTZDirEntry("root");
+                using (FileStream fs = File.OpenRead(utz))
+                    new Uz(UpStuff.GetGlobalMessageHandler()).Inflate(fs, new Uz.InflateHeader(fs, root, UTZEntryFactory.Instance), Path.Combine(_dir, "x"));
+                string[] ps99 = File.ReadAllLines(Path.Combine(_dir, "x", "arc", "DRV", "BUS3.DIR", "SLAVE3.DIR", "PS000099.TEA"));
+                Assert.Equal(new[] { "p978[6]=1", "p978[9]=2", "p978[16]=9" }, ps99.Where(l => new[] { "p978[6]=", "p978[9]=", "p978[16]=" }.Any(l.StartsWith)));
+                Assert.DoesNotContain(ps99, l => l.StartsWith("p978[17]"));
+            }
+            finally
+            {
+                Directory.Delete(pd, true);
+            }
         }
 
         [Fact]

@@ -5,7 +5,9 @@
 // the topology file named by Up.$Dialog.DriveTopology.UstFile exist, and writes the deployment
 // package <DeployDir>\<DeployName>: a ZIP file of the files beside the package and of the package
 // folder, for either deploy target. It prints its log and writes it as XML (<log><entry/>…</log>) to
-// the log file. Exit code 0 on success, 2 when something is missing or cannot be written.
+// the log file. Exit code 0 on success, 2 when something is missing or cannot be written. With the
+// environment variable EXPERT_WARNINGS set to a number, it first writes that many warning lines to
+// its error stream, as the tool does on a package with many warnings.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,6 +22,12 @@ namespace Expert
     {
         private static int Main(string[] args)
         {
+            int warnings;
+            if (int.TryParse(Environment.GetEnvironmentVariable("EXPERT_WARNINGS"), out warnings))
+            {
+                for (int i = 0; i < warnings; i++)
+                    Console.Error.WriteLine("warning " + i + ": setting checked with default value");
+            }
             XmlDocument doc = new XmlDocument();
             doc.AppendChild(doc.CreateElement("log"));
             string cfg = valueOf(args, "/config");
