@@ -63,7 +63,7 @@ namespace UPTData
         #region -- Imp/Export --
         public void ImportFromProjectXml(XmlElement elVarLib)
         {
-            XmlDocument doc = elVarLib.OwnerDocument;
+            XmlDocument doc = elVarLib != null ? elVarLib.OwnerDocument : null;
             // A file child means the library is a reference to an external file; otherwise the
             // vars are stored inline in the project.
             if (elVarLib != null)

@@ -493,7 +493,7 @@ namespace UPTData
                                 SinCatalog.Group group = catalog.Groups.Find((SinCatalog.Group g) => g.ID == catGroup);
                                 if (group != null)
                                 {
-                                    ConstructorInfo ctor = group.GetAllComps().Find((SinCatalog.Comp c) => c.TopoDevice is SingleCompDevice && catClasses.Split(',').Contains(c.ParentCompType.ClassRef)).TopoDevice.GetType().GetConstructor(Type.EmptyTypes);
+                                    ConstructorInfo ctor = group.GetAllComps().Find((SinCatalog.Comp c) => c.TopoDevice is SingleCompDevice && catClasses.Split(',').Contains(c.ParentCompType.ClassRef))?.TopoDevice.GetType().GetConstructor(Type.EmptyTypes);
                                     if (ctor != null)
                                     {
                                         comp = (ctor.Invoke(null) as SingleCompDevice).InternalComp;
@@ -570,15 +570,18 @@ namespace UPTData
                                 if (uint.TryParse(el.GetAttribute("axnr"), out uv32))
                                 {
                                     ctrl.AxNr = uv32;
+                                }
+                                if (el.HasAttribute("axname"))
+                                {
                                     ctrl.AxName = el.GetAttribute("axname");
-                                    if (uint.TryParse(el.GetAttribute("ctrltype"), out uv32))
-                                    {
-                                        ctrl.ModType = uv32;
-                                    }
-                                    if (uint.TryParse(el.GetAttribute("drvnr"), out uv32))
-                                    {
-                                        ctrl.DRVNr = uv32;
-                                    }
+                                }
+                                if (uint.TryParse(el.GetAttribute("ctrltype"), out uv32))
+                                {
+                                    ctrl.ModType = uv32;
+                                }
+                                if (uint.TryParse(el.GetAttribute("drvnr"), out uv32))
+                                {
+                                    ctrl.DRVNr = uv32;
                                 }
                             }
                             foreach (XmlElement el2 in xeDo.SelectNodes("adm_enc"))
@@ -590,14 +593,14 @@ namespace UPTData
                                     if (uint.TryParse(el2.GetAttribute("axnr"), out uv32))
                                     {
                                         enc.AxNr = uv32;
-                                        if (uint.TryParse(el2.GetAttribute("enctype"), out uv32))
-                                        {
-                                            enc.ModType = uv32;
-                                        }
-                                        if (uint.TryParse(el2.GetAttribute("idx"), out uv32))
-                                        {
-                                            enc.Idx = uv32;
-                                        }
+                                    }
+                                    if (uint.TryParse(el2.GetAttribute("enctype"), out uv32))
+                                    {
+                                        enc.ModType = uv32;
+                                    }
+                                    if (uint.TryParse(el2.GetAttribute("idx"), out uv32))
+                                    {
+                                        enc.Idx = uv32;
                                     }
                                 }
                             }

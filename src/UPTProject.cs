@@ -313,7 +313,10 @@ namespace UPTData
                             // dialog is modal. Cancelling the dialog aborts the load.
                             uz.BeginInflate(_fsUpt, inflateHeader, tempPath, prW);
                             if (prW.ShowDialog() != DialogResult.OK)
+                            {
+                                Init(null);
                                 return false;
+                            }
                         }
                         else
                             uz.Inflate(_fsUpt, inflateHeader, tempPath);
@@ -362,7 +365,7 @@ namespace UPTData
                     }
                     // Missing or older versions ask for conversion. ret = true marks the project
                     // modified after loading, so that the converted form gets saved.
-                    if (!verIsSet || ver < CurrentVersion)
+                    if (!verIsSet || (ver != null && ver < CurrentVersion))
                     {
                         String cs = String.IsNullOrEmpty(appVersStr) ?
                             StringsUPT.VersConvertPackageUnknownVersFormat(Name) : StringsUPT.VersConvertPackageFormat(Name, appVersStr);
@@ -477,10 +480,13 @@ namespace UPTData
                                     topo.NCData.LoadDataFromArc(topo.Name, topo.ArcPathAbs, ref abort);
 
                                 topo.UpdateVars();
-                                // An abort raised while reading NC data ends the load with false.
-                                // Topologies read before this point stay in the library.
+                                // An abort raised while reading NC data ends the load with false
+                                // and unbinds the project.
                                 if (abort)
+                                {
+                                    Init(null);
                                     return false;
+                                }
                                 var doLists = topo.GetDOs();
                                 foreach (TopoDOVar tdv in doLists.Keys)
                                 {
@@ -503,7 +509,10 @@ namespace UPTData
                                                 tdv.DataList = topo.NCData.LoadDataFromTeaFile(tdv.DataPathAbs, (Int32)bus.Subsystem, (Int32)sl.Address, (Int32)tdv.DONr);
                                                 topo.MergeDefaultDataToDataList(topo, tdv, sl);
                                                 if (abort)
+                                                {
+                                                    Init(null);
                                                     return false;
+                                                }
                                             }
                                         }
                                     }
@@ -558,8 +567,8 @@ namespace UPTData
         /// <summary>
         /// Rewrites the whole bound file: project XML, drive data and the NC archive. Returns false
         /// when the file is not writable, on error, or when the user cancels the progress dialog.
-        /// The file is truncated before the archive is written, so a failure after that point can
-        /// leave it empty or partly written.
+        /// The file is truncated just before the archive is written, so only a failure or cancel
+        /// while writing it can leave it empty or partly written.
         /// </summary>
         public Boolean Save()
         {
@@ -584,10 +593,6 @@ namespace UPTData
                     xmlDoc.PreserveWhitespace = false;
                     _when = DateTime.Now.ToString("g");
                     _who = Environment.UserName;
-                    _fsUpt.Seek(0, SeekOrigin.Begin);
-                    // Truncation happens now, before any content exists, so the new archive
-                    // replaces the old content entirely.
-                    _fsUpt.SetLength(0);
 
                     xmlWriter = new XmlTextWriter(file.DataStream, Encoding.UTF8);
                     // Type not ekstended version in komponent list files
@@ -764,6 +769,11 @@ namespace UPTData
                         {
                         Uz uz = new Uz(_msg);
                         Uz.DeflateHeader dHeader = new Uz.DeflateHeader(rootDir, null);
+                        // Truncation happens only now, when all content exists, so the new archive
+                        // replaces the old content entirely and an earlier failure leaves the file
+                        // as it was.
+                        _fsUpt.Seek(0, SeekOrigin.Begin);
+                        _fsUpt.SetLength(0);
                         // Writes the archive in the background while the modal dialog shows
                         // progress. Cancelling returns false with the file already truncated.
                         uz.BeginDeflate(_fsUpt, dHeader, pw);
@@ -826,7 +836,7 @@ namespace UPTData
                 List<SinCatalog.Comp> topoCatComps = sl != null && sl.Catalog != null && !_showAllCompsInCatalog
                     ? sl.Catalog.GetAllComps().FindAll(c => c.Checked): null;
                 BaseCatalog.GetAllComps().ForEach(comp =>
-                    comp.Enabled = topoCatComps != null ? topoCatComps.Exists(c => c.ID == comp.ID)
+                    comp.Enabled = topoCatComps != null ? topoCatComps.Exists(c => c.ID == comp.ID && c.ParentCompType.ParentGroup.ID == comp.ParentCompType.ParentGroup.ID)
                         : true);
             }
             return BaseCatalog;

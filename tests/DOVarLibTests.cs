@@ -122,6 +122,15 @@ namespace UPTData.Tests
             Assert.All(t1.GetComps().OfType<DOCompBase>(), c => Assert.Null(c.DOVar));
             Assert.Equal(3, t1.VarHandler.VarLib.Vars.Count);
 
+            // A component whose class list names no component of its catalog group keeps its
+            // general type.
+            File.WriteAllText(file, "<doaxcomplist><do dovar='AX1' dotype='11' donr='2'>"
+                + "<comp compname='MM_01' compnr='2' nIDt='3002' sincatgroup='GR_MM' sincatclasses='CC_NONE'/></do></doaxcomplist>");
+            Assert.True(t1.VarHandler.ImportUVDX(file));
+            Assert.Equal("MM_01", var(t1, "AX1").ProjectedComps.Single().Name);
+            // A project without a library element imports none.
+            t1.VarHandler.ImportFromProjectXml(null);
+
             File.WriteAllText(file, "<doaxcomplist><do dovar='A'");
             Assert.False(t1.VarHandler.ImportUVDX(file));
             Assert.Empty(t1.VarHandler.VarLib.Vars);

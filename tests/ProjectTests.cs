@@ -111,6 +111,51 @@ namespace UPTData.Tests
         }
 
         [Fact]
+        public void Save_FailureBeforeWritingLeavesTheFileAsItWas()
+        {
+            TestHost.Reset();
+            string dir = TestHost.TempDir();
+            string src = write(dir, "plant.upt", "<wirings version=\"4.8.0.0\">" + Machine.Replace("Machine", "Blocked") + "</wirings>");
+            string text = File.ReadAllText(src);
+            UPTProject project = TestHost.Open(src);
+            // The NC data cannot be saved: a folder has the name of its file.
+            string blocker = Path.Combine(project.TopoLib.Topos[0].ArcPathAbs, "NC", "MACHDATA.INI");
+            Directory.CreateDirectory(blocker);
+            try
+            {
+                Assert.False(project.Save());
+                project.Dispose();
+                Assert.Equal(text, File.ReadAllText(src));
+            }
+            finally
+            {
+                Directory.Delete(blocker);
+            }
+            Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void Open_SlaveWithoutControlUnitGetsNoCatalog()
+        {
+            TestHost.Reset();
+            string dir = TestHost.TempDir();
+            string bus = "<dp><bus subsystem=\"3\"><slave address=\"3\"><control_unit_cu compnr=\"1\" name=\"CU_01\"/></slave><slave address=\"4\"/></bus></dp>";
+            string src = write(dir, "empty.upt", "<wirings version=\"4.8.0.0\"><wiring name=\"EmptyUst\" mode=\"UST\">" + bus + "</wiring>"
+                + "<wiring name=\"EmptyUtz\" mode=\"UTZ\">" + bus + "</wiring></wirings>");
+
+            UPTProject project = TestHost.Open(src);
+
+            Assert.Equal(2, project.TopoLib.Topos.Count);
+            foreach (Topo topo in project.TopoLib.Topos)
+            {
+                Assert.Equal("CU320-2", topo.Busses[0].Slaves[0].Catalog.TargetProduct);
+                Assert.Null(topo.Busses[0].Slaves[1].Catalog);
+            }
+            project.Init(null);
+            Directory.Delete(dir, true);
+        }
+
+        [Fact]
         public void Open_Old26PlainXmlIsConvertedAndRebound()
         {
             TestHost.Reset();
