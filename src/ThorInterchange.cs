@@ -64,11 +64,10 @@ namespace UPTData
                         string sIDRefPort = nTopoDQ.GetAttribute("RootDevicePort");
                         Bus busRootDevice = null;
                         Slave slaveRootDevice = null;
-                        // Indexing the dictionary with an unknown RootDeviceIDREF throws
-                        // KeyNotFoundException, and the outer catch then ends the whole import.
+                        // An unknown RootDeviceIDREF (a device that was not read) gives no cu.
                         // Only a device whose topology representation is a ControlUnit continues
                         // as cu.
-                        ControlUnit cu = ((_tableIDToTopoDevice[sIDRef] != null) ? _tableIDToTopoDevice[sIDRef].GetTopoRepresentation(null) : null) as ControlUnit;
+                        ControlUnit cu = (_tableIDToTopoDevice.ContainsKey(sIDRef) ? _tableIDToTopoDevice[sIDRef].GetTopoRepresentation(null) : null) as ControlUnit;
                         if (cu != null)
                         {
                             // An existing bus is reused when one of its slaves already carries a
@@ -82,8 +81,8 @@ namespace UPTData
                                 });
                             });
                             // A new bus is created only for a main control unit. For any other
-                            // root device busRootDevice stays null, and adding the slave to it
-                            // further down throws.
+                            // root device busRootDevice stays null, and its topology is left
+                            // out further down.
                             if (busRootDevice == null && cu is MainControlUnit)
                             {
                                 busRootDevice = new Bus();
@@ -125,10 +124,12 @@ namespace UPTData
                             // trailing digit is read. A non-digit there makes uint.Parse throw.
                             slaveRootDevice = new Slave(!string.IsNullOrEmpty(sMCPort) ? ((uint?)(uint.Parse(sMCPort.Substring(sMCPort.Length - 1)) + 10)) : 3);
                         }
-                        if (slaveRootDevice != null)
+                        // busRootDevice is null here if the root device is no control unit, or if
+                        // no bus was found and the control unit is not a MainControlUnit: its
+                        // topology is left out and the import ends with the warning below.
+                        bDQConnected &= busRootDevice != null;
+                        if (slaveRootDevice != null && busRootDevice != null)
                         {
-                            // busRootDevice is null here if no bus was found and the control unit
-                            // is not a MainControlUnit.
                             busRootDevice.Slaves.Add(slaveRootDevice);
                             slaveRootDevice.Cu = cu;
                             if (slaveRootDevice.Cu != null)
@@ -185,7 +186,8 @@ namespace UPTData
                         }
                     }
 
-                    // Unresolved links lead only to a warning, and the import still returns true.
+                    // Unresolved links and root devices lead only to a warning, and the import
+                    // still returns true.
                     if (!bDQConnected)
                     {
                         UpStuff.GetGlobalMessageHandler().WarningHandler(StringsUPT.ErrorInSdxFormat(packFileName));
@@ -956,6 +958,8 @@ namespace UPTData
         private bool connectPower(XmlNode nPowerTopo, string sID, Device sDevice)
         {
             bool bSucc = true;
+            // A package without power links may have no TopologyPower element.
+            if (nPowerTopo != null)
             {
                 string[] sDirection = { "Source", "Target" };
                 // Same precedence as for analog links: source links first, target links only if

@@ -179,10 +179,41 @@ namespace UPTData.Tests
                 Assert.NotNull(comp<MotorModule>(topo).Mot);
             }
 
-            // A root device of a missing class ends the import through the exception handler.
+            // A root device of a missing class is left out with its topology, with the warning.
             TestHost.Reset();
-            Assert.False(read(new Topo("T2", ""), package(cuClass: "CC_CU_XX")));
-            Assert.Contains(typeof(System.Collections.Generic.KeyNotFoundException).FullName, Assert.Single(TestHost.Messages));
+            Topo topo2 = new Topo("T2", "");
+            Assert.True(read(topo2, package(cuClass: "CC_CU_XX")));
+            Assert.Equal(new[] { "warning: " + StringsUPT.ErrorInSdxFormat("pkg.zip") }, TestHost.Messages);
+            Assert.Empty(topo2.Busses);
+        }
+
+        [Fact]
+        public void Read_RootDeviceWithoutBus_IsLeftOutWithWarning()
+        {
+            // A root device that is no control unit, and an NX module with no NCU bus to join,
+            // come before the CU's topology; the CU's topology is still read.
+            string nx = "<Device ID=\"D5\" Name=\"NX_01\" sincatgroup=\"GR_SINUMERIK_NX\" sincatclass=\"CC_CU_EXT_4DQ\">"
+                + "<AvailablePortDQ Port=\"X100\"/><AvailablePortDQ Port=\"X101\"/><AvailablePortDQ Port=\"X102\"/><AvailablePortDQ Port=\"X103\"/></Device>";
+            foreach (string root in new[] { "D2", "D5" })
+            {
+                TestHost.Reset();
+                Topo topo = new Topo("T1", "");
+                string links = "<TopologyDQ RootDeviceIDREF=\"" + root + "\" MotionControlDeviceIDREF=\"\" MotionControlDevicePort=\"\" RootDevicePort=\"\"/>" + LINKS;
+
+                Assert.True(read(topo, writePackage(string.Format(CU, "CC_CU_4DQ") + MM + MOT + string.Format(SM, "CC_SMC_1DQ") + nx, links, UVDX)));
+
+                Assert.Equal(new[] { "warning: " + StringsUPT.ErrorInSdxFormat("pkg.zip") }, TestHost.Messages);
+                Assert.IsType<CUModule>(Assert.Single(Assert.Single(topo.Busses).Slaves).Cu);
+                Assert.Same(comp<SensorModule>(topo), linked(comp<MotorModule>(topo), CONNECTIONTYPE.DQ, 1));
+            }
+
+            // A package without power links need not have a TopologyPower element.
+            TestHost.Reset();
+            Topo topo2 = new Topo("T2", "");
+            Assert.True(read(topo2, writePackage(string.Format(CU, "CC_CU_4DQ") + MM + MOT + string.Format(SM, "CC_SMC_1DQ"), LINKS.Substring(0, LINKS.IndexOf("<TopologyPower>")), UVDX)));
+            Assert.Empty(TestHost.Messages);
+            Assert.Same(comp<MotorModule>(topo2), linked(comp<CUModule>(topo2), CONNECTIONTYPE.DQ, 0));
+            Assert.Null(comp<MotorModule>(topo2).Mot);
         }
     }
 }
