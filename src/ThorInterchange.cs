@@ -25,9 +25,9 @@ namespace UPTData
         /// <param name="baseCat">Der Basiskatalog.</param>
         public bool Read(Topo topo, string unpackdir, string packFileName, SinCatalog baseCat)
         {
-            string fileUvdx = Path.Combine(unpackdir, "UVDX", "uvdx.xml");
-            string fileIndex = Path.Combine(unpackdir, "interchange.xml");
-            string fileSysCfg = Path.Combine(unpackdir, "SystemConfiguration.xml");
+            string fileUvdx = Path.Combine(unpackdir ?? "", "UVDX", "uvdx.xml");
+            string fileIndex = Path.Combine(unpackdir ?? "", "interchange.xml");
+            string fileSysCfg = Path.Combine(unpackdir ?? "", "SystemConfiguration.xml");
             if (unpackdir != null && File.Exists(fileIndex))
             {
                 try
@@ -1010,16 +1010,17 @@ namespace UPTData
             CatInfo catInfo = null;
             // The catalog info is read by reflection, from the device itself or else from the
             // internal component of a single-component device.
+            object catInfoOwner = device;
             PropertyInfo pCatInfo = device.GetType().GetProperty("SinamicsCatInfo");
             if (pCatInfo == null && device is SingleCompDevice)
             {
-                pCatInfo = (device as SingleCompDevice).InternalComp.GetType().GetProperty("SinamicsCatInfo");
+                catInfoOwner = (device as SingleCompDevice).InternalComp;
+                pCatInfo = catInfoOwner.GetType().GetProperty("SinamicsCatInfo");
             }
             if (pCatInfo != null)
             {
-                // The value is read from the device even when the property was found on the
-                // internal component.
-                catInfo = pCatInfo.GetValue(device, new object[0]) as CatInfo;
+                // The value is read from the object the property was found on.
+                catInfo = pCatInfo.GetValue(catInfoOwner, new object[0]) as CatInfo;
             }
 
             SinCatalog cat = slave.Catalog;
@@ -1075,14 +1076,16 @@ namespace UPTData
         {
             PortInfo portinfo = null;
             CatInfo catInfo = null;
+            object catInfoOwner = comp.Device;
             PropertyInfo pCatInfo = comp.Device.GetType().GetProperty("SinamicsCatInfo");
             if (pCatInfo == null && comp.Device is SingleCompDevice)
             {
-                pCatInfo = (comp.Device as SingleCompDevice).InternalComp.GetType().GetProperty("SinamicsCatInfo");
+                catInfoOwner = (comp.Device as SingleCompDevice).InternalComp;
+                pCatInfo = catInfoOwner.GetType().GetProperty("SinamicsCatInfo");
             }
             if (pCatInfo != null)
             {
-                catInfo = pCatInfo.GetValue(comp.Device, new object[0]) as CatInfo;
+                catInfo = pCatInfo.GetValue(catInfoOwner, new object[0]) as CatInfo;
             }
 
             SinCatalog cat = comp.ParentSlave.Catalog;
@@ -1157,8 +1160,8 @@ namespace UPTData
                         if ((conn.Type & CONNECTIONTYPE.POWER) == CONNECTIONTYPE.POWER)
                         {
                             XmlElement nPowerTopo = elPower.OwnerDocument.CreateElement("LinkPower");
-                            string srcPortName = getPortInfoWhileExport(conn.Type, conn.ParentComp).Identifier;
-                            string trgPortName = getPortInfoWhileExport(conn.Type, conn.Comp).Identifier;
+                            string srcPortName = getPortInfoWhileExport(conn.Type, conn.ParentComp)?.Identifier;
+                            string trgPortName = getPortInfoWhileExport(conn.Type, conn.Comp)?.Identifier;
                             // "X?" marks a target port that could not be resolved.
                             if (trgPortName == null) trgPortName = "X?";
                             nPowerTopo.SetAttribute("SourcePort",  srcPortName);
@@ -1177,8 +1180,8 @@ namespace UPTData
                             string trgPortName = (conn.Type == CONNECTIONTYPE.DQ) ? conn.Comp.GetUpLink().Name : null;
                             if (conn.Type != CONNECTIONTYPE.DQ)
                             {
-                                srcPortName = getPortInfoWhileExport(conn.Type, conn.ParentComp, conn.Index + 1).Identifier;
-                                trgPortName = getPortInfoWhileExport(conn.Type, conn.Comp, conn.Index + 1).Identifier;
+                                srcPortName = getPortInfoWhileExport(conn.Type, conn.ParentComp, conn.Index + 1)?.Identifier;
+                                trgPortName = getPortInfoWhileExport(conn.Type, conn.Comp, conn.Index + 1)?.Identifier;
                             }
                             if (trgPortName == null) trgPortName = "X?";
 
