@@ -25,9 +25,9 @@ namespace UPTData
         /// <param name="baseCat">Der Basiskatalog.</param>
         public bool Read(Topo topo, string unpackdir, string packFileName, SinCatalog baseCat)
         {
-            string fileUvdx = Path.Combine(unpackdir, "UVDX", "uvdx.xml");
-            string fileIndex = Path.Combine(unpackdir, "interchange.xml");
-            string fileSysCfg = Path.Combine(unpackdir, "SystemConfiguration.xml");
+            string fileUvdx = Path.Combine(unpackdir ?? "", "UVDX", "uvdx.xml");
+            string fileIndex = Path.Combine(unpackdir ?? "", "interchange.xml");
+            string fileSysCfg = Path.Combine(unpackdir ?? "", "SystemConfiguration.xml");
             if (unpackdir != null && File.Exists(fileIndex))
             {
                 try
@@ -64,11 +64,10 @@ namespace UPTData
                         string sIDRefPort = nTopoDQ.GetAttribute("RootDevicePort");
                         Bus busRootDevice = null;
                         Slave slaveRootDevice = null;
-                        // Indexing the dictionary with an unknown RootDeviceIDREF throws
-                        // KeyNotFoundException, and the outer catch then ends the whole import.
+                        // An unknown RootDeviceIDREF (a device that was not read) gives no cu.
                         // Only a device whose topology representation is a ControlUnit continues
                         // as cu.
-                        ControlUnit cu = ((_tableIDToTopoDevice[sIDRef] != null) ? _tableIDToTopoDevice[sIDRef].GetTopoRepresentation(null) : null) as ControlUnit;
+                        ControlUnit cu = (_tableIDToTopoDevice.ContainsKey(sIDRef) ? _tableIDToTopoDevice[sIDRef].GetTopoRepresentation(null) : null) as ControlUnit;
                         if (cu != null)
                         {
                             // An existing bus is reused when one of its slaves already carries a
@@ -82,8 +81,8 @@ namespace UPTData
                                 });
                             });
                             // A new bus is created only for a main control unit. For any other
-                            // root device busRootDevice stays null, and adding the slave to it
-                            // further down throws.
+                            // root device busRootDevice stays null, and its topology is left
+                            // out further down.
                             if (busRootDevice == null && cu is MainControlUnit)
                             {
                                 busRootDevice = new Bus();
@@ -125,10 +124,12 @@ namespace UPTData
                             // trailing digit is read. A non-digit there makes uint.Parse throw.
                             slaveRootDevice = new Slave(!string.IsNullOrEmpty(sMCPort) ? ((uint?)(uint.Parse(sMCPort.Substring(sMCPort.Length - 1)) + 10)) : 3);
                         }
-                        if (slaveRootDevice != null)
+                        // busRootDevice is null here if the root device is no control unit, or if
+                        // no bus was found and the control unit is not a MainControlUnit: its
+                        // topology is left out and the import ends with the warning below.
+                        bDQConnected &= busRootDevice != null;
+                        if (slaveRootDevice != null && busRootDevice != null)
                         {
-                            // busRootDevice is null here if no bus was found and the control unit
-                            // is not a MainControlUnit.
                             busRootDevice.Slaves.Add(slaveRootDevice);
                             slaveRootDevice.Cu = cu;
                             if (slaveRootDevice.Cu != null)
@@ -185,7 +186,8 @@ namespace UPTData
                         }
                     }
 
-                    // Unresolved links lead only to a warning, and the import still returns true.
+                    // Unresolved links and root devices lead only to a warning, and the import
+                    // still returns true.
                     if (!bDQConnected)
                     {
                         UpStuff.GetGlobalMessageHandler().WarningHandler(StringsUPT.ErrorInSdxFormat(packFileName));
@@ -956,6 +958,8 @@ namespace UPTData
         private bool connectPower(XmlNode nPowerTopo, string sID, Device sDevice)
         {
             bool bSucc = true;
+            // A package without power links may have no TopologyPower element.
+            if (nPowerTopo != null)
             {
                 string[] sDirection = { "Source", "Target" };
                 // Same precedence as for analog links: source links first, target links only if
@@ -1006,16 +1010,17 @@ namespace UPTData
             CatInfo catInfo = null;
             // The catalog info is read by reflection, from the device itself or else from the
             // internal component of a single-component device.
+            object catInfoOwner = device;
             PropertyInfo pCatInfo = device.GetType().GetProperty("SinamicsCatInfo");
             if (pCatInfo == null && device is SingleCompDevice)
             {
-                pCatInfo = (device as SingleCompDevice).InternalComp.GetType().GetProperty("SinamicsCatInfo");
+                catInfoOwner = (device as SingleCompDevice).InternalComp;
+                pCatInfo = catInfoOwner.GetType().GetProperty("SinamicsCatInfo");
             }
             if (pCatInfo != null)
             {
-                // The value is read from the device even when the property was found on the
-                // internal component.
-                catInfo = pCatInfo.GetValue(device, new object[0]) as CatInfo;
+                // The value is read from the object the property was found on.
+                catInfo = pCatInfo.GetValue(catInfoOwner, new object[0]) as CatInfo;
             }
 
             SinCatalog cat = slave.Catalog;
@@ -1071,14 +1076,16 @@ namespace UPTData
         {
             PortInfo portinfo = null;
             CatInfo catInfo = null;
+            object catInfoOwner = comp.Device;
             PropertyInfo pCatInfo = comp.Device.GetType().GetProperty("SinamicsCatInfo");
             if (pCatInfo == null && comp.Device is SingleCompDevice)
             {
-                pCatInfo = (comp.Device as SingleCompDevice).InternalComp.GetType().GetProperty("SinamicsCatInfo");
+                catInfoOwner = (comp.Device as SingleCompDevice).InternalComp;
+                pCatInfo = catInfoOwner.GetType().GetProperty("SinamicsCatInfo");
             }
             if (pCatInfo != null)
             {
-                catInfo = pCatInfo.GetValue(comp.Device, new object[0]) as CatInfo;
+                catInfo = pCatInfo.GetValue(catInfoOwner, new object[0]) as CatInfo;
             }
 
             SinCatalog cat = comp.ParentSlave.Catalog;
@@ -1153,8 +1160,8 @@ namespace UPTData
                         if ((conn.Type & CONNECTIONTYPE.POWER) == CONNECTIONTYPE.POWER)
                         {
                             XmlElement nPowerTopo = elPower.OwnerDocument.CreateElement("LinkPower");
-                            string srcPortName = getPortInfoWhileExport(conn.Type, conn.ParentComp).Identifier;
-                            string trgPortName = getPortInfoWhileExport(conn.Type, conn.Comp).Identifier;
+                            string srcPortName = getPortInfoWhileExport(conn.Type, conn.ParentComp)?.Identifier;
+                            string trgPortName = getPortInfoWhileExport(conn.Type, conn.Comp)?.Identifier;
                             // "X?" marks a target port that could not be resolved.
                             if (trgPortName == null) trgPortName = "X?";
                             nPowerTopo.SetAttribute("SourcePort",  srcPortName);
@@ -1173,8 +1180,8 @@ namespace UPTData
                             string trgPortName = (conn.Type == CONNECTIONTYPE.DQ) ? conn.Comp.GetUpLink().Name : null;
                             if (conn.Type != CONNECTIONTYPE.DQ)
                             {
-                                srcPortName = getPortInfoWhileExport(conn.Type, conn.ParentComp, conn.Index + 1).Identifier;
-                                trgPortName = getPortInfoWhileExport(conn.Type, conn.Comp, conn.Index + 1).Identifier;
+                                srcPortName = getPortInfoWhileExport(conn.Type, conn.ParentComp, conn.Index + 1)?.Identifier;
+                                trgPortName = getPortInfoWhileExport(conn.Type, conn.Comp, conn.Index + 1)?.Identifier;
                             }
                             if (trgPortName == null) trgPortName = "X?";
 
