@@ -44,9 +44,9 @@ namespace UPTData
             PrepareForTopo();
 
             // The motor module hangs on port 1 of the control unit and the sensor module on port
-            // 2; both are referenced back through their own up-link index.
+            // 2; each is reached through its own port 0, its up-link.
             CU.Cliqs[1].Comp = MM;
-            MM.SetUpLinkIndex(1);
+            MM.SetUpLinkIndex(0);
 
             CU.Cliqs[2].Comp = SM;
             SM.SetUpLinkIndex(0);
@@ -113,7 +113,7 @@ namespace UPTData
 
         public CU305()
         {
-            _cu = new ControlUnit(); _mm = new MotorModule(); _sm = new SensorModule();
+            _cu = new CUModule(); _mm = new MotorModule(); _sm = new SensorModule();
             _cu.Init(); _mm.Init(); _sm.Init();
             // Every module points back to this device so it can be found from its owner.
             _cu.Device = _mm.Device = _sm.Device = this;

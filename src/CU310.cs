@@ -126,7 +126,7 @@ namespace UPTData
 
         public CU310()
         {
-            _cu = new ControlUnit(); _mm = new MotorModule(); _sm = new SensorModule();
+            _cu = new CUModule(CUModule.CLIQ_COUNT.ONE); _mm = new MotorModule(); _sm = new SensorModule();
             _cu.Init(); _mm.Init(); _sm.Init();
             _cu.Device = _mm.Device = _sm.Device = this;
             _sm.SmNr = 1;

@@ -53,10 +53,10 @@ namespace UPTData
             get
             {
                 // Four external ports: MM1 port 0, MM2 port 1 and port 2 of both. The list stays
-                // empty unless each motor module has exactly three ports.
+                // empty unless each motor module has exactly four ports (port 3 takes its sensor).
                 CliqList cliqs = new CliqList();
 
-                if ((MM1 != null) && (MM1.Cliqs.Count == 3) && (MM2 != null) && (MM2.Cliqs.Count == 3))
+                if ((MM1 != null) && (MM1.Cliqs.Count == 4) && (MM2 != null) && (MM2.Cliqs.Count == 4))
                 {
                     cliqs.Add(MM1.Cliqs[0]);
                     cliqs.Add(MM2.Cliqs[1]);
