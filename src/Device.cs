@@ -140,7 +140,7 @@ namespace UPTData
                 else if (compList.Exists(c =>(c is HubModule) || (c is HubPart) ) )
                     group = "Hub";
                 //BICO/NAMUR Board
-                else if (compList.Exists(c => (c is TerminalModule)))
+                else if (compList.Exists(c => (c is TBComp)))
                     group = "Terminal Board";
                 return group;
             }
@@ -855,7 +855,11 @@ namespace UPTData
                         if (mm != null)
                         {
                             if ((mm.DeviceName != null) && (mm.ClassDeviceType == mm.CompType))
+                            {
+                                // A motor module of its own stays out of the sensor's device.
+                                gc_tmp.Remove(mm);
                                 mm = null;
+                            }
                             else
                                 dev = new S120M(mm.DeviceName);
                         }

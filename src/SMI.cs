@@ -56,7 +56,6 @@ namespace UPTData
             // there.
             SM.Mot = new MotorComp();
             SM.Mot.Init();
-            SM.Mot.Init();
             SM.Mot.Device = this;
         }
 

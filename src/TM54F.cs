@@ -110,16 +110,19 @@ namespace UPTData
         /// 转换为2个TM执行器模块的TM54F。
         /// </summary>
         /// <param name="compList">被转换的TM列表。</param>
-        /// <returns>TM54F实例。</returns>
+        /// <returns>TM54F实例; null when it takes no component.</returns>
         public static TM54F Create(List<Component> compList)
         {
             TM54F tm54f = null;
+            int count = compList.Count;
             // Needs at least two terminal modules in the list, otherwise null is returned. The
             // device is named after the first list entry even if that entry is not a terminal
             // module.
             if (compList.Count((c) => c is TerminalModule) >= 2)
             {
                 tm54f = new TM54F(compList[0].DeviceName);
+                // The constructor's own modules mark the slots that are still free.
+                TerminalModule[] free = (TerminalModule[])tm54f.TMs.Clone();
                 for (int i = 0; i < compList.Count; i++)
                 {
                     Component c = compList[i];
@@ -130,21 +133,24 @@ namespace UPTData
                         {
                             // A module with more than two ports not already owned by this device
                             // becomes TM1 and is set to three ports; otherwise an unowned module
-                            // or one already under this device becomes TM2 with one port. A later
-                            // match overwrites an earlier one.
+                            // or one already under this device becomes TM2 with one port. Only the
+                            // first match fills a slot; any other module stays in the list.
                             if (c.Cliqs.Count > 2 && (c.ParentComp == null || c.ParentComp.Device != tm54f))
                             {
-                                tm54f.TM1 = c as TerminalModule;
-                                c.CliqCount = 3;
+                                if (modified = (tm54f.TM1 == free[0]))
+                                {
+                                    tm54f.TM1 = c as TerminalModule;
+                                    c.CliqCount = 3;
+                                }
                             }
                             else if (c.ParentComp == null || c.ParentComp.Device == tm54f)
                             {
-                                tm54f.TM2 = c as TerminalModule;
-                                c.CliqCount = 1;
+                                if (modified = (tm54f.TM2 == free[1]))
+                                {
+                                    tm54f.TM2 = c as TerminalModule;
+                                    c.CliqCount = 1;
+                                }
                             }
-                            // Set even when neither branch matched, so such a terminal module is
-                            // still moved into the device and removed.
-                            modified = true;
                         }
 
                         if (modified)
@@ -159,7 +165,7 @@ namespace UPTData
                 }
             }
 
-            return tm54f;
+            return compList.Count < count ? tm54f : null;
         }
 
         public TM54F(string name = null)
