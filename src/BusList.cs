@@ -36,8 +36,8 @@ namespace UPTData
         public class BusComparer : IComparer<Bus>
         {
             /// <summary>
-            /// Sorts subsystem 3 first; the rest ascend by subsystem. If both are 3 and not equal,
-            /// the result is -1 either way, so their order is not stable.
+            /// Sorts subsystem 3 first; the rest ascend by subsystem. Two buses both on 3 compare
+            /// equal.
             /// </summary>
             public int Compare(Bus x, Bus y)
             {
@@ -45,11 +45,11 @@ namespace UPTData
                 {
                     return 0;
                 }
-                if(x.Subsystem == 3)
+                if(x.Subsystem == 3 && y.Subsystem != 3)
                 {
                     return -1;
                 }
-                if(y.Subsystem == 3)
+                if(y.Subsystem == 3 && x.Subsystem != 3)
                 {
                     return 1;
                 }

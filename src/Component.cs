@@ -527,7 +527,7 @@ namespace UPTData
 		#region name and nr fix
 		public void CorrectCompName(List<Component> compList, bool fromArc = false)
 		{
-            if (fromArc)
+            if (fromArc && Name != null)
             {
                 uint line = (uint)(ParentBus.Subsystem.HasValue ? (int)ParentBus.Subsystem.Value : 0);
                 uint addr = (uint)(ParentSlave.Address.HasValue ? (int)ParentSlave.Address.Value : 0);
@@ -551,7 +551,7 @@ namespace UPTData
                         if ((m = r.Match(Name)).Success)
                         {
                             //only convert if CompNr fits for non ArcNaming Conform names eg. PPU_01
-                            if (m.Groups["nr"].Value == CompNr.ToString())
+                            if (uint.TryParse(m.Groups["nr"].Value, out uint nr) && nr == CompNr)
                             {
                                 Name = r.Replace(Name, String.Format(@"{0}_{1}_{2}_{3}", "$1", line, addr, "$2"));
                                 SetModified();

@@ -105,15 +105,14 @@ namespace UPTData
                 DOComp varComp = c as DOComp;
                 if (varComp != null && varComp.DOVar != null)
                 {
-                    // With nameEqual, the first variable seen for a name becomes the key. If a
-                    // later variable with the same name is a different instance, it has no key of
-                    // its own and the indexer throws KeyNotFoundException.
+                    // With nameEqual, the first variable seen for a name becomes the key, and a
+                    // later variable with the same name adds its component under that key.
                     if (!nameEqual && !dic.ContainsKey(varComp.DOVar))
                         dic.Add(varComp.DOVar, new ComponentList());
                     else if (nameEqual && !dic.Keys.Any(v => v.Name == varComp.DOVar.Name))
                         dic.Add(varComp.DOVar, new ComponentList());
 
-                    dic[varComp.DOVar].Add((Component)varComp);
+                    dic[nameEqual ? dic.Keys.First(v => v.Name == varComp.DOVar.Name) : varComp.DOVar].Add((Component)varComp);
                 }
             }
 
@@ -129,7 +128,7 @@ namespace UPTData
                     else if (nameEqual && !dic.Keys.Any(v => v.Name == varComp.DOVar.Name))
                         dic.Add(varComp.DOVar, new ComponentList());
 
-                    dic[varComp.DOVar].Add((Component)varComp);
+                    dic[nameEqual ? dic.Keys.First(v => v.Name == varComp.DOVar.Name) : varComp.DOVar].Add((Component)varComp);
                 }
             }
             return dic;

@@ -318,7 +318,6 @@ namespace UPTData
                 foreach (Slave slave in bus.Slaves)
                 {
                     slave.ParentBus = bus;
-                    // Slave.SetParents reads Cu without a check.
                     if (slave.Cu != null)
                         slave.SetParents();
                 }

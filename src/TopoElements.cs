@@ -422,7 +422,9 @@ namespace UPTData
 
         public override void SetParents()
         {
-            // Cu is not checked for null here.
+            // A slave without a control unit has no parent links below it.
+            if (this.Cu == null)
+                return;
             this.Cu.ParentSlave = this;
             this.Cu.SetParents();
         }
@@ -470,9 +472,9 @@ namespace UPTData
         }
 
         /// <summary>
-        /// Before SOT, clears the data lists of every linked variable. It then turns each CuLink on
-        /// a DOComp control unit into a SHORTCUT drive object with a number counted down from 60. A
-        /// name is given only when none is set.
+        /// Before SOT, clears the data lists of every linked variable. It then turns each CuLink with
+        /// a drive variable on a DOComp control unit into a SHORTCUT drive object with a number
+        /// counted down from 60. A name is given only when none is set.
         /// </summary>
         public void PrepareForSOT()
         {
@@ -491,7 +493,7 @@ namespace UPTData
                 int cliqDONr = 60;
                 for (int i = source.Cliqs.Count - 1; i >= 0; i--)
                 {
-                    if (source.Cliqs[i].Comp is CuLink)
+                    if ((source.Cliqs[i].Comp as CuLink)?.DOVar != null)
                     {
                         TopoDOVar var = (source.Cliqs[i].Comp as CuLink).DOVar;
                         var.DOType = DOTYPE.SHORTCUT;
@@ -597,8 +599,7 @@ namespace UPTData
             DOCompBase mMB = mmBase as DOCompBase;
             if ((mMB != null) && (sm != null) && (sm.DOVar != null) && (sm.DOVar == mMB.DOVar) && (sm.SmNr == 1))
             {
-                // This branch reads mmBase.Mot.Device without a null check on Mot.
-                if ((sm.Device is DQE) && (mmBase is MotorModule) && (mmBase.Mot.Device is MotEnc))
+                if ((sm.Device is DQE) && (mmBase is MotorModule) && (mmBase.Mot != null) && (mmBase.Mot.Device is MotEnc))
                 {
                     _msg.WarningHandler(StringsUPT.EncAlreadyExistsFormat(sm.Device.Name, sm.DOVar.Name));
                     return false;
