@@ -171,6 +171,82 @@ namespace UPTData.Tests
         }
 
         [Fact]
+        public void Devices_PortsOfCU305AndHLA()
+        {
+            // A new CU305 or CU310 wires its modules to its control unit's ports; the CU305's
+            // motor module is reached through its port 0, like every module chained forward.
+            CU305 cu305 = new CU305();
+            Assert.Same(cu305.MM, cu305.GetTopoRepresentation(null).Cliqs[1].Comp);
+            Assert.Equal(0u, cu305.MM.GetUpLinkIndex());
+            Assert.True(cu305.MM.Cliqs[0].Uplink);
+            CU310 cu310 = new CU310();
+            Assert.Same(cu310.MM, cu310.GetTopoRepresentation(null).Cliqs[0].Comp);
+            // An HLA's motor modules have four ports; the device offers four of them outward.
+            HLA hla = new HLA();
+            hla.GetTopoRepresentation(null);
+            Assert.Equal(new[] { hla.MM1.Cliqs[0], hla.MM2.Cliqs[1], hla.MM1.Cliqs[2], hla.MM2.Cliqs[2] }, hla.Cliqs);
+        }
+
+        [Fact]
+        public void Devices_CreateTakesOnlyTheComponentsItKeeps()
+        {
+            // A third terminal module and one under another device's module stay in the list.
+            TerminalModule tm1 = new TerminalModule(3), tm2 = new TerminalModule(1), tm3 = new TerminalModule(1), tmMM = new TerminalModule(1);
+            foreach (TerminalModule tm in new[] { tm1, tm2, tm3, tmMM })
+                tm.Init();
+            _mm.Cliqs[2].Comp = tmMM;
+            List<Component> tms = new List<Component> { tm1, tm2, tm3, tmMM };
+            TM54F tm54f = TM54F.Create(tms);
+            Assert.Equal(new[] { tm1, tm2 }, tm54f.TMs);
+            Assert.Equal(new Component[] { tm3, tmMM }, tms);
+
+            // A plain motor module of its own is not drawn into the device of a DQE.
+            MotorModule mm = new MotorModule { DeviceName = "D", CompType = 3002 };
+            List<Component> comps = new List<Component> { mm, new SensorModule { DeviceName = "D" } };
+            Assert.IsType<DQE>(SMWithEncDevice.Create(comps));
+            Assert.Null(mm.Device);
+            Assert.Equal("D", mm.DeviceName);
+            Assert.Equal(new Component[] { mm }, comps);
+        }
+
+        [Fact]
+        public void Devices_LinkedDOsGroupedByNameTakeEveryInstance()
+        {
+            string name = _mm.DOVar.Name;
+            MotorModule mm = new MotorModule { DOVar = new TopoDOVar { Name = name } };
+            SensorModule sm = new SensorModule { DOVar = new TopoDOVar { Name = name } };
+            KeyValuePair<TopoDOVar, ComponentList> group = Assert.Single(new ComponentList { _mm, mm, sm }.GetLinkedDOs(true));
+            Assert.Same(_mm.DOVar, group.Key);
+            Assert.Equal(new Component[] { _mm, mm, sm }, group.Value);
+        }
+
+        [Fact]
+        public void Slave_PartsNotYetCompleteAreSkipped()
+        {
+            // A bus holding a slave without control unit is copied with its parent links.
+            _bus.Slaves.Add(new Slave(4));
+            Bus copy = (Bus)_bus.Clone();
+            Assert.Same(copy, copy.Slaves[1].ParentBus);
+            // A link without drive variable gets no drive-object number.
+            _cu.Cliqs[1].Comp = new CuLink();
+            _slave.PrepareForSOT();
+            // A DQE as encoder 1 of a motor module without motor clashes with nothing.
+            SensorModule sm = (SensorModule)new DQE().GetTopoRepresentation(null);
+            sm.DOVar = _mm.DOVar;
+            sm.SmNr = 1;
+            _mm.Mot = null;
+            Assert.True(_slave.CrossCheckEncMot(_mm, sm));
+        }
+
+        [Fact]
+        public void Edit_ArchiveNamesFromPaddedNumbersAndForUnnamedComponents()
+        {
+            _mm.Name = null;
+            _topo.CorrectCompNames(true);
+            Assert.Equal("NCU_3_3_01, LM_01, MM_01, Mot_01, Enc_01", string.Join(", ", _slave.GetComps().Select(c => c.Name)));
+        }
+
+        [Fact]
         public void Views_TreeListGridAndPropertyGrid()
         {
             _topo.ResetModified();
