@@ -70,6 +70,8 @@ namespace UPTData
         public bool DoVerify(Topo topo)
         {
             UPNerv.ShowNervMsg();
+            // Like BeginVerify, a new list takes the results of this run only.
+            _verifyResults = new List<VerifyResult>();
             // Runs on the calling thread and raises no EndVerify event. Like the asynchronous path
             // it checks a deep copy, so the Topo property afterwards refers to the copy, not to
             // the argument.
@@ -899,9 +901,8 @@ namespace UPTData
                         !(c as DOComp).DOVar.NameEquals(var));
 
             Component c_;
-            // Unlike verifySlave, this uses no null check on DONr. A null DONr on both sides still
-            // matches, because null equals null in the lifted comparison.
-            if((c_ = clist.Find(c => (((c as DOComp).DOVar.DONr != 0) && 
+            // As in verifySlave, a DO number of null or 0 never counts as a duplicate.
+            if((c_ = clist.Find(c => (((c as DOComp).DOVar.DONr != null) && ((c as DOComp).DOVar.DONr != 0) && 
                     ((c as DOComp).DOVar.DONr == var.DONr)))) != null)
             {
                 return new VerifyResult(VERIFY_LEVEL.ERROR, VERIFY_CODE.DONR_INVALIDE, 

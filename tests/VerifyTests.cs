@@ -140,6 +140,11 @@ namespace UPTData.Tests
             // A later check without errors clears the marks.
             bad.SetErrors(new List<VerifyResult>());
             Assert.Empty(bad.GetComp("MM_02CU_B").ErrorMsgs);
+
+            // A second check on the same instance gives the results of that check only.
+            Assert.True(verify.DoVerify(topo(project, "Good")));
+            Assert.Equal(new[] { "OK TOPO_GLOBAL_INFO" }, codes(verify.VerifyResults));
+            Assert.Equal(0, verify.CountErrors);
             project.Dispose();
         }
 
@@ -260,6 +265,9 @@ namespace UPTData.Tests
             Assert.Null(UPTVerify.VerifyDOPropUsageInSlave(slave, new TopoDOVar { DOVarName = "NEW", DONr = 9, DOName = "DO_NEW" }));
             // The variable itself is no clash.
             Assert.Null(UPTVerify.VerifyDOPropUsageInSlave(slave, new TopoDOVar { DOVarName = "AX1CU_G", DONr = 2, DOName = "DO_AX1" }));
+            // No DO number on either side is no clash either.
+            ((DOComp)good.GetComp("MM_02CU_G")).DOVar.DONr = null;
+            Assert.Null(UPTVerify.VerifyDOPropUsageInSlave(slave, new TopoDOVar { DOVarName = "NEW", DOName = "DO_NEW" }));
             project.Dispose();
         }
     }
