@@ -16,7 +16,7 @@ namespace UPTData
             // Rows without axis data sort to the end.
             if (x.Equals(y)) return 0;
 
-            if (x.AxData == null) return 1;
+            if (x.AxData == null) return y.AxData == null ? 0 : 1;
             if (y.AxData == null) return -1;
 
             // Unsigned difference cast to int yields the sign for axis numbers, e.g. 3 - 5 gives

@@ -147,6 +147,9 @@ namespace UPTData
             }
         }
 
+        // One font serves every cell, so reading the styles creates no font handle.
+        private static readonly Font _cellFont = new Font("Courier New", 9);
+
         [Browsable(false)]
         [XmlIgnore]
         public virtual DataGridViewCellStyle[] CellStyles
@@ -157,7 +160,7 @@ namespace UPTData
                 for (int idx = 0; idx < styles.Length; idx++)
                 {
                     styles[idx] = new DataGridViewCellStyle();
-                    styles[idx].Font = new Font("Courier New", 9);
+                    styles[idx].Font = _cellFont;
                     styles[idx].SelectionBackColor = Color.Gray;
                     styles[idx].ForeColor =
                         (idx == 1)

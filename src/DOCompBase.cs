@@ -148,10 +148,9 @@ namespace UPTData
             get
             {
                 bool[] rets = base.CellReadOnlyStates;
-                // The check requires length >= 14, but index 14 is written below, which needs
-                // length 15.
+                // Index 14 is written below, so the array needs at least 15 entries.
                 if ((_shapeMask & TopoObject.SHAPEMASKS.TYPE) != TopoObject.SHAPEMASKS.TYPE &&
-                    rets != null && rets.Length >= 14)
+                    rets != null && rets.Length >= 15)
                 {
                     rets[9] = false; //Enabled: DO-Var
                     // The variable detail columns are always shown read-only; only the variable

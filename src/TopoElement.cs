@@ -547,6 +547,7 @@ namespace UPTData
             // unless an override fills a slot.
             get { return new DataGridViewCellStyle[((_shapeMask & VIEW_ITEM_SHAPE_MASKS.CONTAINER_VIEW_ITEM_MASK) == VIEW_ITEM_SHAPE_MASKS.CONTAINER_VIEW_ITEM_MASK) ? 9 : 22]; }
         }
+        private static readonly Font _fontContainer = new Font("Arial", 9), _fontRow = new Font("Courier New", 9);
         [Browsable(false), XmlIgnore]
         public virtual DataGridViewCellStyle RowDefaultCellStyle
         {
@@ -554,16 +555,16 @@ namespace UPTData
             {
                 DataGridViewCellStyle cellStyle = new DataGridViewCellStyle();
                 // The row style and font depend on the same container mask test used for the
-                // column layout. A new Font is created on every read of this property.
+                // column layout. Both fonts are shared, so a read of this property creates none.
                 if ((_shapeMask & VIEW_ITEM_SHAPE_MASKS.CONTAINER_VIEW_ITEM_MASK) == VIEW_ITEM_SHAPE_MASKS.CONTAINER_VIEW_ITEM_MASK)
                 {
-                    cellStyle.Font = new Font("Arial", 9);
+                    cellStyle.Font = _fontContainer;
                     cellStyle.BackColor = UPColors.BackNormal;
                 }
                 else
                 {
                     cellStyle.BackColor = UPColors.BackReadOnly;
-                    cellStyle.Font = new Font("Courier New", 9);
+                    cellStyle.Font = _fontRow;
                 }
                 return cellStyle; 
             }
@@ -577,9 +578,8 @@ namespace UPTData
         [Browsable(false), XmlIgnore]
         public virtual bool[] CellReadOnlyStates
         {
-            // For container rows this array has 8 entries while CellTypes has 9, so code that
-            // indexes it by column must check the length.
-            get { return new bool[((_shapeMask & VIEW_ITEM_SHAPE_MASKS.CONTAINER_VIEW_ITEM_MASK) == VIEW_ITEM_SHAPE_MASKS.CONTAINER_VIEW_ITEM_MASK) ? 8 : 22]; }
+            // One entry per column of CellTypes: 9 for container rows and 22 otherwise.
+            get { return new bool[((_shapeMask & VIEW_ITEM_SHAPE_MASKS.CONTAINER_VIEW_ITEM_MASK) == VIEW_ITEM_SHAPE_MASKS.CONTAINER_VIEW_ITEM_MASK) ? 9 : 22]; }
         }
         [Browsable(false), XmlIgnore]
         public virtual bool RowVisible
@@ -595,9 +595,9 @@ namespace UPTData
         [Browsable(false), XmlIgnore]
         public virtual object[][] ComboCellsItems
         {
-            // The lengths are 8 for container rows and 22 otherwise, matching CellReadOnlyStates
-            // rather than CellTypes. All inner arrays start as null.
-            get { return new object[((_shapeMask & VIEW_ITEM_SHAPE_MASKS.CONTAINER_VIEW_ITEM_MASK) == VIEW_ITEM_SHAPE_MASKS.CONTAINER_VIEW_ITEM_MASK) ? 8 : 22][]; }
+            // The lengths are 9 for container rows and 22 otherwise, one per column of CellTypes.
+            // All inner arrays start as null.
+            get { return new object[((_shapeMask & VIEW_ITEM_SHAPE_MASKS.CONTAINER_VIEW_ITEM_MASK) == VIEW_ITEM_SHAPE_MASKS.CONTAINER_VIEW_ITEM_MASK) ? 9 : 22][]; }
         }
         [Browsable(false), XmlIgnore]
         string IDataGridViewRowAdapter.RowErrorText { get => null; }

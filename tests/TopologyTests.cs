@@ -189,6 +189,11 @@ namespace UPTData.Tests
             UpControlLib.IDataGridViewRowAdapter topoRow = _topo;
             Assert.Equal("Line 1", topoRow.RowHeaderText);
             Assert.Equal("Line 1", topoRow.CellObjects[2]);
+            // A container row has nine columns; each per-column array has an entry for every one.
+            UpControlLib.IDataGridViewRowAdapter busRow = new Bus(5) { SHAPE = UpControlLib.VIEW_ITEM_SHAPE_MASKS.CONTAINER_VIEW_ITEM_MASK };
+            Assert.Equal(9, busRow.CellTypes.Length);
+            Assert.False(busRow.CellReadOnlyStates[8]);
+            Assert.Null(busRow.ComboCellsItems[8]);
 
             var row = (UpControlLib.IDataGridViewRowAdapter)new CompareMsg(COMPARE_LEVEL.WARNING, "short", "long", "4", "5", _mm, null);
             Assert.Equal(new object[] { Images.WARNING, "short", "long", "4", "5" }, row.CellObjects);
