@@ -472,12 +472,13 @@ namespace UPTData
                 // hat Fehler?
                 if (this.Comp.HasErrors())
                 {
-                    g.FillPath(new HatchBrush(HatchStyle.LightUpwardDiagonal, Properties.GraphSettings.Default.ColorCompError, colorInner),
-                        this._pathFrame);
+                    using (Brush brush = new HatchBrush(HatchStyle.LightUpwardDiagonal, Properties.GraphSettings.Default.ColorCompError, colorInner))
+                        g.FillPath(brush, this._pathFrame);
                 }
                 else
                 {
-                    g.FillPath(new SolidBrush(colorInner), this._pathFrame);
+                    using (Brush brush = new SolidBrush(colorInner))
+                        g.FillPath(brush, this._pathFrame);
                 }
             }
 
@@ -490,13 +491,14 @@ namespace UPTData
             if ((this.Comp is ICompStateComp && (this.Comp as ICompStateComp).CompState == COMPSTATE.NOTEXIST) ||
                  this.Comp is IDOStateComp && (this.Comp as IDOStateComp).DOState == DOSTATE.NOTEXIST)
             {
-                g.FillPath(new SolidBrush(Color.FromArgb(180, Color.White)), this._pathFrame);
+                using (Brush brush = new SolidBrush(Color.FromArgb(180, Color.White)))
+                    g.FillPath(brush, this._pathFrame);
             }
             else if ((this.Comp is ICompStateComp && (this.Comp as ICompStateComp).CompState == COMPSTATE.MISSING) ||
                      this.Comp is IDOStateComp && (this.Comp as IDOStateComp).DOState == DOSTATE.MISSING)
             {
-                g.FillPath(new HatchBrush(HatchStyle.LightDownwardDiagonal, Color.LightGray, Color.FromArgb(180, Color.White)),
-                           this._pathFrame);
+                using (Brush brush = new HatchBrush(HatchStyle.LightDownwardDiagonal, Color.LightGray, Color.FromArgb(180, Color.White)))
+                    g.FillPath(brush, this._pathFrame);
             }
         }
 
@@ -582,8 +584,8 @@ namespace UPTData
         {
             if (this.Visible)
             {
-                g.FillPath(new SolidBrush(this.Selected ? Properties.GraphSettings.Default.ColorCliqBackSelect : Properties.GraphSettings.Default.ColorCliqBack),
-                    this._pathFrame);
+                using (Brush brush = new SolidBrush(this.Selected ? Properties.GraphSettings.Default.ColorCliqBackSelect : Properties.GraphSettings.Default.ColorCliqBack))
+                    g.FillPath(brush, this._pathFrame);
 
                 base.Paint(g);
 
@@ -591,7 +593,8 @@ namespace UPTData
                 // active is dimmed.
                 if (this.Cliq.Comp is CuLink && (this.Cliq.Comp as IDOStateComp).DOState != DOSTATE.ACTIVE)
                 {
-                    g.FillPath(new SolidBrush(Color.FromArgb(180, Color.White)), this._pathFrame);
+                    using (Brush brush = new SolidBrush(Color.FromArgb(180, Color.White)))
+                        g.FillPath(brush, this._pathFrame);
                 }
             }
         }
@@ -705,7 +708,8 @@ namespace UPTData
         public override bool Contains(PointF pt)
         {
             // Hit testing uses twice the line width so that thin lines remain easy to click.
-            return _pathFrame.IsOutlineVisible(pt, new Pen(Color.Empty, _penNorm.Width * 2)) || _pathFill.IsVisible(pt); ;
+            using (Pen pen = new Pen(Color.Empty, _penNorm.Width * 2))
+                return _pathFrame.IsOutlineVisible(pt, pen) || _pathFill.IsVisible(pt);
         }
     }
 
@@ -758,8 +762,8 @@ namespace UPTData
                 // outside. Otherwise it stays invisible.
                 if (this._comp.Blink)
                 {
-                    g.FillPath(new SolidBrush(Color),
-                        this._pathFill);
+                    using (Brush brush = new SolidBrush(Color))
+                        g.FillPath(brush, this._pathFill);
                 }
             }
         }

@@ -146,6 +146,7 @@ namespace UPTData
                 if (firstRun)
                 {
                     min = bounds.Location;
+                    max = new PointF(bounds.Right, bounds.Bottom);
                     firstRun = false;
                 }
                 else
@@ -154,8 +155,8 @@ namespace UPTData
                     min.Y = Math.Min(bounds.Top, min.Y);
                 }
 
-                // Max starts at (0,0) and is never seeded from the first object, so bounds lying
-                // wholly at negative coordinates get stretched out to the origin.
+                // The first object seeds max as well as min, so bounds lying wholly at negative
+                // coordinates are not stretched out to the origin.
                 max.X = Math.Max(bounds.Right, max.X);
                 max.Y = Math.Max(bounds.Bottom, max.Y);
                 

@@ -71,13 +71,15 @@ namespace UPTData
 		/// <param name="location"></param>
 		public void DrawMidd(PointF location)
 		{
-            StringFormat format = new StringFormat(StringFormatFlags.NoClip);
-            format.Alignment = StringAlignment.Center;
-            format.LineAlignment = StringAlignment.Near;
-		    // Only the top margin is applied; the left margin is ignored because the text is
-		    // centred on location.X.
-		    location.Y += _margin.Top;
-            _pathFill.AddString(_text, _font.FontFamily, (int)_font.Style, _font.Size, location, format);
+            using (StringFormat format = new StringFormat(StringFormatFlags.NoClip))
+            {
+                format.Alignment = StringAlignment.Center;
+                format.LineAlignment = StringAlignment.Near;
+                // Only the top margin is applied; the left margin is ignored because the text is
+                // centred on location.X.
+                location.Y += _margin.Top;
+                _pathFill.AddString(_text, _font.FontFamily, (int)_font.Style, _font.Size, location, format);
+            }
 		}
 		#endregion ---------------------------------------------------------------
 

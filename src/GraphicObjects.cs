@@ -109,9 +109,8 @@ namespace UPTData
         }
 
         /// <summary>
-        /// Grows the bounds by the margin plus half the pen width, because the stroke extends half
-        /// its width outside the path. The right and bottom sides get only one half width in total,
-        /// e.g. width 2 and margin 5 widen a 100 box to 111.
+        /// Grows the bounds by the margin plus half the pen width on each side, because the stroke
+        /// extends half its width outside the path, e.g. width 2 and margin 5 widen a 100 box to 112.
         /// </summary>
         public virtual RectangleF GetMarginBounds()
         {
@@ -123,8 +122,8 @@ namespace UPTData
 
             bounds.X -= margin.Left + lineWidth;
             bounds.Y -= margin.Top + lineWidth;
-            bounds.Width += margin.Left + margin.Right + lineWidth;
-            bounds.Height += margin.Top + margin.Bottom + lineWidth;
+            bounds.Width += margin.Left + margin.Right + 2 * lineWidth;
+            bounds.Height += margin.Top + margin.Bottom + 2 * lineWidth;
 
             return bounds;
         }
@@ -139,7 +138,8 @@ namespace UPTData
             if (Visible)
             {
                 g.DrawPath(_selected ? _penSel : _penNorm, _pathFrame);
-                g.FillPath((_selected ? _penSel : _penNorm).Brush, _pathFill);
+                using (Brush brush = (_selected ? _penSel : _penNorm).Brush)
+                    g.FillPath(brush, _pathFill);
             }
 
             _objs.Paint(g);

@@ -98,11 +98,12 @@ namespace UPTData
         {
             IWindowsFormsEditorService service = provider.GetService(typeof(IWindowsFormsEditorService)) as IWindowsFormsEditorService;
             if (service != null) {
-                FormPropertyListEditor editor = new FormPropertyListEditor(service, Values, SelectedValue, UpStuff.GetGlobalImageProvider());
-                // Only an OK result replaces the value. Any other result, or a missing editor
-                // service, returns the incoming value unchanged.
-                if (editor.DialogResult==DialogResult.OK) {
-                    value = editor.SelectedValue;
+                using (FormPropertyListEditor editor = new FormPropertyListEditor(service, Values, SelectedValue, UpStuff.GetGlobalImageProvider())) {
+                    // Only an OK result replaces the value. Any other result, or a missing editor
+                    // service, returns the incoming value unchanged.
+                    if (editor.DialogResult==DialogResult.OK) {
+                        value = editor.SelectedValue;
+                    }
                 }
             }
             return value;
@@ -170,9 +171,10 @@ namespace UPTData
         {
             IWindowsFormsEditorService service = provider.GetService(typeof(IWindowsFormsEditorService)) as IWindowsFormsEditorService;
             if (service != null) {
-                FormPropertyListEditor editor = new FormPropertyListEditor(service, Values, SelectedValue, UpStuff.GetGlobalImageProvider());
-                if (editor.DialogResult == DialogResult.OK) {
-                    value = editor.SelectedValue;
+                using (FormPropertyListEditor editor = new FormPropertyListEditor(service, Values, SelectedValue, UpStuff.GetGlobalImageProvider())) {
+                    if (editor.DialogResult == DialogResult.OK) {
+                        value = editor.SelectedValue;
+                    }
                 }
             }
             return value;

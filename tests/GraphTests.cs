@@ -107,6 +107,12 @@ namespace UPTData.Tests
                         Assert.Equal(Color.WhiteSmoke.ToArgb(), bmp.GetPixel((int)pm.X, (int)pm.Y).ToArgb());
                         Assert.Equal(Color.Gainsboro.ToArgb(), bmp.GetPixel((int)pl.X, (int)pl.Y).ToArgb());
                     }
+
+                    // Objects lying wholly left of and above the origin: the bounds end where they end.
+                    graph.Move(-10000, -10000);
+                    RectangleF negative = graph.GraphObjects.GetBounds();
+                    Assert.Equal(new[] { graph.GraphObjects.Max(o => o.GetBounds().Right), graph.GraphObjects.Max(o => o.GetBounds().Bottom) },
+                        new[] { negative.Right, negative.Bottom }, new FloatNear());
                 }
             });
         }
