@@ -65,8 +65,8 @@ namespace UPTData
             get
             {
                 // Either of the two class keys selects a communication board from the catalogue.
-                string[] classTypeRanges = { "CC_CBC", "CC_CBE" };
-                CatInfo c = new CatInfo("GR_SUP_SYS_COMP", classTypeRanges);
+                string[] catClasses = { "CC_CBC", "CC_CBE" };
+                CatInfo c = new CatInfo("GR_SUP_SYS_COMP", catClasses);
                 return c;
             }
         }

@@ -154,8 +154,8 @@ namespace UPTData
         {
             get
             {
-                string[] classTypeRanges = { "CC_ENC" };
-                CatInfo c = new CatInfo("GR_ENC", classTypeRanges);
+                string[] catClasses = { "CC_ENC" };
+                CatInfo c = new CatInfo("GR_ENC", catClasses);
                 return c;
             }
         }

@@ -66,15 +66,15 @@ namespace UPTData
             get
             {
                 // (1) Kataloggruppe
-                string VAR_INT = "GR_HFD";
+                string catGroup = "GR_HFD";
                 // (2) Kategorienamen
-                string[] Cat0 =
+                string[] catClasses =
                 {
             		"CC_HF_SMM_3DQ"
                 };
                 // (3) CatInfo
 
-                return new CatInfo( VAR_INT, Cat0 );
+                return new CatInfo( catGroup, catClasses );
             }
         }
 
@@ -238,16 +238,16 @@ namespace UPTData
             get
             {
                 // (1) Kataloggruppe
-                string VAR_INT = "GR_HFD";
+                string catGroup = "GR_HFD";
                 // (2) Kategorienamen
-                string[] Cat0 =
+                string[] catClasses =
                 {
             		"CC_HF_DM_3DQ"
                 };
                 // (3) CatInfo
 
 
-                return new CatInfo( VAR_INT, Cat0 );
+                return new CatInfo( catGroup, catClasses );
             }
         }
 

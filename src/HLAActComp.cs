@@ -70,10 +70,10 @@ namespace UPTData
         {
             get
             {
-                string[] classTypeRanges = { "CC_HLA_CYL" };
+                string[] catClasses = { "CC_HLA_CYL" };
                 // The cylinder shares the group key with the valve and is told apart only by its
                 // class key.
-                CatInfo c = new CatInfo("GR_HLA", classTypeRanges);
+                CatInfo c = new CatInfo("GR_HLA", catClasses);
                 return c;
             }
         }

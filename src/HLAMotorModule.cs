@@ -69,15 +69,15 @@ namespace UPTData
             get
             {
                 // (1) Kataloggruppe
-                string VAR_INT = "GR_ENABLE";
+                string catGroup = "GR_ENABLE";
                 // (2) Kategorienamen
-                string[] Cat0 =
+                string[] catClasses =
                 {
             		"CC_HLA_SMM_4DQ"
                 };
                 // (3) CatInfo
 
-                return new CatInfo( VAR_INT, Cat0 );
+                return new CatInfo( catGroup, catClasses );
             }
         }
 

@@ -130,8 +130,8 @@ namespace UPTData
         {
             get
             {
-                string[] classTypeRanges = { "CC_HLA_VAL" };
-                CatInfo c = new CatInfo("GR_HLA", classTypeRanges);
+                string[] catClasses = { "CC_HLA_VAL" };
+                CatInfo c = new CatInfo("GR_HLA", catClasses);
                 return c;
             }
         }

@@ -125,8 +125,8 @@ namespace UPTData
         {
             get
             {
-                string[] classTypeRanges = { "CC_MOT_NOENC" };
-                CatInfo c = new CatInfo("GR_MOT", classTypeRanges);
+                string[] catClasses = { "CC_MOT_NOENC" };
+                CatInfo c = new CatInfo("GR_MOT", catClasses);
                 return c;
             }
         }

@@ -67,9 +67,9 @@ namespace UPTData
             get
             {
                 // (1) Kataloggruppe
-                string SINUMERIK_NCU = "GR_SINUMERIK_NCU_I";
+                string catGroup = "GR_SINUMERIK_NCU_I";
                 // (2) Kategorienamen
-                string[] Cat0 =
+                string[] catClasses =
                 {
                     // 4-Cliq
                     "CC_CU_INT_4DQ",
@@ -77,7 +77,7 @@ namespace UPTData
                     "CC_CU_INT_6DQ"
                 };
                 // (3) CatInfo
-                return new CatInfo( SINUMERIK_NCU, Cat0 );
+                return new CatInfo( catGroup, catClasses );
             }
         }
 
@@ -170,15 +170,15 @@ namespace UPTData
             get
             {
                 // (1) Kataloggruppe
-                string SINUMERIK_NCU = "GR_SINUMERIK_NCU_I";
+                string catGroup = "GR_SINUMERIK_NCU_I";
                 // (2) Kategorienamen
-                string[] Cat0 =
+                string[] catClasses =
                 {
                     // 3-Cliq
                     "CC_PPU_3DQ",
                 };
                 // (3) CatInfo
-                return new CatInfo( SINUMERIK_NCU, Cat0 );
+                return new CatInfo( catGroup, catClasses );
             }
         }
 

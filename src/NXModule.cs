@@ -60,15 +60,15 @@ namespace UPTData
             get
             {
                 // (1) Kataloggruppe
-                string VAR_INT = "GR_SINUMERIK_NX";
+                string catGroup = "GR_SINUMERIK_NX";
                 // (2) Kategorienamen
-                string[] Cat0 =
+                string[] catClasses =
                 {
                     // 4-Cliq
                     "CC_CU_EXT_4DQ",
                 };
                 // (3) CatInfo
-                return new CatInfo( VAR_INT, Cat0 );
+                return new CatInfo( catGroup, catClasses );
             }
         }
 
@@ -171,9 +171,9 @@ namespace UPTData
             get
             {
                 // (1) Kataloggruppe
-                string VAR_INT = "GR_LM";
+                string catGroup = "GR_LM";
                 // (2) Kategorienamen
-                string[] Cat0 =
+                string[] catClasses =
                 {
                     // X200
             		"CC_LM_3DQ_X200",
@@ -184,7 +184,7 @@ namespace UPTData
             		"CC_EXT_LM_3DQ_X400"
                 };
                 // (3) CatInfo
-                return new CatInfo( VAR_INT, Cat0 );
+                return new CatInfo( catGroup, catClasses );
             }
         }
 
@@ -711,9 +711,9 @@ namespace UPTData
             get
             {
                 // (1) Kataloggruppe
-                string VAR_INT = "GR_MM";
+                string catGroup = "GR_MM";
                 // (2) Kategorienamen
-                string[] Cat0 =
+                string[] catClasses =
                 {
                     // X200
             		"CC_SMM_3DQ_X200",
@@ -722,7 +722,7 @@ namespace UPTData
                 };
                 // (3) CatInfo
 
-                return new CatInfo( VAR_INT, Cat0 );
+                return new CatInfo( catGroup, catClasses );
             }
         }
 

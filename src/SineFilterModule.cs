@@ -155,8 +155,8 @@ namespace UPTData
         {
             get
             {
-                string[] classTypeRanges = { "CC_HF_SFM" };
-                CatInfo c = new CatInfo("GR_HFD", classTypeRanges);
+                string[] catClasses = { "CC_HF_SFM" };
+                CatInfo c = new CatInfo("GR_HFD", catClasses);
                 return c;
             }
         }

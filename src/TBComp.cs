@@ -65,8 +65,8 @@ namespace UPTData
         {
             get
             {
-                string[] classTypeRanges = { "CC_TB" };
-                CatInfo c = new CatInfo("GR_SUP_SYS_COMP", classTypeRanges);
+                string[] catClasses = { "CC_TB" };
+                CatInfo c = new CatInfo("GR_SUP_SYS_COMP", catClasses);
                 return c;
             }
         }
