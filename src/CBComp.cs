@@ -66,8 +66,7 @@ namespace UPTData
             {
                 // Either of the two class keys selects a communication board from the catalogue.
                 string[] catClasses = { "CC_CBC", "CC_CBE" };
-                CatInfo c = new CatInfo("GR_SUP_SYS_COMP", catClasses);
-                return c;
+                return new CatInfo("GR_SUP_SYS_COMP", catClasses);
             }
         }
 

@@ -710,8 +710,7 @@ namespace UPTData
                             if (ParentSlave.GetComps().GetComps(CompNrs[i]).Count <= 1)
                                 continue;
                         }
-                        ushort orgCompNr = startNr;
-                        ushort compNr = this.ParentSlave.GetNextFreeCompNr(orgCompNr);
+                        ushort compNr = this.ParentSlave.GetNextFreeCompNr(startNr);
                         startNr = compNr;
                         if (this.CompNrs[i] == null || compNr != this.CompNrs[i])
                         {

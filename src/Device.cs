@@ -577,8 +577,7 @@ namespace UPTData
         {
             get
             {
-                string[] ret = new string[] { ItemText, DeviceClass, ParentTopo?.Name };
-                return ret;
+                return new string[] { ItemText, DeviceClass, ParentTopo?.Name };
             }
         }
 

@@ -155,8 +155,7 @@ namespace UPTData
             get
             {
                 string[] catClasses = { "CC_ENC" };
-                CatInfo c = new CatInfo("GR_ENC", catClasses);
-                return c;
+                return new CatInfo("GR_ENC", catClasses);
             }
         }
         #endregion

@@ -275,9 +275,8 @@ namespace UPTData
             _mms[1] = new HLAMotorModule();
             foreach (MotorModuleBase m in _mms)
             {
-                var m2 = (HLAMotorModule)m;
-                m2.Init();
-                m2.Device = this;
+                m.Init();
+                m.Device = this;
             }
             _sms = new SensorModule[2];
             _sms[0] = new SensorModule();

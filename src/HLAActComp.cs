@@ -73,8 +73,7 @@ namespace UPTData
                 string[] catClasses = { "CC_HLA_CYL" };
                 // The cylinder shares the group key with the valve and is told apart only by its
                 // class key.
-                CatInfo c = new CatInfo("GR_HLA", catClasses);
-                return c;
+                return new CatInfo("GR_HLA", catClasses);
             }
         }
         #endregion

@@ -131,8 +131,7 @@ namespace UPTData
             get
             {
                 string[] catClasses = { "CC_HLA_VAL" };
-                CatInfo c = new CatInfo("GR_HLA", catClasses);
-                return c;
+                return new CatInfo("GR_HLA", catClasses);
             }
         }
 

@@ -126,8 +126,7 @@ namespace UPTData
             get
             {
                 string[] catClasses = { "CC_MOT_NOENC" };
-                CatInfo c = new CatInfo("GR_MOT", catClasses);
-                return c;
+                return new CatInfo("GR_MOT", catClasses);
             }
         }
 

@@ -156,8 +156,7 @@ namespace UPTData
             get
             {
                 string[] catClasses = { "CC_HF_SFM" };
-                CatInfo c = new CatInfo("GR_HFD", catClasses);
-                return c;
+                return new CatInfo("GR_HFD", catClasses);
             }
         }
         #endregion

@@ -66,8 +66,7 @@ namespace UPTData
             get
             {
                 string[] catClasses = { "CC_TB" };
-                CatInfo c = new CatInfo("GR_SUP_SYS_COMP", catClasses);
-                return c;
+                return new CatInfo("GR_SUP_SYS_COMP", catClasses);
             }
         }
 
