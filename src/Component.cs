@@ -82,7 +82,7 @@ namespace UPTData
 		private Device _device;
 		private bool _itemVisible = true;
 		private int _wiringOrderIdx;
-		protected ushort jb;
+		protected ushort _compCliqCount;
 		[NonSerialized]
 		private bool _blink;
 		/// <summary>
@@ -371,8 +371,8 @@ namespace UPTData
         [field: NonSerialized]
         public virtual ushort CliqCount
         {
-            get { return this.jb; }
-            set { this.jb = value; }
+            get { return this._compCliqCount; }
+            set { this._compCliqCount = value; }
         }
 
         [XmlIgnore, Browsable(false)]

@@ -94,7 +94,7 @@ namespace UPTData
         {
             _valideDOTypes.Add( DOTYPE.MotorModule ); // 11
             // The stored cliq count is what CliqCount returns for this module.
-            jb = cliqCount;
+            _compCliqCount = cliqCount;
         }
         /// <summary>
         /// Imagekeys für Bilder

@@ -342,7 +342,7 @@ namespace UPTData
 		/// Cliqcount
 		/// </summary>
 		[Browsable(false), XmlIgnore]
-		public override ushort CliqCount { get { return jb; } }
+		public override ushort CliqCount { get { return _compCliqCount; } }
 
         #region IADMComponent
 
@@ -743,7 +743,7 @@ namespace UPTData
             _valideDOTypes.Add( DOTYPE.MotorModule ); // 11
             
 			// The constructor argument becomes the value CliqCount returns; 3 by default.
-			jb = cliqCount;
+			_compCliqCount = cliqCount;
         }
         /// <summary>
         /// Imagekeys für Bilder
