@@ -832,7 +832,7 @@ namespace UPTData
                     }
                     else if (curComp is SensorModule)
                     {
-                        ComponentList gc_tmp = new ComponentList();
+                        ComponentList devComps = new ComponentList();
                         SensorModule sm = curComp as SensorModule;
                         EncoderComp enc = sm.Enc;
                         MotorComp mot = null;
@@ -843,10 +843,10 @@ namespace UPTData
                                 mot = compList.Find(c => ((c is MotorComp) && (c.DeviceName == enc.DeviceName))) as MotorComp;
                         }
                         if (mm != null)
-                            gc_tmp.Add(mm);
-                        gc_tmp.Add(sm);
-                        gc_tmp.Add(enc);
-                        if (mot != null) gc_tmp.Add(mot);
+                            devComps.Add(mm);
+                        devComps.Add(sm);
+                        devComps.Add(enc);
+                        if (mot != null) devComps.Add(mot);
 
                         if (sm.Device != null) break;
 
@@ -856,7 +856,7 @@ namespace UPTData
                             if ((mm.DeviceName != null) && (mm.ClassDeviceType == mm.CompType))
                             {
                                 // A motor module of its own stays out of the sensor's device.
-                                gc_tmp.Remove(mm);
+                                devComps.Remove(mm);
                                 mm = null;
                             }
                             else
@@ -882,7 +882,7 @@ namespace UPTData
                             (dev as SMI).SM.Mot = mot;
                         }
                         if (dev is S120M) (dev as S120M).MM = mm;
-                        foreach (Component gc in gc_tmp.FindAll(gci => gci != null))
+                        foreach (Component gc in devComps.FindAll(gci => gci != null))
                         {
                             gc.DeviceName = null;
                             if (dev != null)

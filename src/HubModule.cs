@@ -117,45 +117,45 @@ namespace UPTData
     /// </summary>
     public override Component ConvertToArcRepresentation()
     {
-      HubPart[] hps = GetHubParts();
-      HubPart array1Part = hps[0];
-      HubPart array2Part = hps[1];
+      HubPart[] parts = GetHubParts();
+      HubPart part1 = parts[0];
+      HubPart part2 = parts[1];
       uint upIndex = GetUpLinkIndex();
 
-      // array 1
-      array1Part.Cliqs.Add(Cliqs[0]);      // cliq 0 of comp1, cliq 0 of comp2
-      array1Part.Cliqs.Add(Cliqs[1]);      // cliq 1 of comp1, cliq 1 of comp2
-      array1Part.Cliqs.Add(Cliqs[5]);      // cliq 2 of comp1, cliq 5 of comp2
+      // part 1
+      part1.Cliqs.Add(Cliqs[0]);      // cliq 0 of comp1, cliq 0 of comp2
+      part1.Cliqs.Add(Cliqs[1]);      // cliq 1 of comp1, cliq 1 of comp2
+      part1.Cliqs.Add(Cliqs[5]);      // cliq 2 of comp1, cliq 5 of comp2
       // A new cliq 3 on part 1 is the link to part 2.
-      array1Part.Cliqs.Add(new Cliq(3)); // cliq 3 to switch pin
+      part1.Cliqs.Add(new Cliq(3)); // cliq 3 to switch pin
 
       // Renumbering gives each part the consecutive indexes 0 to 3.
-      for (int i = 0; i < array1Part.Cliqs.Count; i++)
-        array1Part.Cliqs[i].Index = (uint)i;
+      for (int i = 0; i < part1.Cliqs.Count; i++)
+        part1.Cliqs[i].Index = (uint)i;
 
-      // array 2
-      array2Part.Cliqs.Add(new Cliq(0));      // um DQ code in GetDQCode() zu provozieren
-      array2Part.Cliqs.Add(Cliqs[4]);      // cliq 4 of comp2, cliq 4 of comp1
-      array2Part.Cliqs.Add(Cliqs[3]);      // cliq 3 of comp2, cliq 3 of comp1
-      array2Part.Cliqs.Add(Cliqs[2]);      // cliq 2 of comp2, cliq 2 of comp1
+      // part 2
+      part2.Cliqs.Add(new Cliq(0));      // um DQ code in GetDQCode() zu provozieren
+      part2.Cliqs.Add(Cliqs[4]);      // cliq 4 of comp2, cliq 4 of comp1
+      part2.Cliqs.Add(Cliqs[3]);      // cliq 3 of comp2, cliq 3 of comp1
+      part2.Cliqs.Add(Cliqs[2]);      // cliq 2 of comp2, cliq 2 of comp1
 
-      for (int i = 0; i < array2Part.Cliqs.Count; i++)
-        array2Part.Cliqs[i].Index = (uint)i;
+      for (int i = 0; i < part2.Cliqs.Count; i++)
+        part2.Cliqs[i].Index = (uint)i;
 
       if (upIndex >= 2 && upIndex <= 4)
       {
-        // change upIndex for array1
-        array1Part.SetUpLinkIndex(3);
-        array2Part.Cliqs[0].Comp = array1Part;
-        ParentConn.Comp = array2Part;
-        return array2Part;
+        // change upIndex for part 1
+        part1.SetUpLinkIndex(3);
+        part2.Cliqs[0].Comp = part1;
+        ParentConn.Comp = part2;
+        return part2;
       }
       else
       {
-        array2Part.SetUpLinkIndex(0);
-        array1Part.Cliqs[3].Comp = array2Part;
-        ParentConn.Comp = array1Part;
-        return array1Part;
+        part2.SetUpLinkIndex(0);
+        part1.Cliqs[3].Comp = part2;
+        ParentConn.Comp = part1;
+        return part1;
       }
     }
 
@@ -166,23 +166,23 @@ namespace UPTData
     /// </summary>
     public HubPart[] GetHubParts()
     {
-      HubPart array1 = new HubPart();
-      HubPart array2 = new HubPart();
-      array1.Name = array2.Name = Name;
-      if (array2.Name.Length > 44)
-        array2.Name = array2.Name.Remove(43);
-      array2.Name += "_Part2";
-      array1.Mlfb = array2.Mlfb = Mlfb;
-      array1.OemId = array2.OemId = OemId;
-      array1.BMK = array2.BMK = BMK;
-      array1.CompNr = CompNr;
-      array1.Index = 1;
-      array1.Device = Device;
-      array2.CompNr = CompNr2;
-      array2.Index = 2;
-      array2.Device = Device;
+      HubPart part1 = new HubPart();
+      HubPart part2 = new HubPart();
+      part1.Name = part2.Name = Name;
+      if (part2.Name.Length > 44)
+        part2.Name = part2.Name.Remove(43);
+      part2.Name += "_Part2";
+      part1.Mlfb = part2.Mlfb = Mlfb;
+      part1.OemId = part2.OemId = OemId;
+      part1.BMK = part2.BMK = BMK;
+      part1.CompNr = CompNr;
+      part1.Index = 1;
+      part1.Device = Device;
+      part2.CompNr = CompNr2;
+      part2.Index = 2;
+      part2.Device = Device;
 
-      return new HubPart[] { array1, array2 };
+      return new HubPart[] { part1, part2 };
     }
 
     /// <summary>
@@ -316,11 +316,11 @@ namespace UPTData
     {
       get
       {
-        DataGridViewCellStyle[] celStyles = base.CellStyles;
+        DataGridViewCellStyle[] cellStyles = base.CellStyles;
         // There is no length check here, so the base arrays must have at least seven entries.
         if ((_shapeMask & 0x00000010) != 0x00000010) // complex shape
-          celStyles[6].BackColor = UPRes.UPColors.BackNormal;
-        return celStyles;
+          cellStyles[6].BackColor = UPRes.UPColors.BackNormal;
+        return cellStyles;
       }
     }
 

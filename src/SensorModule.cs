@@ -411,7 +411,7 @@ namespace UPTData
     {
       get
       {
-        DataGridViewCellStyle[] celStyles = base.CellStyles;
+        DataGridViewCellStyle[] cellStyles = base.CellStyles;
         if ((_shapeMask & 0x00000010) == 0x00000010) // simple shape
         {
           // The cell is read-only when a reference library is not in edit mode or the topology is
@@ -420,15 +420,15 @@ namespace UPTData
           if (ParentObject is TopoDOVar && (ParentObject as TopoDOVar).ParentLib.ParentHandler.IsRef && !(ParentObject as TopoDOVar).ParentLib.ParentHandler.RefLoader.EditMode)
             isReadOnly = true;
           // The length check keeps a shorter style array from the base class from throwing.
-          if (celStyles != null && celStyles.Length > 6)
-            celStyles[6].BackColor = isReadOnly ? UPRes.UPColors.BackReadOnly : UPRes.UPColors.BackNormal;
+          if (cellStyles != null && cellStyles.Length > 6)
+            cellStyles[6].BackColor = isReadOnly ? UPRes.UPColors.BackReadOnly : UPRes.UPColors.BackNormal;
         }
         else
         {
-          if (celStyles != null && celStyles.Length > 13)
-            celStyles[13].BackColor = UPRes.UPColors.BackNormal;
+          if (cellStyles != null && cellStyles.Length > 13)
+            cellStyles[13].BackColor = UPRes.UPColors.BackNormal;
         }
-        return celStyles;
+        return cellStyles;
       }
     }
 
