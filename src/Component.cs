@@ -975,7 +975,7 @@ namespace UPTData
         {
             get
             {
-                if(((int)this._shapeMask & 16) == 16)
+                if((this._shapeMask & TopoObject.SHAPEMASKS.TYPE) == TopoObject.SHAPEMASKS.TYPE)
                 {
                     string deviceImageKey = this.Device != null ? this.Device.GetImageKey() : null;
                     return new object[] { deviceImageKey != null ? Images.ResourceManager.GetObject(deviceImageKey) as Image : null, Images.ResourceManager.GetObject(this.GetImageKey()) as Image, this.CompClass, this.Name, this.CompNr, null, null, this.Desc, this.ParentTopo != null };
@@ -996,7 +996,7 @@ namespace UPTData
             get
             {
                 DataGridViewCellStyle[] styles = base.CellStyles;
-                if(((int)this._shapeMask & 16) == 16)
+                if((this._shapeMask & TopoObject.SHAPEMASKS.TYPE) == TopoObject.SHAPEMASKS.TYPE)
                 {
                     bool readOnly = this.ParentTopo != null && ((this.ParentTopo.ParentLib != null && this.ParentTopo.VarHandler != null && this.ParentTopo.VarHandler.IsRef && !this.ParentTopo.VarHandler.RefLoader.EditMode) || this.ParentTopo.ReadOnly);
                     if(this.ParentObject is TopoDOVar && (this.ParentObject as TopoDOVar).ParentLib.ParentHandler.IsRef && !(this.ParentObject as TopoDOVar).ParentLib.ParentHandler.RefLoader.EditMode)
@@ -1045,7 +1045,7 @@ namespace UPTData
                 {
                     return base.CellReadOnlyStates;
                 }
-                if(((int)this._shapeMask & 16) == 16)
+                if((this._shapeMask & TopoObject.SHAPEMASKS.TYPE) == TopoObject.SHAPEMASKS.TYPE)
                 {
                     return new bool[] { true, true, true, false, false, true, true, false, true };
                 }
@@ -1059,7 +1059,7 @@ namespace UPTData
             get
             {
                 List<object> items = new List<object>();
-                if(((int)this._shapeMask & 16) == 16)
+                if((this._shapeMask & TopoObject.SHAPEMASKS.TYPE) == TopoObject.SHAPEMASKS.TYPE)
                 {
                     if(this is IDOVarComp)
                     {
@@ -1076,7 +1076,7 @@ namespace UPTData
         {
             get
             {
-                if(((int)this._shapeMask & 16) != 16 && this.ParentBus != null && this.ParentBus.ParentTopo != null)
+                if((this._shapeMask & TopoObject.SHAPEMASKS.TYPE) != TopoObject.SHAPEMASKS.TYPE && this.ParentBus != null && this.ParentBus.ParentTopo != null)
                 {
                     return this.ParentBus.ParentTopo.Name;
                 }

@@ -98,7 +98,7 @@ namespace UPTData
                     // read-only shapes keep the base values.
                     if ((_shapeMask & UpShapeMask.ReadOnly) != UpShapeMask.ReadOnly)
                     {
-                        o[8] = DOState;
+                        o[(int)CELLS.DOSTATE] = DOState;
                         if (DOVar != null)
                         {
                             o[9] = DOVar.Name;

@@ -284,7 +284,7 @@ namespace UPTData
                 // Only the external layout shows the state, in column 7; internal rows keep the
                 // base cells.
                 if ( ( _shapeMask & Device.SHPATTR.InternalComp ) != Device.SHPATTR.InternalComp )
-                    result[7] = CompState;
+                    result[(int)CELLS.COMPSTATE] = CompState;
                 return result;
             }
         }
@@ -301,7 +301,7 @@ namespace UPTData
                 {
                     // The check of at least 8 makes writing to index 7 in range.
                     if ( result != null && result.Length >= 8 )
-                        result[7].BackColor = UPColors.BackNormal;
+                        result[(int)CELLS.COMPSTATE].BackColor = UPColors.BackNormal;
                 }
                 return result;
             }
@@ -318,7 +318,7 @@ namespace UPTData
                 if ( ( _shapeMask & Device.SHPATTR.InternalComp ) != Device.SHPATTR.InternalComp )
                 {
                     if ( result != null && result.Length >= 8 )
-                        result[7] = false;
+                        result[(int)CELLS.COMPSTATE] = false;
                 }
                 return result;
             }

@@ -298,7 +298,7 @@ namespace UPTData
       get
       {
         object[] celObjs = base.CellObjects;
-        if ((_shapeMask & 0x00000010) != 0x00000010) // complex shape
+        if ((_shapeMask & TopoObject.SHAPEMASKS.TYPE) != TopoObject.SHAPEMASKS.TYPE) // complex shape
           celObjs[6] = CompNr2;
         else
         {
@@ -318,7 +318,7 @@ namespace UPTData
       {
         DataGridViewCellStyle[] cellStyles = base.CellStyles;
         // There is no length check here, so the base arrays must have at least seven entries.
-        if ((_shapeMask & 0x00000010) != 0x00000010) // complex shape
+        if ((_shapeMask & TopoObject.SHAPEMASKS.TYPE) != TopoObject.SHAPEMASKS.TYPE) // complex shape
           cellStyles[6].BackColor = UPRes.UPColors.BackNormal;
         return cellStyles;
       }
@@ -331,7 +331,7 @@ namespace UPTData
       get
       {
         bool[] rStates = base.CellReadOnlyStates;
-        if ((_shapeMask & 0x00000010) != 0x00000010) // complex shape
+        if ((_shapeMask & TopoObject.SHAPEMASKS.TYPE) != TopoObject.SHAPEMASKS.TYPE) // complex shape
           rStates[6] = false;
         return rStates;
       }

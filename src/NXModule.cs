@@ -250,9 +250,9 @@ namespace UPTData
                 // Internal components show the state in column 5 and others in column 7, so this
                 // index must match the base column layout for each shape.
                 if ( ( _shapeMask & Device.SHPATTR.InternalComp ) == Device.SHPATTR.InternalComp )
-                    result[5] = CompState;
+                    result[(int)CELLSTY.COMPSTATE] = CompState;
                 else
-                    result[7] = CompState;
+                    result[(int)CELLS.COMPSTATE] = CompState;
 
                 return result;
             }
@@ -271,13 +271,13 @@ namespace UPTData
                     // The length check does not cover index 5 when the length is exactly 5; it
                     // relies on the base returning a longer array.
                     if ( result != null && result.Length >= 5 )
-                        result[5].BackColor = UPColors.BackNormal;
+                        result[(int)CELLSTY.COMPSTATE].BackColor = UPColors.BackNormal;
                 }
                 else
                 {
                     // Column 7 is marked editable so the state can be changed in the table.
                     if ( result != null && result.Length >= 8 )
-                        result[7].BackColor = UPColors.BackNormal;
+                        result[(int)CELLS.COMPSTATE].BackColor = UPColors.BackNormal;
                 }
                 return result;
             }
@@ -296,12 +296,12 @@ namespace UPTData
                 if ( ( _shapeMask & Device.SHPATTR.InternalComp ) == Device.SHPATTR.InternalComp )
                 {
                     if ( result != null && result.Length >= 5 )
-                        result[5] = false;
+                        result[(int)CELLSTY.COMPSTATE] = false;
                 }
                 else
                 {
                     if ( result != null && result.Length >= 7 )
-                        result[7] = false;
+                        result[(int)CELLS.COMPSTATE] = false;
                 }
                 return result;
             }
@@ -415,10 +415,10 @@ namespace UPTData
                 // Internal modules only show the state. External ones also fill the ADM columns 14
                 // to 21, which stay null when no ADM entry is set.
                 if ( ( _shapeMask & Device.SHPATTR.InternalComp ) == Device.SHPATTR.InternalComp )
-                    result[5] = CompState;
+                    result[(int)CELLSTY.COMPSTATE] = CompState;
                 else
                 {
-                    result[7] = CompState;
+                    result[(int)CELLS.COMPSTATE] = CompState;
                     result[14] = ADMCtrlEntry != null ? ADMCtrlEntry.AxIdent : null;
                     result[15] = ADMCtrlEntry != null ? ADMCtrlEntry.AxName : null;
                     // The nullable cast is needed so that both branches of the conditional share a
@@ -456,12 +456,12 @@ namespace UPTData
                         readOnly = true;
 
                     if ( result != null && result.Length >= 5 )
-                        result[5].BackColor = readOnly ? UPColors.BackReadOnly : UPColors.BackNormal;
+                        result[(int)CELLSTY.COMPSTATE].BackColor = readOnly ? UPColors.BackReadOnly : UPColors.BackNormal;
                 }
                 else
                 {
                     if ( result != null && result.Length >= 8 )
-                        result[7].BackColor = UPColors.BackNormal;
+                        result[(int)CELLS.COMPSTATE].BackColor = UPColors.BackNormal;
                 }
 
                 return result;
@@ -479,12 +479,12 @@ namespace UPTData
                 if ( ( _shapeMask & Device.SHPATTR.InternalComp ) == Device.SHPATTR.InternalComp )
                 {
                     if ( result != null && result.Length >= 5 )
-                        result[5] = false;
+                        result[(int)CELLSTY.COMPSTATE] = false;
                 }
                 else
                 {
                     if ( result != null && result.Length >= 7 )
-                        result[7] = false;
+                        result[(int)CELLS.COMPSTATE] = false;
                 }
 
                 return result;

@@ -384,7 +384,7 @@ namespace UPTData
 
         // Bit 0x10 of the shape mask selects the simple layout. That layout shows SmNr in column
         // 6, while the full layout uses columns 13 to 21.
-        if ((_shapeMask & 0x00000010) == 0x00000010) // simple shape
+        if ((_shapeMask & TopoObject.SHAPEMASKS.TYPE) == TopoObject.SHAPEMASKS.TYPE) // simple shape
         {
           celObjs[6 ] = SmNr;          
         }
@@ -412,7 +412,7 @@ namespace UPTData
       get
       {
         DataGridViewCellStyle[] cellStyles = base.CellStyles;
-        if ((_shapeMask & 0x00000010) == 0x00000010) // simple shape
+        if ((_shapeMask & TopoObject.SHAPEMASKS.TYPE) == TopoObject.SHAPEMASKS.TYPE) // simple shape
         {
           // The cell is read-only when a reference library is not in edit mode or the topology is
           // read-only.
@@ -439,7 +439,7 @@ namespace UPTData
       get
       {
         bool[] rStates = base.CellReadOnlyStates;
-        if ((_shapeMask & 0x00000010) == 0x00000010) // simple shape
+        if ((_shapeMask & TopoObject.SHAPEMASKS.TYPE) == TopoObject.SHAPEMASKS.TYPE) // simple shape
         {
           if (rStates != null && rStates.Length > 6) rStates[6] = false;
         }
