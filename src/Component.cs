@@ -476,7 +476,7 @@ namespace UPTData
 
 		public virtual void CorrectCliqs()
 		{
-			int maxCliqCount = (int)this.CliqCount;
+			int maxCliqCount = this.CliqCount;
 			this.Cliqs.Sort();
 			
 			// remove bad cliqs, not exisiting for this module or empty dummys
@@ -587,7 +587,7 @@ namespace UPTData
         #region creation methods
         public static Component CreateInstaceOfCompType(ushort? classType, ushort? compType, ushort cliqCount)
         {
-            return Component.CreateInstance(getDeviceTypeOfCompType((compType == null || (int)compType == 0) ? classType : compType), cliqCount);
+            return Component.CreateInstance(getDeviceTypeOfCompType((compType == null || compType == 0) ? classType : compType), cliqCount);
         }
 
         public static Component CreateInstance(Type t, ushort cliqCount)
@@ -784,7 +784,7 @@ namespace UPTData
 
                     if(this.ParentTopo != null && !doVar.HasData && !this.ParentTopo.VarHandler.IsRef)
                     {
-                        this.ParentTopo.LoadDefaultDOData(doVar, ((DOComp)this).ParentSlave);
+                        this.ParentTopo.LoadDefaultDOData(doVar, this.ParentSlave);
                     }
                 }
 

@@ -101,7 +101,7 @@ namespace UPTData
             {
                 // Counts down from 199 by the link's position from the end of the parent's list,
                 // e.g. 4 cliqs and index 1 give 199 - (3 - 1) = 197.
-                result = (ushort)((long)199 - (ParentComp.Cliqs.Count -1 - (long) ParentConn.Index)); 
+                result = (ushort)(199 - (ParentComp.Cliqs.Count -1 - ParentConn.Index)); 
             }
             return result;
         }
@@ -118,7 +118,7 @@ namespace UPTData
 
             if (ParentComp is ControlUnit)
             {
-                result = (ushort)(60);
+                result = 60;
                 // Walks the list from the end and starts at 60; each CuLink before this one lowers
                 // the number by one, so the last link gets 60.
                 for (int i = ParentComp.Cliqs.Count - 1; i >= 0; i--)
@@ -154,7 +154,7 @@ namespace UPTData
             {
                 // A number still at its default is locked, so the user does not edit a value that
                 // is derived from the position.
-                if ((int?)CompNr == GetDefaultCompNr())
+                if (CompNr == GetDefaultCompNr())
                 {
                     attributes.IsReadOnly = true;
                 }
@@ -237,7 +237,7 @@ namespace UPTData
                             s[3].BackColor = s[4].BackColor = UPColors.BackReadOnly;
                             // Cell 5 stays grey as long as the component number equals its
                             // default, matching the read-only flag below.
-                            s[5].BackColor = ((int?)CompNr == GetDefaultCompNr()) ? UPColors.BackReadOnly : UPColors.BackNormal;
+                            s[5].BackColor = (CompNr == GetDefaultCompNr()) ? UPColors.BackReadOnly : UPColors.BackNormal;
                         }
                     }
                 }
@@ -263,7 +263,7 @@ namespace UPTData
                         r[3] = r[4] = true;
                         // The number becomes editable only once it differs from the default
                         // computed from the position.
-                        r[5] = ((int?)CompNr == GetDefaultCompNr());
+                        r[5] = (CompNr == GetDefaultCompNr());
                     }
                 }
                 return r;

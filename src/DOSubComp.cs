@@ -129,11 +129,9 @@ namespace UPTData
                         // Needs at least ten styles, because indices 7 to 9 are written.
                         if (s != null && s.Length >= 10)
                         {
-                            DataGridViewCellStyle backRo;
-                            backRo = s[7];
                             // Cells 7, 8 and 9 get the read-only background, since the drive
                             // variable columns cannot be edited here.
-                            s[8].BackColor = s[9].BackColor = backRo.BackColor = UPRes.UPColors.BackReadOnly;
+                            s[8].BackColor = s[9].BackColor = s[7].BackColor = UPRes.UPColors.BackReadOnly;
                         }
                     }
                 return s;
