@@ -568,7 +568,7 @@ namespace UPTData
             }
 
             string name = this.Name;
-			int nr2 = 1;
+			int suffixNr = 1;
             string pattern = @"(?<name>.*)_(?<num>[0-9]{2,})$";
             Match res = Regex.Match(this.Name, pattern);
             if (res.Success)
@@ -576,9 +576,9 @@ namespace UPTData
                 name = res.Groups["name"].Value;
                 
             }
-			while(compList.Any(c => c != this && c.Name == this.Name) && nr2 < int.MaxValue)
+			while(compList.Any(c => c != this && c.Name == this.Name) && suffixNr < int.MaxValue)
 			{                
-				this.Name = name + string.Format("_{0:00}", nr2++);
+				this.Name = name + string.Format("_{0:00}", suffixNr++);
                 SetModified();
 			}
 		}

@@ -587,9 +587,9 @@ namespace UPTData
         {
             get
             {
-                List<string> ss = new List<string>();
-                GetInternalComps().ForEach(c => ss.Add(c.Name));
-                return StringsUPT.Comps + ": " + String.Join("; ", ss);
+                List<string> compNames = new List<string>();
+                GetInternalComps().ForEach(c => compNames.Add(c.Name));
+                return StringsUPT.Comps + ": " + String.Join("; ", compNames);
             }
         }
         private bool _itemVisible = true;
@@ -656,10 +656,10 @@ namespace UPTData
         {
             get
             {
-                ComponentList cl = new ComponentList();
+                ComponentList motors = new ComponentList();
                 foreach (MotorModule mm in _mms)
-                    cl.Add(mm.Mot);
-                return cl;
+                    motors.Add(mm.Mot);
+                return motors;
             }
         }
 

@@ -528,9 +528,9 @@ namespace UPTData
                 {
                     MotorModule mm = comp as MotorModule;
                     bool smiExists = false;
-                    foreach (Component smmi in this.GetDOComps(mm.DOVar))
+                    foreach (Component doComp in this.GetDOComps(mm.DOVar))
                     {
-                        if ((smmi is SensorModule) && (((SensorModule)smmi).SmNr == 1))
+                        if ((doComp is SensorModule) && (((SensorModule)doComp).SmNr == 1))
                         {
                             smiExists = true;
                         }
