@@ -237,7 +237,7 @@ namespace UPTData
                             s[3].BackColor = s[4].BackColor = UPColors.BackReadOnly;
                             // Cell 5 stays grey as long as the component number equals its
                             // default, matching the read-only flag below.
-                            s[5].BackColor = (CompNr == GetDefaultCompNr()) ? UPColors.BackReadOnly : UPColors.BackNormal;
+                            s[(int)CELLS.CNR].BackColor = (CompNr == GetDefaultCompNr()) ? UPColors.BackReadOnly : UPColors.BackNormal;
                         }
                     }
                 }
@@ -263,7 +263,7 @@ namespace UPTData
                         r[3] = r[4] = true;
                         // The number becomes editable only once it differs from the default
                         // computed from the position.
-                        r[5] = (CompNr == GetDefaultCompNr());
+                        r[(int)CELLS.CNR] = (CompNr == GetDefaultCompNr());
                     }
                 }
                 return r;
