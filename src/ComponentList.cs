@@ -234,7 +234,7 @@ namespace UPTData
                 if (y.CompNr == null)
                     return 1;
                 // Components without a number sort before all numbered ones.
-                return (int)((int?)x.CompNr - (int?)y.CompNr);
+                return (int)(x.CompNr - y.CompNr);
             }
         }
     }
