@@ -67,9 +67,9 @@ namespace UPTData
                     if (attribute.GetType().Equals(typeof(UpPropertyEnumAllowedValsAttribute)))
                     {
                         List<object> vals = new List<object>();
-                        foreach (UTZVERS enumx in Enum.GetValues(typeof(UTZVERS)))
+                        foreach (UTZVERS utzVersion in Enum.GetValues(typeof(UTZVERS)))
                         {
-                            vals.Add(enumx);
+                            vals.Add(utzVersion);
                         }
                         (attribute as UpPropertyEnumAllowedValsAttribute).AllowedVals = vals.ToArray();
                     }
