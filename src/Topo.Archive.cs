@@ -28,12 +28,12 @@ namespace UPTData
             uint busAddress, Version sinamicsVer, StreamWriter swManipuJob, string pdView,
             Dictionary<string, string> usedPDFiles)
         { 
-            string pdfFile = getPDFile(cuVar.DOType, sinamicsVer, pdView);
-            uint pDvers = 0;
-            string pdNAme = string.Empty;
-            if (pdfFile != null && getPDInfo(pdfFile, out pDvers, out pdNAme, usedPDFiles))
+            string pdFile = getPDFile(cuVar.DOType, sinamicsVer, pdView);
+            uint pdVersion = 0;
+            string pdFileKey = string.Empty;
+            if (pdFile != null && getPDInfo(pdFile, out pdVersion, out pdFileKey, usedPDFiles))
             {
-                ASCIIPsDocument psDoc = new ASCIIPsDocument(pDvers, pdNAme);
+                ASCIIPsDocument psDoc = new ASCIIPsDocument(pdVersion, pdFileKey);
                 ASCIIParameter para = new ASCIIParameter(579, 0, 25);
                 para.ReadOnly = true;
                 psDoc.SetParameter(para);
@@ -43,7 +43,7 @@ namespace UPTData
                 // holds 17 entries, otherwise 25. Slots 0..7 are reserved for module object
                 // numbers, slot 6 for the control unit, slot 8 is a separator and drive objects
                 // start at slot 9.
-                ushort[] arr = new ushort[pDvers < 4400000 ? 17 : 25];
+                ushort[] arr = new ushort[pdVersion < 4400000 ? 17 : 25];
                 // Slots 0..7 are preset to 0xFF, which marks them as free. The loop below only
                 // fills a slot that still holds 0xFF, so without this preset no module or control
                 // unit would ever be entered.
@@ -321,11 +321,11 @@ namespace UPTData
                 else if (si is EncoderComp)
                 {
                     MotorComp mot = null;
-                    SensorModule mdoule = null;
+                    SensorModule sensorModule = null;
 
                     if (si.ParentComp is SensorModule)
                     {
-                        mdoule = si.ParentComp as SensorModule;
+                        sensorModule = si.ParentComp as SensorModule;
 
                         if (si.Device is SMI)
                         {
@@ -359,10 +359,10 @@ namespace UPTData
                     else if (si.Device is MotEnc)
                     {
                         mot = (si.Device as MotEnc).Mot;
-                        mdoule = si.ParentSlave.GetDOComps((si as DOSubComp).DOVar).Find(c =>
+                        sensorModule = si.ParentSlave.GetDOComps((si as DOSubComp).DOVar).Find(c =>
                             c is SensorModule && (c as SensorModule).Enc == null && ((c as SensorModule).SmNr == 1)) as SensorModule;
                     }
-                    el.AnalogChilds.Add(mdoule == null ?  new CompChild(0, 0) : new CompChild(mdoule.CompNr.Value, 1));
+                    el.AnalogChilds.Add(sensorModule == null ?  new CompChild(0, 0) : new CompChild(sensorModule.CompNr.Value, 1));
                     el.MechChilds.Add(mot == null ? new CompChild(0, 0) : new CompChild(mot.CompNr.Value, 1));
 
                 }

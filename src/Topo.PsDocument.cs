@@ -30,12 +30,12 @@ namespace UPTData
         {
             string pdFile;
             uint pdVersion = uint.MaxValue;
-            string pdView1 = string.Empty;
+            string pdFileKey = string.Empty;
 
             // When no version is given, the PD lookup is skipped entirely. The document is then
-            // built with pdVersion uint.MaxValue and an empty view, so every "pdVersion <" check
+            // built with pdVersion uint.MaxValue and an empty PD file key, so every "pdVersion <" check
             // below is false.
-            if (sinamicsVer != null && ((pdFile = getPDFile(doVar.DOType, sinamicsVer, pdView)) == null || !getPDInfo(pdFile, out pdVersion, out pdView1, usedPDFiles)))
+            if (sinamicsVer != null && ((pdFile = getPDFile(doVar.DOType, sinamicsVer, pdView)) == null || !getPDInfo(pdFile, out pdVersion, out pdFileKey, usedPDFiles)))
             {
                 _msg.ExceptionHandler(StringsUPT.PdFileMissingFormat(Enum.GetName(typeof(DOTYPE), doVar.DOType)));
                 return null;
@@ -43,13 +43,13 @@ namespace UPTData
 
             #region 101-108
 
-            ASCIIPsDocument psDoc = new ASCIIPsDocument(pdVersion, pdView1);
+            ASCIIPsDocument psDoc = new ASCIIPsDocument(pdVersion, pdFileKey);
             if (doVar.DOType <= DOTYPE.MASTER && doVar.DOType >= DOTYPE.LM)
             {
-                ASCIIParameter p95 = new ASCIIParameter(101);
-                ASCIIParameter p111 = new ASCIIParameter(107);
-                ASCIIParameter p103 = new ASCIIParameter(108);
-                ASCIIParameter p705 = new ASCIIParameter(7859);
+                ASCIIParameter p101 = new ASCIIParameter(101);
+                ASCIIParameter p107 = new ASCIIParameter(107);
+                ASCIIParameter p108 = new ASCIIParameter(108);
+                ASCIIParameter p7859 = new ASCIIParameter(7859);
 
                 ASCIIParameter pTop = new ASCIIParameter(579, 0U, 25U);
                 pTop.ReadOnly = true;
@@ -66,30 +66,30 @@ namespace UPTData
                 {
                     // A missing DONr becomes 0. The value is truncated to 16 bits before it is
                     // widened to uint.
-                    p95.SetUInt((uint)i, (uint)(ushort)(i < allVars.Count ? allVars[i].DONr ?? 0 : 0));
-                    p111.SetUInt((uint)i, (i < allVars.Count ? (ushort)allVars[i].DOType : (uint)0));
-                    p103.SetUInt((uint)i, (uint)0);
+                    p101.SetUInt((uint)i, (uint)(ushort)(i < allVars.Count ? allVars[i].DONr ?? 0 : 0));
+                    p107.SetUInt((uint)i, (i < allVars.Count ? (ushort)allVars[i].DOType : (uint)0));
+                    p108.SetUInt((uint)i, (uint)0);
                     if (i < allVars.Count && allVars[i].DataList != null && allVars[i].DataList.Count > 0)
                     {
-                        // p103 is first set to 0 for every slot. It is overwritten only when the
+                        // p108 is first set to 0 for every slot. It is overwritten only when the
                         // object's data list carries a non-null entry 108, so slots without one
                         // stay 0.
                         Data dataCpuType = allVars[i].DataList.GetData(108);
                         if (dataCpuType != null && dataCpuType.Value != null)
-                            p103.SetString((uint)i, dataCpuType.Value);
+                            p108.SetString((uint)i, dataCpuType.Value);
                     }
                     if (i < allVars.Count && allVars[i].DOType == DOTYPE.AIF)
                     {
                         // An AIF object linked to more than one LineModule gets bit 0x8000 set on
-                        // its p103 value. For example, a value of 0x12 is written back as the
+                        // its p108 value. For example, a value of 0x12 is written back as the
                         // string 'H8012'. This relies on iValue reading the value already set for
                         // that slot.
                         int nrOfLM = allVars[i].LinkedComps.Count((c) => { return c is LineModule; });
                         if (nrOfLM > 1)
                         {
-                            int cpuType = p103.iValue((uint)i);
+                            int cpuType = p108.iValue((uint)i);
                             cpuType |= 0x8000;
-                            p103.SetString((uint)i, $"'H{cpuType:X}'");
+                            p108.SetString((uint)i, $"'H{cpuType:X}'");
                         }
                     }
                 }
@@ -98,14 +98,14 @@ namespace UPTData
                 foreach(Component c in allComps)
                 {
                     if (c.OemId != null)
-                        p705.SetInt((uint)c.CompNr, (int)c.OemId);
+                        p7859.SetInt((uint)c.CompNr, (int)c.OemId);
                 }
 
-                psDoc.SetParameter(p95);
-                psDoc.SetParameter(p111);
-                psDoc.SetParameter(p103);
+                psDoc.SetParameter(p101);
+                psDoc.SetParameter(p107);
+                psDoc.SetParameter(p108);
                 psDoc.SetParameter(new ASCIIParameter(3997, 10000U));
-                psDoc.SetParameter(p705);
+                psDoc.SetParameter(p7859);
 
                 PsTopologie topo = new PsTopologie();
                 // The parent slave is cloned before ConvertToArcRepresentation so the live
@@ -403,23 +403,23 @@ namespace UPTData
             }
             #endregion
             #region DO-Namen setzen
-            ASCIIParameter p083 = new ASCIIParameter(199);
-            ASCIIParameter p129 = new ASCIIParameter(9489);
+            ASCIIParameter p199 = new ASCIIParameter(199);
+            ASCIIParameter p9489 = new ASCIIParameter(9489);
             // Both names are passed with the limit 25.
-            p083.SetStringValue(doVar.DOName, 25);
-            psDoc.SetParameter(p083);
-            p129.SetStringValue(doVar.DOVarName, 25);
-            psDoc.SetParameter(p129);
+            p199.SetStringValue(doVar.DOName, 25);
+            psDoc.SetParameter(p199);
+            p9489.SetStringValue(doVar.DOVarName, 25);
+            psDoc.SetParameter(p9489);
             #endregion
             #region max drive classes
             // Objects whose type lies strictly between CU_MAX and DRV_OA also record their own
             // type, read-only, in slot 0 of 107.
             if (doVar.DOType > DOTYPE.CU_MAX && doVar.DOType < DOTYPE.DRV_OA)
             {
-                ASCIIParameter p111 = new ASCIIParameter(107);
-                p111.SetUInt(0, (uint)doVar.DOType);
-                p111.ReadOnly = true;
-                psDoc.SetParameter(p111);
+                ASCIIParameter p107 = new ASCIIParameter(107);
+                p107.SetUInt(0, (uint)doVar.DOType);
+                p107.ReadOnly = true;
+                psDoc.SetParameter(p107);
             }
             #endregion
             return psDoc;
@@ -434,10 +434,10 @@ namespace UPTData
             // nothing is written and no message is raised, unlike generatePsDocFromDO.
             string pdFile = getPDFile(cuVar.DOType, sinamicsVer, pdView);
             uint pdVersion;
-            string pdView1;
-            if (pdFile != null && getPDInfo(pdFile, out pdVersion, out pdView1, usedPDFiles))
+            string pdFileKey;
+            if (pdFile != null && getPDInfo(pdFile, out pdVersion, out pdFileKey, usedPDFiles))
             {
-                ASCIIPsDocument psDoc = new ASCIIPsDocument(pdVersion, pdView1);
+                ASCIIPsDocument psDoc = new ASCIIPsDocument(pdVersion, pdFileKey);
                 psDoc.Value = 15U;
                 writePsDocToFile(psDoc, slavePath + "\\PS000000.TEA", null);
             }
