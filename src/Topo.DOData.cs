@@ -78,13 +78,13 @@ namespace UPTData
         List<DOData> l_DODatListWithVar = this.ADMData.DODats.FindAll(dat => dat.DOVar != null);
         foreach (DOData dat in l_DODatListWithVar)
         {
-          TopoDOVar l_Dat = VarHandler.VarLib.Vars.GetVarByVarName(dat.DOVar.Name) as TopoDOVar;
-          if (l_Dat != null)
+          TopoDOVar l_DatVar = VarHandler.VarLib.Vars.GetVarByVarName(dat.DOVar.Name) as TopoDOVar;
+          if (l_DatVar != null)
           {
             // A renamed variable is found again by name and the DO data is relinked to the current
             // instance.
-            if (!dat.DOVar.Equals(l_Dat))
-              dat.DOVar = l_Dat;
+            if (!dat.DOVar.Equals(l_DatVar))
+              dat.DOVar = l_DatVar;
           } // Variable DOVar verschwunden
           else if (!dat.DOVar.IsVarWithoutBase)
             dat.DOVar.IsVarWithoutBase = true;
@@ -95,11 +95,11 @@ namespace UPTData
           List<ADMBaseEntry> l_EntrListWithVar = this.ADMData.ADMEntries.FindAll(ent => ent.DOVar != null);
           foreach (ADMBaseEntry ent in l_EntrListWithVar)
           {
-            TopoDOVar l_Ent = VarHandler.VarLib.Vars.GetVarByVarName(ent.DOVar.Name) as TopoDOVar;
-            if (l_Ent != null)
+            TopoDOVar l_EntVar = VarHandler.VarLib.Vars.GetVarByVarName(ent.DOVar.Name) as TopoDOVar;
+            if (l_EntVar != null)
             {
-              if (!ent.DOData.DOVar.Equals(l_Ent))
-                ent.DOData.DOVar = l_Ent;
+              if (!ent.DOData.DOVar.Equals(l_EntVar))
+                ent.DOData.DOVar = l_EntVar;
             } // Variable DOVar verschwunden
             else if (!ent.DOData.DOVar.IsVarWithoutBase)
             {
@@ -486,7 +486,7 @@ namespace UPTData
 
     public Version GetSinumerikVersionFromUtzVers(UTZVERS utzVers)
     {
-      Version vers = Vers49;
+      Version vers = Vers492;
       switch (utzVers)
       {
         case UTZVERS.UTZ27:
@@ -508,7 +508,7 @@ namespace UPTData
           vers = Vers48;
           break;
         case UTZVERS.UTZ492:
-          vers = Vers49;
+          vers = Vers492;
           break;
       }
       return vers;
@@ -559,7 +559,7 @@ namespace UPTData
           {
             IPsDocument psDoc = topo.generateDefaultPsDocFromDO(var);
             UPDData.NC nc = new UPDData.NC();
-            UPDData.DataList datLClon = new UPDData.DataList();
+            UPDData.DataList missingDefaults = new UPDData.DataList();
             UPDData.DataList datLDef = nc.loadDataSinamics(psDoc, null, slave.ParentBus.Subsystem.Value, slave.Address.Value, (int)var.DONr.Value);
             // Creating default DataList and merge with existing datalist's entries
             if (var.DataList != null)
@@ -578,11 +578,11 @@ namespace UPTData
                 {
                   // Missing defaults are collected in a separate list and appended after the loop
                   // so var.DataList is not changed while being searched.
-                  datLClon.Add(datDefault);
+                  missingDefaults.Add(datDefault);
                   datDefault.Default = true;
                 }
               }
-              var.DataList.AddRange(datLClon);
+              var.DataList.AddRange(missingDefaults);
             }
           }
         }

@@ -22,7 +22,7 @@ namespace UPTData
 		private static System.Version Vers46 = new System.Version("4.6");
 		private static System.Version Vers47 = new System.Version("4.7");
 		private static System.Version Vers48 = new System.Version("4.8");
-		private static System.Version Vers49 = new System.Version("4.92");
+		private static System.Version Vers492 = new System.Version("4.92");
 		private static System.Version Vers51 = new System.Version("5.10");
 		private static System.Version Vers52 = new System.Version("5.20");
 		
@@ -73,13 +73,13 @@ namespace UPTData
 				foreach(DOCompBase comp in var.LinkedComps)
 					if (comp is DOComp)
 					{
-						TopoDOVar DucplicatedVar;
+						TopoDOVar duplicatedVar;
 						// When a same-named variable with equal properties is already kept, this
 						// one is skipped; otherwise it is added, so a same-named variable with
 						// different properties is added too and lookup by name returns whichever
 						// was added first.
-						if ((DucplicatedVar = extendedVars.GetVarByVarName(var.Name) as TopoDOVar) != null
-							&& var.PropsEquals(DucplicatedVar, false))
+						if ((duplicatedVar = extendedVars.GetVarByVarName(var.Name) as TopoDOVar) != null
+							&& var.PropsEquals(duplicatedVar, false))
 							break;
 						
 						extendedVars.Add(var);
@@ -305,25 +305,25 @@ namespace UPTData
 				if (ParentProject != null && ParentProject.UI != null && ParentProject.UI.CompareMode)
 					return null;
 				
-				List<object> items0 = new List<object>();
-				List<object> items1 = new List<object>();
+				List<object> modeItems = new List<object>();
+				List<object> versionItems = new List<object>();
 				foreach (object val in Enum.GetValues(typeof(TOPOMODE)))
-					items0.Add((TOPOMODE)val);
+					modeItems.Add((TOPOMODE)val);
 				// NC uses the UTZ version list; UNKNOWN is left out so it cannot be picked.
 				if (Mode == TOPOMODE.UTZ || Mode == TOPOMODE.NC)
 				{
 					foreach (object val in Enum.GetValues(typeof(UTZVERS)))
 						if ((UTZVERS)val != UTZVERS.UNKNOWN)
-							items1.Add((UTZVERS)val);
+							versionItems.Add((UTZVERS)val);
 				}
 				else
 				{
 					foreach (object val in Enum.GetValues(typeof(USTVERS)))
-						items1.Add((USTVERS)val);
+						versionItems.Add((USTVERS)val);
 				}
 
 				// Only the mode and version columns get combo items; the other slots are null.
-				return new object[][]{null, null, items0.ConvertAll(x => x).ToArray(), items1.ConvertAll(x => x).ToArray(), null};
+				return new object[][]{null, null, modeItems.ConvertAll(x => x).ToArray(), versionItems.ConvertAll(x => x).ToArray(), null};
 			}
 		}
 		#endregion

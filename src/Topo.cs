@@ -776,12 +776,12 @@ namespace UPTData
                             CuLink culink = comp as CuLink;
                             // A CuLink's DO number is forced to its default, and the component is
                             // marked modified only if the number really changed.
-                            ushort? ux = culink.GetDefaultDoNr();
+                            ushort? defaultDoNr = culink.GetDefaultDoNr();
                             if (culink.DOVar != null)
                             {
-                                if (!culink.DOVar.DONr.Equals(ux))
+                                if (!culink.DOVar.DONr.Equals(defaultDoNr))
                                 {
-                                    culink.DOVar.DONr = ux;
+                                    culink.DOVar.DONr = defaultDoNr;
                                     culink.SetModified();
                                 }
                             }

@@ -430,12 +430,11 @@ namespace UPTData
 		public bool PropsEquals(TopoDOVar dovar, bool checkData)
 		{
 			// This flag is true when some data entry has the same Nr and Idx in both lists but a
-			// different Value. Despite its name it marks a data difference, so a difference makes
-			// the method return false.
-			bool noData = checkData && _dataList != null && dovar.DataList != null
+			// different Value, and such a difference makes the method return false.
+			bool dataDiffers = checkData && _dataList != null && dovar.DataList != null
 				&& _dataList.Exists(d => dovar.DataList.Exists(d2 => d2.Nr == d.Nr && d2.Idx == d.Idx && d2.Value != d.Value));
 
-			return base.PropsEquals(dovar) && !noData;
+			return base.PropsEquals(dovar) && !dataDiffers;
 		}
 
 		/// <summary>

@@ -135,10 +135,10 @@ namespace UPTData
                     {
                         var.Name = GenerateVarName(var);
                     }
-                    addVar(var, link, out bool canLink);
+                    addVar(var, link, out bool cancel);
                     // A true result from addVar ends the whole import at this var and reports
                     // failure; vars after it are not added.
-                    if (canLink)
+                    if (cancel)
                     {
                         return false;
                     }
@@ -164,7 +164,7 @@ namespace UPTData
         private void addVar(TopoDOVar var, bool link, out bool cancel)
         {
             cancel = false;
-            bool lib = false;
+            bool addToLib = false;
             TopoDOVar tdv = _vars.GetVarByVarName(var) as TopoDOVar;
             if (link)
             {
@@ -172,17 +172,17 @@ namespace UPTData
                 {
                     if (!tdv.PropsEquals(var, checkName: false))
                     {
-                        string noName = var.Name;
+                        string baseName = var.Name;
                         int i = 1;
                         while (_vars.ContainsVar(var.Name))
                         {
-                            var.Name = $"{noName}_{i++}";
+                            var.Name = $"{baseName}_{i++}";
                         }
                     }
                 }
                 else
                 {
-                    lib = true;
+                    addToLib = true;
                 }
             }
             else if (tdv != null)
@@ -194,9 +194,9 @@ namespace UPTData
             }
             else
             {
-                lib = true;
+                addToLib = true;
             }
-            if (lib)
+            if (addToLib)
             {
                 lock (((ICollection)_vars).SyncRoot)
                 {
@@ -233,7 +233,7 @@ namespace UPTData
         protected override bool exportToUVDX(Stream stream)
         {
             XmlTextWriter xtw = null;
-            List<string> dONames = new List<string>();
+            List<string> doNames = new List<string>();
             // All DO names are checked before writing: each must be non-empty, without leading or
             // trailing blanks, and unique, since the first failure aborts the export.
             foreach (TopoDOVar checkVar in Vars)
@@ -246,11 +246,11 @@ namespace UPTData
                 {
                     return _msg.ExceptionDetailHandler(StringsUPT.VerifyDONameStartsEndsBlankMsg, StringsUPT.VerifyDONameStartsEndsBlankInfoFormat(checkVar.DOName));
                 }
-                if (dONames.Contains(checkVar.DOName))
+                if (doNames.Contains(checkVar.DOName))
                 {
                     return _msg.ExceptionDetailHandler(StringsUPT.VerifyMultipleDONameMsg, StringsUPT.VerifyMultipleDONameInfoUVDXFormat(checkVar.DOName));
                 }
-                dONames.Add(checkVar.DOName);
+                doNames.Add(checkVar.DOName);
             }
             try
             {

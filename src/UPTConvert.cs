@@ -18,7 +18,7 @@ namespace UPTData
         {
             // True once any attribute, element or the root "lib" node is changed. The caller can
             // use this to decide whether to save.
-            bool IsModified = false;
+            bool isModified = false;
             // Elements to rename are collected first. Replacing them while the live XmlNodeList
             // from GetElementsByTagName is being enumerated would change the list during
             // iteration. Dictionary.Add throws if the same element is queued twice.
@@ -42,7 +42,7 @@ namespace UPTData
                             // next to each other are both removed.
                             e.RemoveAttributeAt(i);
                             i--;
-                            IsModified = true;
+                            isModified = true;
                         }
                     // 2a. Elementnamen umbenennen
                     if (e.Name == "culink") renames.Add(e, "cu_link");
@@ -79,7 +79,7 @@ namespace UPTData
                         e.SetAttribute("compnr", att.Value);
                         // The old attribute is removed only after its value has been copied.
                         e.RemoveAttributeNode(att);
-                        IsModified = true;
+                        isModified = true;
                     }
                     // 3b. "nr2" -> "compnr2"
                     att = e.Attributes["nr2"];
@@ -88,7 +88,7 @@ namespace UPTData
                         // Same handling as "nr": any existing "compnr2" is overwritten.
                         e.SetAttribute("compnr2", att.Value);
                         e.RemoveAttributeNode(att);
-                        IsModified = true;
+                        isModified = true;
                     }
                     // 3c. "type" wird entfernt
                     att = e.Attributes["type"];
@@ -96,7 +96,7 @@ namespace UPTData
                     {
                         // "type" is dropped whatever its value.
                         e.RemoveAttributeNode(att);
-                        IsModified = true;
+                        isModified = true;
                     }
                 }
             }
@@ -107,7 +107,7 @@ namespace UPTData
                 // Runs after the scan, so the node lists used above are no longer being
                 // enumerated.
                 renameElement(rename.Key, rename.Value);
-                IsModified = true;
+                isModified = true;
             }
 
             // "lib" im Dokumentenroot wird ganz entfernt
@@ -115,10 +115,10 @@ namespace UPTData
             if (nodeLib != null)
             {
                 xmlDoc.DocumentElement.RemoveChild(nodeLib);
-                IsModified = true;
+                isModified = true;
             }
 
-            return IsModified;
+            return isModified;
         }
 
         /// <summary>

@@ -10,7 +10,7 @@ namespace UPTData
     [XmlRoot("DeploymentArgumentSettings")]
     public class UPTDeploymentArguments
     {
-        private string _fileNameWitoutExtension;
+        private string _fileNameWithoutExtension;
         private string _fileExtension;
         private string _dir;
         private bool _knowHowProtected;
@@ -21,8 +21,8 @@ namespace UPTData
         [XmlElement("deployNameWithoutExtension")]
         public string FileNameWithoutExtension
         {
-            get { return _fileNameWitoutExtension; }
-            set { _fileNameWitoutExtension = value; }
+            get { return _fileNameWithoutExtension; }
+            set { _fileNameWithoutExtension = value; }
         }
 
         [XmlElement("deployFileExtension")]
@@ -37,7 +37,7 @@ namespace UPTData
         {
             // Plain concatenation, so the extension must carry its own dot, e.g. "plant" + ".upt"
             // gives "plant.upt".
-            get { return _fileNameWitoutExtension + _fileExtension; }
+            get { return _fileNameWithoutExtension + _fileExtension; }
         }
 
         [XmlElement("deployDir")]
@@ -52,7 +52,7 @@ namespace UPTData
         {
             // Null unless both directory and name are set; a backslash is always inserted, so Dir
             // should not end with one.
-            get { return _dir != null && _fileNameWitoutExtension != null ? _dir + @"\" + FileName : null; }
+            get { return _dir != null && _fileNameWithoutExtension != null ? _dir + @"\" + FileName : null; }
         }
 
         [XmlElement("deployKnowHowProtected")]
@@ -115,7 +115,7 @@ namespace UPTData
             : this()
         {
             _dir = defaultDir;
-            _fileNameWitoutExtension = defaultFileNameWithoutExtension;
+            _fileNameWithoutExtension = defaultFileNameWithoutExtension;
         }
     }
 }

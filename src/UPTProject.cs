@@ -350,17 +350,17 @@ namespace UPTData
                     _comment = xmlProj.DocumentElement.GetAttribute("comment");
 
                     Boolean verIsSet = !String.IsNullOrEmpty(verStr);
-                    Boolean c = true;
+                    Boolean proceed = true;
                     Version ver = null;
                     Boolean oldPackage = false;
                     if (verIsSet)
                     {
                         try { ver = new Version(verStr); }
-                        catch { c = _msg.ErrorHandler(StringsUPT.VersError); }
+                        catch { proceed = _msg.ErrorHandler(StringsUPT.VersError); }
                         // A newer format only raises an error. Whether loading continues depends
-                        // on what the handler returns, which becomes c.
+                        // on what the handler returns, which becomes proceed.
                         if (ver > CurrentVersion)
-                            c = _msg.ErrorHandler(StringsUPT.VersProjNewFormat(appVersStr,
+                            proceed = _msg.ErrorHandler(StringsUPT.VersProjNewFormat(appVersStr,
                                 CurrentVersion.ToString()));
                     }
                     // Missing or older versions ask for conversion. ret = true marks the project
@@ -369,9 +369,9 @@ namespace UPTData
                     {
                         String cs = String.IsNullOrEmpty(appVersStr) ?
                             StringsUPT.VersConvertPackageUnknownVersFormat(Name) : StringsUPT.VersConvertPackageFormat(Name, appVersStr);
-                        c = _msg.OkCancelHandler(cs) == DialogResult.OK;
+                        proceed = _msg.OkCancelHandler(cs) == DialogResult.OK;
                         ret = true;
-                        if (c)
+                        if (proceed)
                         {
                             if (_ui != null)
                                 Shell.Copy(_ui.Handle, new String[] { SourcePath }, new String[] { SourcePath + ".bak" }, true);
@@ -397,7 +397,7 @@ namespace UPTData
                     }
                     // Reached when the user declines, or when a handler returns false. The project
                     // is unbound.
-                    if (!c)
+                    if (!proceed)
                     {
                         Init(null);
                         return false;
@@ -719,7 +719,7 @@ namespace UPTData
                                 // Archive layout is DRV\BUS<subsystem>.DIR\SLAVE<address>.DIR. For
                                 // example, subsystem 1 and address 10 give
                                 // "DRV\BUS1.DIR\SLAVE10.DIR".
-                                String _arcPathAbs = topo.ArcPathAbs + String.Format(@"\DRV\BUS{0}.DIR\SLAVE{1}.DIR", bus.Subsystem, sl.Address);
+                                String slaveDrvPath = topo.ArcPathAbs + String.Format(@"\DRV\BUS{0}.DIR\SLAVE{1}.DIR", bus.Subsystem, sl.Address);
                                 foreach(TopoDOVar tdv in sl.GetDOs().Keys)
                                 {
                                     if(tdv.DataPathAbs != null )
@@ -729,7 +729,7 @@ namespace UPTData
                                             srcPaths.Add( tdv.DataPathAbs);
                                             // The DO number is zero-padded to two digits. For
                                             // example, DONr 3 gives "PS000003.TEA".
-                                            destPaths.Add(Path.Combine(_arcPathAbs, String.Format("PS0000{0:00}.TEA", tdv.DONr.Value)));
+                                            destPaths.Add(Path.Combine(slaveDrvPath, String.Format("PS0000{0:00}.TEA", tdv.DONr.Value)));
                                         }
                                     }
                                 }
