@@ -311,7 +311,7 @@ namespace UPTData
                                 !c.Equals(si.ParentComp) && c is SensorModule && (c as SensorModule).Enc != null
                                     && ((c as SensorModule).SmNr == 1)) as SensorModule;
 
-                            if (ocItem != null) enc = (ocItem as SensorModule).Enc;
+                            if (ocItem != null) enc = ocItem.Enc;
                         }
                     }
                     el.PowerChilds.Add(mle == null ? new CompChild(0, 0) : new CompChild(mle.CompNr.Value, 1));

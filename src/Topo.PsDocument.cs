@@ -320,9 +320,9 @@ namespace UPTData
                 }
                 // Sensor slots 1, 2 and 3 map to 0, 1 and 2 when a module with that SmNr and a
                 // component number exists. Otherwise they are set to 99.
-                psDoc.SetParameter(new ASCIIParameter(187, 0U, (uint)((smComps.Count > 0 && smComps.FirstOrDefault((sm) => { return (sm as SensorModule).SmNr == 1 && (sm as SensorModule).CompNr != null; }) != null) ? 0 : 99)));
-                psDoc.SetParameter(new ASCIIParameter(188, 0U, (uint)((smComps.Count > 0 && smComps.FirstOrDefault((sm) => { return (sm as SensorModule).SmNr == 2 && (sm as SensorModule).CompNr != null; }) != null) ? 1 : 99)));
-                psDoc.SetParameter(new ASCIIParameter(189, 0U, (uint)((smComps.Count > 0 && smComps.FirstOrDefault((sm) => { return (sm as SensorModule).SmNr == 3 && (sm as SensorModule).CompNr != null; }) != null) ? 2 : 99)));
+                psDoc.SetParameter(new ASCIIParameter(187, 0U, (uint)((smComps.Count > 0 && smComps.FirstOrDefault((sm) => { return sm.SmNr == 1 && sm.CompNr != null; }) != null) ? 0 : 99)));
+                psDoc.SetParameter(new ASCIIParameter(188, 0U, (uint)((smComps.Count > 0 && smComps.FirstOrDefault((sm) => { return sm.SmNr == 2 && sm.CompNr != null; }) != null) ? 1 : 99)));
+                psDoc.SetParameter(new ASCIIParameter(189, 0U, (uint)((smComps.Count > 0 && smComps.FirstOrDefault((sm) => { return sm.SmNr == 3 && sm.CompNr != null; }) != null) ? 2 : 99)));
 
                 if (doVar.DOType == DOTYPE.DRIVE_MOT)
                 {

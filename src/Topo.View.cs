@@ -49,7 +49,7 @@ namespace UPTData
 					// in an encoder-equipped device carries the same CompNr.
 					comps.FindAll(comp => comp is MotorComp && comp.ParentComp is MotorModule && comp.CompNr.HasValue).ForEach(comp => 
 							{
-								if (comps.Exists(c => c is MotorComp && c.Device is SMWithEncDevice && c.CompNr == (comp.CompNr.HasValue ? (int)comp.CompNr : (int?)null)))
+								if (comps.Exists(c => c is MotorComp && c.Device is SMWithEncDevice && c.CompNr == comp.CompNr))
 									comp.ParentConn.Comp = null;
 							});
 					// A motor hanging under an encoder is kept only inside an encoder-equipped
@@ -103,11 +103,11 @@ namespace UPTData
 		private void extendDOProps()
 		{
 			foreach (TopoDOVar var in GetLinkedVars())
-				if ((var as DOVar).DOType == DOTYPE.UNKNOWN)
-					foreach(DOCompBase comp in (var as DOVar).LinkedComps)
+				if (var.DOType == DOTYPE.UNKNOWN)
+					foreach(DOCompBase comp in var.LinkedComps)
 						if (comp is DOComp)
 						{
-							(var as DOVar).DOType = comp.PreferedDOType;
+							var.DOType = comp.PreferedDOType;
 							break;
 						}
 		}

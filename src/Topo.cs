@@ -811,7 +811,7 @@ namespace UPTData
                         // The projected copy is matched by name and exact runtime type. Its
                         // properties are taken over, and this instance replaces it in the
                         // projected list.
-                        Component co = dov?.ProjectedComps.Find(delegate (Component c) { return c.Name.Equals(comp.Name) && (c as Component).GetType() == (comp as Component).GetType(); });
+                        Component co = dov?.ProjectedComps.Find(delegate (Component c) { return c.Name.Equals(comp.Name) && c.GetType() == comp.GetType(); });
                         if (co != null)
                         {
                             (comp as IDOVarComp).DOVar.ProjectedComps.Remove(co);

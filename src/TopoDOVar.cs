@@ -333,9 +333,9 @@ namespace UPTData
 				{
 					// Entries are checked before adding, so a component reachable from several
 					// linked components or projected components is listed once.
-					if (!comps.Contains((Component)cmp))
+					if (!comps.Contains(cmp))
 					{
-						comps.Add((Component)cmp);
+						comps.Add(cmp);
 					}
 					getAllDOSubComps(cmp, comps);
 				}

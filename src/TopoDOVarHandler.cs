@@ -76,7 +76,7 @@ namespace UPTData
                     this.RefFileEntry.Name = file.HasAttribute("name") ? file.GetAttribute("name") : null;
                     // Size defaults to 0 and write time to DateTime.MinValue when missing; an
                     // unreadable time also falls back to MinValue.
-                    this.RefFileEntry.USize = (uint)(file.HasAttribute("size") ? Convert.ToUInt32(file.GetAttribute("size")) : 0);
+                    this.RefFileEntry.USize = file.HasAttribute("size") ? Convert.ToUInt32(file.GetAttribute("size")) : 0;
                     try
                     {
                         this.RefFileEntry.LWrite = file.HasAttribute("lwrite") ? SciRevisionInfoHelp.GetLocalDateTimeFromUtcString(file.GetAttribute("lwrite")) : DateTime.MinValue;
