@@ -189,7 +189,7 @@ namespace UPTData
                 if (si is IDOVarComp)
                 {
                     // This result is not used.
-                    var tmpDO = si.ParentSlave.GetDOComps((si as IDOVarComp).DOVar);
+                    si.ParentSlave.GetDOComps((si as IDOVarComp).DOVar);
                 }
                 el.Name = si.Name;
                 el.ID = si.CompNr.Value;

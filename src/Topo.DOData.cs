@@ -292,7 +292,7 @@ namespace UPTData
           // Axes beyond AxDats get an empty DataList so every M-system slot is filled.
           if (this.ADMData.AxDats.Length > x)
           {
-            NCData.M.A[x] = this.ADMData.AxDats[x].DataList ?? null;
+            NCData.M.A[x] = this.ADMData.AxDats[x].DataList;
 
             NCData.SetAxName(x + 1, this.ADMData.AxDats[x].AxName);
           }

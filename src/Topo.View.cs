@@ -323,7 +323,7 @@ namespace UPTData
 				}
 
 				// Only the mode and version columns get combo items; the other slots are null.
-				return new object[][]{null, null, modeItems.ConvertAll(x => x).ToArray(), versionItems.ConvertAll(x => x).ToArray(), null};
+				return new object[][]{null, null, modeItems.ToArray(), versionItems.ToArray(), null};
 			}
 		}
 		#endregion

@@ -743,7 +743,7 @@ namespace UPTData
 					items.Add((DOSTATE)eType);
 				}
 				// Every DOSTATE value is offered, in enum declaration order.
-				cbItems[(int)ColIndex.DOState] = items.ConvertAll(x => x).ToArray();
+				cbItems[(int)ColIndex.DOState] = items.ToArray();
 
 				return cbItems;
 			}

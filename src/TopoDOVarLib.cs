@@ -128,8 +128,7 @@ namespace UPTData
                     // Archived vars always get a generated name, even if they already carry one.
                     if (var.IsArcVar)
                     {
-                        string name = GenerateVarName(var);
-                        var.Name = name; 
+                        var.Name = GenerateVarName(var);
                     }
                     else if (string.IsNullOrEmpty(var.Name))
                     {
@@ -455,8 +454,7 @@ namespace UPTData
                     Comment = doc.DocumentElement.GetAttribute("comment");
                     foreach (XmlElement xeDo in list.SelectNodes("do"))
                     {
-                        TopoDOVar dv = null;
-                        dv = new TopoDOVar();
+                        TopoDOVar dv = new TopoDOVar();
                         dv.DOVarName = xeDo.GetAttribute("dovar");
                         dv.DOName = xeDo.GetAttribute("doname");
 
@@ -551,10 +549,7 @@ namespace UPTData
                             ushort pos = 1;
                             hDic[module].ForEach(delegate (HubPart c)
                             {
-                                HubPart hubPart = c;
-                                ushort result = pos;
-                                pos = (ushort)(result + 1);
-                                hubPart.Index = result;
+                                c.Index = pos++;
                             });
                             HubModule hm = HubModule.Create(hDic[module].ConvertAll<Component>((HubPart c) => c));
                             hm.Name = module;

@@ -212,10 +212,8 @@ namespace UPTData {
 					if ((_la_shape & LVT.VIEW_ITEM_BACK_SHAPE_REF) == LVT.VIEW_ITEM_BACK_SHAPE_REF)
 						return (this.Parent as ITreeNodeItemAdapter).SHAPE;
 					//親shapeとshape
-					if ((_la_shape & LVT.VIEW_ITEM_SHAPE_POSSIBLE_FRONTGROUND) == LVT.VIEW_ITEM_SHAPE_POSSIBLE_FRONTGROUND) {
-						var pp = this.Parent as ITreeNodeItemAdapter;
-						return pp.SHAPE | _la_shape;
-					}
+					if ((_la_shape & LVT.VIEW_ITEM_SHAPE_POSSIBLE_FRONTGROUND) == LVT.VIEW_ITEM_SHAPE_POSSIBLE_FRONTGROUND)
+						return (this.Parent as ITreeNodeItemAdapter).SHAPE | _la_shape;
 				}
 				//shape
 				return _la_shape;
