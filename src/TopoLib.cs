@@ -15,7 +15,7 @@ namespace UPTData
         private uint nextFreeId = 1;
 
         /// <summary>
-        /// Erzeugt ein Bibliotheksobjekt und setzt Projektverkn√ºpfung.
+        /// Erzeugt ein Bibliotheksobjekt und setzt Projektverknüpfung.
         /// </summary>
         /// <param name="project">Elternobjekt.</param>
         public TopoLib(UPTProject project)
@@ -27,7 +27,7 @@ namespace UPTData
         }
 
         /// <summary>
-        /// Sendet der den √Ñnderung an seine Kinder.
+        /// Sendet der den Änderung an seine Kinder.
         /// </summary>
         public override void ResetModified()
         {
@@ -38,7 +38,7 @@ namespace UPTData
         }
 
         /// <summary>
-        /// Setzt Eigenschaftsverkn√ºpfung des gesamten TopoBaums.
+        /// Setzt Eigenschaftsverknüpfung des gesamten TopoBaums.
         /// </summary>
         public override void SetParents()
         {
@@ -50,7 +50,7 @@ namespace UPTData
         }
 
         /// <summary>
-        /// √úbergibt die √Ñnderung an das Elternobjekt und an seine Kinder.
+        /// Übergibt die Änderung an das Elternobjekt und an seine Kinder.
         /// </summary>
         public override void SetModified()
         {
@@ -69,7 +69,7 @@ namespace UPTData
         }
 
         /// <summary>
-        /// Inhalt der Topobibliothek l√∂schen.
+        /// Inhalt der Topobibliothek löschen.
         /// </summary>
         public void Clear()
         {
@@ -82,7 +82,7 @@ namespace UPTData
         }
 
         /// <summary>
-        /// Topo aus Bibliothek l√∂schen.
+        /// Topo aus Bibliothek löschen.
         /// </summary>
         /// <param name="topo">Datensatz</param>
         public void DeleteTopo(Topo topo)
@@ -95,7 +95,7 @@ namespace UPTData
         }
 
         /// <summary>
-        /// Topo der Bibliothek hinzuf√ºgen.
+        /// Topo der Bibliothek hinzufügen.
         /// </summary>
         /// <param name="topo"></param>
         public bool AddTopo(Topo topo, bool importvars)
@@ -104,7 +104,7 @@ namespace UPTData
         }
 
         /// <summary>
-        /// Topo an angegebener Stelle der Bibliothek einf√ºgen.
+        /// Topo an angegebener Stelle der Bibliothek einfügen.
         /// </summary>
         /// <param name="topo">Topo</param>
         /// <param name="idx">Position</param>
@@ -197,7 +197,7 @@ namespace UPTData
                 topo.ParentLib = this;
 
                 topo.UpdateVars();
-                if (topo.VarHandler == null || !topo.VarHandler.IsRef) // nicht fÔøΩr Ref2
+                if (topo.VarHandler == null || !topo.VarHandler.IsRef) // nicht für Ref2
                     topo.CorrectCompNames(topo.ArcFormat);
 
                 if (topo.ArcFormat)
@@ -228,9 +228,9 @@ namespace UPTData
         }
 
         /// <summary>
-        /// Pr√ºft, ob eine Topo der Bibliothek modifiziert wurde.
+        /// Prüft, ob eine Topo der Bibliothek modifiziert wurde.
         /// </summary>
-        /// <returns>true, wenn eine Topo ge√§ndert wurde</returns>
+        /// <returns>true, wenn eine Topo geändert wurde</returns>
         public override bool IsSubModified()
         {
             foreach (Topo t in _topos)
@@ -241,7 +241,7 @@ namespace UPTData
 
         #region ShortCuts
         /// <summary>
-        /// Gibt die Elternreferenz zur√ºck, wenn sie im richtigen Objekttyp ist.
+        /// Gibt die Elternreferenz zurück, wenn sie im richtigen Objekttyp ist.
         /// </summary>
         public UPTProject ParentProject
         {
@@ -251,10 +251,10 @@ namespace UPTData
         #endregion
 
         /// <summary>
-        /// Leitet √Ñnderungsbenachrichtigungen an Oberobjekte und UI weiter.
+        /// Leitet Änderungsbenachrichtigungen an Oberobjekte und UI weiter.
         /// </summary>
-        /// <param name="sender">Objekt die √Ñnderung verursacht hat</param>
-        /// <param name="obj">Objekt das ge√§ndert wurde</param>
+        /// <param name="sender">Objekt die Änderung verursacht hat</param>
+        /// <param name="obj">Objekt das geändert wurde</param>
         public override void NotifySubChange(TopoObject sender, TopoObject obj)
         {
             OnNotifyUpdateUI(new UpdateUIEventArgs(obj));

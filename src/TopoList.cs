@@ -6,8 +6,8 @@ using UPTX;
 namespace UPTData
 {
     /// <summary>
-    /// 拓扑列表类。
-    /// 需要指定拓扑结构的名称为唯一。
+    /// List of topologies.
+    /// Topology names are meant to be unique.
     /// </summary>
     [Serializable]
     public class TopoList : List<Topo>
@@ -21,7 +21,7 @@ namespace UPTData
         #region Proreties
 
         /// <summary>
-        /// 获取或设置该拓扑列表关联的工程。
+        /// Gets or sets the project this topology list belongs to.
         /// </summary>
         public UPTProject ParentProject
         {
