@@ -776,12 +776,12 @@ namespace UPTData
                             CuLink culink = comp as CuLink;
                             // A CuLink's DO number is forced to its default, and the component is
                             // marked modified only if the number really changed.
-                            ushort? ux = culink.GetDefaultDoNr();
+                            ushort? defaultDoNr = culink.GetDefaultDoNr();
                             if (culink.DOVar != null)
                             {
-                                if (!culink.DOVar.DONr.Equals(ux))
+                                if (!culink.DOVar.DONr.Equals(defaultDoNr))
                                 {
-                                    culink.DOVar.DONr = ux;
+                                    culink.DOVar.DONr = defaultDoNr;
                                     culink.SetModified();
                                 }
                             }
@@ -811,7 +811,7 @@ namespace UPTData
                         // The projected copy is matched by name and exact runtime type. Its
                         // properties are taken over, and this instance replaces it in the
                         // projected list.
-                        Component co = dov?.ProjectedComps.Find(delegate (Component c) { return c.Name.Equals(comp.Name) && (c as Component).GetType() == (comp as Component).GetType(); });
+                        Component co = dov?.ProjectedComps.Find(delegate (Component c) { return c.Name.Equals(comp.Name) && c.GetType() == comp.GetType(); });
                         if (co != null)
                         {
                             (comp as IDOVarComp).DOVar.ProjectedComps.Remove(co);
