@@ -122,7 +122,7 @@ namespace UPTData
                             // The slave address is the last character of the motion-control port
                             // plus 10, so a port ending in "2" gives address 12. Only a single
                             // trailing digit is read. A non-digit there makes uint.Parse throw.
-                            slaveRootDevice = new Slave(!string.IsNullOrEmpty(sMCPort) ? ((uint?)(uint.Parse(sMCPort.Substring(sMCPort.Length - 1)) + 10)) : 3);
+                            slaveRootDevice = new Slave(!string.IsNullOrEmpty(sMCPort) ? uint.Parse(sMCPort.Substring(sMCPort.Length - 1)) + 10 : 3);
                         }
                         // busRootDevice is null here if the root device is no control unit, or if
                         // no bus was found and the control unit is not a MainControlUnit: its
@@ -256,7 +256,7 @@ namespace UPTData
                                         // DRVNr counts from 1, while AddrDats is indexed from 0,
                                         // so DRVNr 1 picks AddrDats[0]. A DRVNr of 0 or one past
                                         // the list throws.
-                                        admCtrlEntry.AddrData = (AddrData)admCtrlEntry.ParentData.AddrDats[(int)admPreconfigCtrl.DRVNr.Value - 1];
+                                        admCtrlEntry.AddrData = admCtrlEntry.ParentData.AddrDats[(int)admPreconfigCtrl.DRVNr.Value - 1];
                                         if (admCtrlEntry.HWData != null)
                                         {
                                             // The I/O, safety and telegram settings are copied
