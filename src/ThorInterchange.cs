@@ -1109,32 +1109,32 @@ namespace UPTData
         private Connection getConn(CompDevBase cd, PortInfo portinfo)
         {
             Connection conn = null;
-            Component device = null;
+            Component comp = null;
             if (portinfo != null)
             {
                 if (cd is Device)
                 {
                     // Sub-component numbers start at 1; a HUB always uses its first internal
                     // component.
-                    device = (cd as Device).GetInternalComps()[(int)((cd is HUB) ? 0 : portinfo.SubCompNr - 1)];
+                    comp = (cd as Device).GetInternalComps()[(int)((cd is HUB) ? 0 : portinfo.SubCompNr - 1)];
                 } else
                 {
-                    device = cd as Component;
+                    comp = cd as Component;
                 }
 
                 // Port indices start at 1 and connection indices at 0.
                 uint idx = portinfo.Idx.Value - 1;
                 // Hub modules number their sockets differently. Socket 3 of sub-component 1 maps
                 // to index 5, and on sub-component 2 socket n maps to 6-n, so socket 1 gives 5.
-                if (device is HubModule && portinfo.SubCompNr == 1 && portinfo.Idx == 3)
+                if (comp is HubModule && portinfo.SubCompNr == 1 && portinfo.Idx == 3)
                 {
                     idx = 5;
                 }
-                else if (device is HubModule && portinfo.SubCompNr == 2)
+                else if (comp is HubModule && portinfo.SubCompNr == 2)
                 {
                     idx = 6 - portinfo.Idx.Value;
                 }
-                return device.GetConnections().FindAll(c => (c.Type & CONNECTIONTYPE.MASK_INDIRECTION) == portinfo.Type).Find(c => c.Index == idx);
+                return comp.GetConnections().FindAll(c => (c.Type & CONNECTIONTYPE.MASK_INDIRECTION) == portinfo.Type).Find(c => c.Index == idx);
             }
             return conn;
         }
