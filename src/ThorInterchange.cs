@@ -1108,7 +1108,6 @@ namespace UPTData
         /// </summary>
         private Connection getConn(CompDevBase cd, PortInfo portinfo)
         {
-            Connection conn = null;
             Component comp = null;
             if (portinfo != null)
             {
@@ -1136,7 +1135,7 @@ namespace UPTData
                 }
                 return comp.GetConnections().FindAll(c => (c.Type & CONNECTIONTYPE.MASK_INDIRECTION) == portinfo.Type).Find(c => c.Index == idx);
             }
-            return conn;
+            return null;
         }
 
         /// <summary>
