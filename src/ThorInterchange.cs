@@ -571,7 +571,7 @@ namespace UPTData
                             System.Text.RegularExpressions.Match m = reg.Match(nPropDO.GetAttribute("ID"));
                             if (m.Success)
                             {
-                                string iContainer = m.Groups["val"].Value;
+                                string sContainer = m.Groups["val"].Value;
                                 string doname = nPropDO.GetAttribute("Value");
                                 if (nDOsUVDX != null)
                                 {
@@ -661,7 +661,7 @@ namespace UPTData
                                                 dictDOs.Add(dictKeyDO, dictValueComps);
                                             }
 
-                                            XmlElement nPropCompName = nDevice.SelectSingleNode(string.Format("Property[@ID='ComponentName.{0}']", iContainer)) as XmlElement;
+                                            XmlElement nPropCompName = nDevice.SelectSingleNode(string.Format("Property[@ID='ComponentName.{0}']", sContainer)) as XmlElement;
                                             // When the component name property is missing, the DO
                                             // is kept without components.
                                             if (nPropCompName == null) // Im UVDX bei IceCube als Treiber: Komponente "SIM" ist nicht vorhanden
@@ -676,7 +676,7 @@ namespace UPTData
                                                 {
                                                     Component comp = null;
                                                     uint compNr = 0;
-                                                    if (uint.TryParse(iContainer, out iTmp))
+                                                    if (uint.TryParse(sContainer, out iTmp))
                                                     {
                                                         compNr = iTmp;
                                                     }
@@ -695,7 +695,7 @@ namespace UPTData
                                                             comp = (compOfDevice.Count >= compNr) ? compOfDevice[(int)compNr - 1] : null;
                                                         }
                                                     }
-                                                    else if (iContainer == "CULink")
+                                                    else if (sContainer == "CULink")
                                                     {
                                                         comp = new CuLink();
                                                         // This cast expects a CULink property only on NX
@@ -764,12 +764,12 @@ namespace UPTData
                                         dictDOs.Add(dictKeyDO, dictValueComps);
                                     }
 
-                                    XmlElement nPropCompName = nDevice.SelectSingleNode(string.Format("Property[@ID='ComponentName.{0}']", iContainer)) as XmlElement;
+                                    XmlElement nPropCompName = nDevice.SelectSingleNode(string.Format("Property[@ID='ComponentName.{0}']", sContainer)) as XmlElement;
                                     if (nPropCompName != null)
                                     {
                                         Component comp = null;
                                         uint compNr = 0;
-                                        if (uint.TryParse(iContainer, out iTmp))
+                                        if (uint.TryParse(sContainer, out iTmp))
                                         {
                                             compNr = iTmp;
                                         }
@@ -785,7 +785,7 @@ namespace UPTData
                                                 comp = (compOfDevice.Count >= compNr) ? compOfDevice[(int)compNr - 1] : null;
                                             }
                                         }
-                                        else if (iContainer == "CULink")
+                                        else if (sContainer == "CULink")
                                         {
                                             comp = new CuLink();
                                             _cuLinkToNXTable.Add((device as NX).Nx, comp as CuLink);
