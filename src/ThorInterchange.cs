@@ -354,14 +354,14 @@ namespace UPTData
         /// Counts the distinct external DQ ports of a catalog class, including those inherited
         /// through ClassRef.
         /// </summary>
-        private int getCliqCoutOfCompClass(SinCatalog cat, string compClass)
+        private int getCliqCountOfCompClass(SinCatalog cat, string compClass)
         {
             List<string> cliqs = new List<string>();
-            getCliqCoutOfCompClass(cat, compClass, cliqs);
+            getCliqCountOfCompClass(cat, compClass, cliqs);
             return cliqs.Count;
         }
 
-        private void getCliqCoutOfCompClass(SinCatalog cat, string compClass, List<string> cliqs)
+        private void getCliqCountOfCompClass(SinCatalog cat, string compClass, List<string> cliqs)
         {
             SinCatalog.CompClass c = cat.CompClassesNode.CompClasses.Find(cls => cls.ID == compClass);
             if (c != null)
@@ -395,7 +395,7 @@ namespace UPTData
                 {
                     // ClassRef chains are followed without a cycle check, so a class referring
                     // back to itself recurses without end.
-                    getCliqCoutOfCompClass(cat, c.ClassRef, cliqs);
+                    getCliqCountOfCompClass(cat, c.ClassRef, cliqs);
                 }
             }
         }
