@@ -122,7 +122,7 @@ namespace UPTData
                             // The slave address is the last character of the motion-control port
                             // plus 10, so a port ending in "2" gives address 12. Only a single
                             // trailing digit is read. A non-digit there makes uint.Parse throw.
-                            slaveRootDevice = new Slave(!string.IsNullOrEmpty(sMCPort) ? ((uint?)(uint.Parse(sMCPort.Substring(sMCPort.Length - 1)) + 10)) : 3);
+                            slaveRootDevice = new Slave(!string.IsNullOrEmpty(sMCPort) ? uint.Parse(sMCPort.Substring(sMCPort.Length - 1)) + 10 : 3);
                         }
                         // busRootDevice is null here if the root device is no control unit, or if
                         // no bus was found and the control unit is not a MainControlUnit: its
@@ -256,7 +256,7 @@ namespace UPTData
                                         // DRVNr counts from 1, while AddrDats is indexed from 0,
                                         // so DRVNr 1 picks AddrDats[0]. A DRVNr of 0 or one past
                                         // the list throws.
-                                        admCtrlEntry.AddrData = (AddrData)admCtrlEntry.ParentData.AddrDats[(int)admPreconfigCtrl.DRVNr.Value - 1];
+                                        admCtrlEntry.AddrData = admCtrlEntry.ParentData.AddrDats[(int)admPreconfigCtrl.DRVNr.Value - 1];
                                         if (admCtrlEntry.HWData != null)
                                         {
                                             // The I/O, safety and telegram settings are copied
@@ -354,14 +354,14 @@ namespace UPTData
         /// Counts the distinct external DQ ports of a catalog class, including those inherited
         /// through ClassRef.
         /// </summary>
-        private int getCliqCoutOfCompClass(SinCatalog cat, string compClass)
+        private int getCliqCountOfCompClass(SinCatalog cat, string compClass)
         {
             List<string> cliqs = new List<string>();
-            getCliqCoutOfCompClass(cat, compClass, cliqs);
+            getCliqCountOfCompClass(cat, compClass, cliqs);
             return cliqs.Count;
         }
 
-        private void getCliqCoutOfCompClass(SinCatalog cat, string compClass, List<string> cliqs)
+        private void getCliqCountOfCompClass(SinCatalog cat, string compClass, List<string> cliqs)
         {
             SinCatalog.CompClass c = cat.CompClassesNode.CompClasses.Find(cls => cls.ID == compClass);
             if (c != null)
@@ -395,7 +395,7 @@ namespace UPTData
                 {
                     // ClassRef chains are followed without a cycle check, so a class referring
                     // back to itself recurses without end.
-                    getCliqCoutOfCompClass(cat, c.ClassRef, cliqs);
+                    getCliqCountOfCompClass(cat, c.ClassRef, cliqs);
                 }
             }
         }
@@ -571,7 +571,7 @@ namespace UPTData
                             System.Text.RegularExpressions.Match m = reg.Match(nPropDO.GetAttribute("ID"));
                             if (m.Success)
                             {
-                                string iContainer = m.Groups["val"].Value;
+                                string sContainer = m.Groups["val"].Value;
                                 string doname = nPropDO.GetAttribute("Value");
                                 if (nDOsUVDX != null)
                                 {
@@ -661,7 +661,7 @@ namespace UPTData
                                                 dictDOs.Add(dictKeyDO, dictValueComps);
                                             }
 
-                                            XmlElement nPropCompName = nDevice.SelectSingleNode(string.Format("Property[@ID='ComponentName.{0}']", iContainer)) as XmlElement;
+                                            XmlElement nPropCompName = nDevice.SelectSingleNode(string.Format("Property[@ID='ComponentName.{0}']", sContainer)) as XmlElement;
                                             // When the component name property is missing, the DO
                                             // is kept without components.
                                             if (nPropCompName == null) // Im UVDX bei IceCube als Treiber: Komponente "SIM" ist nicht vorhanden
@@ -676,7 +676,7 @@ namespace UPTData
                                                 {
                                                     Component comp = null;
                                                     uint compNr = 0;
-                                                    if (uint.TryParse(iContainer, out iTmp))
+                                                    if (uint.TryParse(sContainer, out iTmp))
                                                     {
                                                         compNr = iTmp;
                                                     }
@@ -695,7 +695,7 @@ namespace UPTData
                                                             comp = (compOfDevice.Count >= compNr) ? compOfDevice[(int)compNr - 1] : null;
                                                         }
                                                     }
-                                                    else if (iContainer == "CULink")
+                                                    else if (sContainer == "CULink")
                                                     {
                                                         comp = new CuLink();
                                                         // This cast expects a CULink property only on NX
@@ -764,12 +764,12 @@ namespace UPTData
                                         dictDOs.Add(dictKeyDO, dictValueComps);
                                     }
 
-                                    XmlElement nPropCompName = nDevice.SelectSingleNode(string.Format("Property[@ID='ComponentName.{0}']", iContainer)) as XmlElement;
+                                    XmlElement nPropCompName = nDevice.SelectSingleNode(string.Format("Property[@ID='ComponentName.{0}']", sContainer)) as XmlElement;
                                     if (nPropCompName != null)
                                     {
                                         Component comp = null;
                                         uint compNr = 0;
-                                        if (uint.TryParse(iContainer, out iTmp))
+                                        if (uint.TryParse(sContainer, out iTmp))
                                         {
                                             compNr = iTmp;
                                         }
@@ -785,7 +785,7 @@ namespace UPTData
                                                 comp = (compOfDevice.Count >= compNr) ? compOfDevice[(int)compNr - 1] : null;
                                             }
                                         }
-                                        else if (iContainer == "CULink")
+                                        else if (sContainer == "CULink")
                                         {
                                             comp = new CuLink();
                                             _cuLinkToNXTable.Add((device as NX).Nx, comp as CuLink);
@@ -1108,35 +1108,34 @@ namespace UPTData
         /// </summary>
         private Connection getConn(CompDevBase cd, PortInfo portinfo)
         {
-            Connection conn = null;
-            Component device = null;
+            Component comp = null;
             if (portinfo != null)
             {
                 if (cd is Device)
                 {
                     // Sub-component numbers start at 1; a HUB always uses its first internal
                     // component.
-                    device = (cd as Device).GetInternalComps()[(int)((cd is HUB) ? 0 : portinfo.SubCompNr - 1)];
+                    comp = (cd as Device).GetInternalComps()[(int)((cd is HUB) ? 0 : portinfo.SubCompNr - 1)];
                 } else
                 {
-                    device = cd as Component;
+                    comp = cd as Component;
                 }
 
                 // Port indices start at 1 and connection indices at 0.
                 uint idx = portinfo.Idx.Value - 1;
                 // Hub modules number their sockets differently. Socket 3 of sub-component 1 maps
                 // to index 5, and on sub-component 2 socket n maps to 6-n, so socket 1 gives 5.
-                if (device is HubModule && portinfo.SubCompNr == 1 && portinfo.Idx == 3)
+                if (comp is HubModule && portinfo.SubCompNr == 1 && portinfo.Idx == 3)
                 {
                     idx = 5;
                 }
-                else if (device is HubModule && portinfo.SubCompNr == 2)
+                else if (comp is HubModule && portinfo.SubCompNr == 2)
                 {
                     idx = 6 - portinfo.Idx.Value;
                 }
-                return device.GetConnections().FindAll(c => (c.Type & CONNECTIONTYPE.MASK_INDIRECTION) == portinfo.Type).Find(c => c.Index == idx);
+                return comp.GetConnections().FindAll(c => (c.Type & CONNECTIONTYPE.MASK_INDIRECTION) == portinfo.Type).Find(c => c.Index == idx);
             }
-            return conn;
+            return null;
         }
 
         /// <summary>
