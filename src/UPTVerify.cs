@@ -712,13 +712,13 @@ namespace UPTData
                 #region 2xx-Gerät: Unterstützung von HF bzw. HLA
                 if(comp is HFMotorModule || comp is DampingModule)
                 {
-                    if((uint)comp.ParentSlave.Cu.UTZVersion < 46)
+                    if(comp.ParentSlave.Cu.UTZVersion < UTZVERS.UTZ46)
                     {
                         addResult(new VerifyResult(VERIFY_LEVEL.ERROR, VERIFY_CODE.COMP_INVALIDE, 
                             StringsUPT.VerifyInvalideCompMsg, StringsUPT.VerifyInvalideUseOfHFInfo, comp));
                     }
                 } 
-                if(comp is HLAMotorModule && (uint)comp.ParentSlave.Cu.UTZVersion < 47)
+                if(comp is HLAMotorModule && comp.ParentSlave.Cu.UTZVersion < UTZVERS.UTZ47)
                 {
                     addResult(new VerifyResult(VERIFY_LEVEL.ERROR, VERIFY_CODE.COMP_INVALIDE, 
                         StringsUPT.VerifyInvalideCompMsg, StringsUPT.VerifyInvalideUseOfHLAInfo, comp));
@@ -752,8 +752,8 @@ namespace UPTData
                 #endregion
 
                 #region TM120: Classic 620.S300 i.V. vs. Compact
-                if((uint)comp.ParentSlave.Cu.UTZVersion < 44 && (comp is TerminalModule) && 
-                    ((comp as DOComp).DOVar != null) && (int)(comp as DOComp).DOVar.DOType == 207)
+                if(comp.ParentSlave.Cu.UTZVersion < UTZVERS.UTZ44 && (comp is TerminalModule) && 
+                    ((comp as DOComp).DOVar != null) && (comp as DOComp).DOVar.DOType == DOTYPE.TM120)
                 {
                     addResult(new VerifyResult(VERIFY_LEVEL.ERROR, VERIFY_CODE.TM_DO_INVALIDE_TYPE,
                         StringsUPT.VerifyInvalideDOTypeMsg, StringsUPT.VerifyInvalideUseOfTM120In2xInfo, 
