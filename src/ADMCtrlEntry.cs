@@ -114,9 +114,9 @@ namespace UPTData
           else if (this.AxData == null && this.AddrData == null && this.DOData == null)
             stls[i].BackColor = Color.DarkGray;
 
-          // A mode of 0 counts as not editable; in edit mode the name, control type, drive and
+          // A mode of NONE counts as not editable; in edit mode the name, control type, drive and
           // drive object variable cells get normal text colour.
-          if (!this.ParentTopo.ReadOnly && this.ParentTopo.ADMMode != 0)
+          if (!this.ParentTopo.ReadOnly && this.ParentTopo.ADMMode != ADMMODE.NONE)
           {
             if (i == 2 || i == 3 || i == 6 || i == 16)
             {
@@ -137,7 +137,7 @@ namespace UPTData
       {
         var ret = base.CellReadOnlyStates;
 
-        if (!this.ParentTopo.ReadOnly && this.ParentTopo.ADMMode != 0)
+        if (!this.ParentTopo.ReadOnly && this.ParentTopo.ADMMode != ADMMODE.NONE)
         {
           ret[2] = ret[3] = false;
           // The drive cell can be picked only when drive object data is attached.

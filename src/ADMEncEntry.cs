@@ -128,7 +128,7 @@ namespace UPTData
             stls[i].BackColor = UPColors.Error;
           // In edit mode only encoder type, input number and drive object variable are editable,
           // so only those cells get normal text colour.
-          if (!this.ParentTopo.ReadOnly && this.ParentTopo.ADMMode != 0)
+          if (!this.ParentTopo.ReadOnly && this.ParentTopo.ADMMode != ADMMODE.NONE)
           {
             switch (i)
             {
@@ -157,7 +157,7 @@ namespace UPTData
       {
         var ret = base.CellReadOnlyStates;
 
-        if (!this.ParentTopo.ReadOnly && this.ParentTopo.ADMMode != 0)
+        if (!this.ParentTopo.ReadOnly && this.ParentTopo.ADMMode != ADMMODE.NONE)
         {
           ret[3] = ret[5] = ret[16] = false;
         }

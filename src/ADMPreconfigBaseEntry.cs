@@ -80,7 +80,7 @@ namespace UPTData
 
         [Browsable(false)]
         [XmlIgnore]
-        public VIEW_ITEM_SHAPE_MASKS SHAPE { get => (VIEW_ITEM_SHAPE_MASKS)0; set { } }
+        public VIEW_ITEM_SHAPE_MASKS SHAPE { get => VIEW_ITEM_SHAPE_MASKS.DEFAULT; set { } }
         /// <summary>
         /// All per-cell arrays in this adapter have 7 entries in a fixed column order: image, DO
         /// variable, axis ident, axis name, module type, slot column, drive. Derived classes

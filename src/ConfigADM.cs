@@ -139,7 +139,7 @@ namespace UPTData {
       [System.Xml.Serialization.XmlIgnore]
       public VIEW_ITEM_SHAPE_MASKS SHAPE { 
         // The row never carries shape flags, and assignments are ignored.
-        get { return (VIEW_ITEM_SHAPE_MASKS)0; }
+        get { return VIEW_ITEM_SHAPE_MASKS.DEFAULT; }
         set { }
       }
       [System.Xml.Serialization.XmlIgnore]

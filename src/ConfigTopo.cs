@@ -121,7 +121,7 @@ namespace UPTData
 
             #region IDataGridViewRowAdapter
             [XmlIgnore]
-            public VIEW_ITEM_SHAPE_MASKS SHAPE { get => (VIEW_ITEM_SHAPE_MASKS)0; set { } }
+            public VIEW_ITEM_SHAPE_MASKS SHAPE { get => VIEW_ITEM_SHAPE_MASKS.DEFAULT; set { } }
             [XmlIgnore]
             public Type[] CellTypes
             {
