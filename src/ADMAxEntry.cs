@@ -48,7 +48,7 @@ namespace UPTData
     {
       get
       {
-        return this.ParentTopo.ReadOnly || this.ParentTopo.ADMMode == ADMMODE.NONE ? true : false;
+        return this.ParentTopo.ReadOnly || this.ParentTopo.ADMMode == ADMMODE.NONE;
       }
     }
   }

@@ -360,7 +360,7 @@ namespace UPTData
         /*11*/Slave,
         /*12*/Slot,
         /*13*/DOVar == null ? null : DOVar.DOVarName,
-        /*14*/DOVar == null ? null : (UInt16?)this.DOVar.DONr,
+        /*14*/DOVar == null ? null : this.DOVar.DONr,
         /*15*/DOVar == null ? null : this.DOVar.DOName,
         /*16*/DOVar == null ? null : this.DOVar.AdmRepresentationDisplayString,
         };
@@ -502,11 +502,11 @@ namespace UPTData
       {
         var urns = new DataGridViewComboBoxDisplayStyle[17];
         // Dropdowns appear only when the setup is writable and an ADM mode is chosen.
-        var edt = ParentTopo.ReadOnly || this.ParentTopo.ADMMode == ADMMODE.NONE ? false : true;
+        var edt = !(ParentTopo.ReadOnly || this.ParentTopo.ADMMode == ADMMODE.NONE);
 
-        urns[3] = this.AxData != null && this.DOData != null && edt == true ? DataGridViewComboBoxDisplayStyle.ComboBox : DataGridViewComboBoxDisplayStyle.Nothing;
-        urns[16] = this.AxData != null && edt == true ? DataGridViewComboBoxDisplayStyle.ComboBox : DataGridViewComboBoxDisplayStyle.Nothing;
-        urns[6] = this.DOData != null && this.AxData != null && edt == true ? DataGridViewComboBoxDisplayStyle.ComboBox : DataGridViewComboBoxDisplayStyle.Nothing;
+        urns[3] = this.AxData != null && this.DOData != null && edt ? DataGridViewComboBoxDisplayStyle.ComboBox : DataGridViewComboBoxDisplayStyle.Nothing;
+        urns[16] = this.AxData != null && edt ? DataGridViewComboBoxDisplayStyle.ComboBox : DataGridViewComboBoxDisplayStyle.Nothing;
+        urns[6] = this.DOData != null && this.AxData != null && edt ? DataGridViewComboBoxDisplayStyle.ComboBox : DataGridViewComboBoxDisplayStyle.Nothing;
         return urns;
 
       }

@@ -178,10 +178,10 @@ namespace UPTData
           var ctypes = new List<object>();
           foreach (object tp in Enum.GetValues(typeof(CTRLTYPE)))
           {
-            ctypes.Add((CTRLTYPE)tp);
+            ctypes.Add(tp);
           }
 
-          ret[3] = ctypes.ConvertAll(x => (object)x).ToArray();
+          ret[3] = ctypes.ToArray();
         }
 
         return ret;

@@ -191,10 +191,10 @@ namespace UPTData
           var etypes = new List<object>();
           foreach (object tp in Enum.GetValues(typeof(ENCTYPE)))
           {
-            etypes.Add((ENCTYPE)tp);
+            etypes.Add(tp);
           }
 
-          ret[3] = etypes.ConvertAll(x => (object)x).ToArray();
+          ret[3] = etypes.ToArray();
         }
 
         return ret;

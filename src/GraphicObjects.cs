@@ -88,7 +88,7 @@ namespace UPTData
 
         public virtual bool Contains(PointF pt)
         {
-            return _pathFrame.IsVisible(pt); ;
+            return _pathFrame.IsVisible(pt);
         }
 
         public PointF GetLocation()

@@ -111,7 +111,6 @@ namespace UPTData
 
         public override bool GetPaintValueSupported(ITypeDescriptorContext context)
         {
-            FieldInfo field = context.GetType().GetField("ownerGrid", BindingFlags.Instance | BindingFlags.NonPublic);
             IDOVarComp mod=context.Instance as IDOVarComp;
             // The icon is painted only for IDOVarComp instances whose DOVar is marked
             // IsVarWithoutBase.
@@ -182,7 +181,6 @@ namespace UPTData
 
         public override bool GetPaintValueSupported(ITypeDescriptorContext context)
         {
-            FieldInfo field = context.GetType().GetField("ownerGrid", BindingFlags.Instance | BindingFlags.NonPublic);
             IDOVarComp mod = context.Instance as IDOVarComp;
             return base.GetPaintValueSupported(context);
         }
