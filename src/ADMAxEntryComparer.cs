@@ -21,8 +21,8 @@ namespace UPTData
 
             // Unsigned difference cast to int yields the sign for axis numbers, e.g. 3 - 5 gives
             // -2.
-            int z = (int)(x.AxData.AxNr - y.AxData.AxNr);
-            if (z == 0)
+            int diff = (int)(x.AxData.AxNr - y.AxData.AxNr);
+            if (diff == 0)
             {
                 // Within one axis the controller row comes first, then encoder rows by index.
                 if (x is ADMCtrlEntry && y is ADMEncEntry) return -1;
@@ -33,7 +33,7 @@ namespace UPTData
 
                 return 0;
             }
-            return z;
+            return diff;
         }
     }
 }

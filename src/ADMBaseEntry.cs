@@ -437,10 +437,10 @@ namespace UPTData
     {
       get
       {
-        var stls = new Boolean[17];
-        for (int i = 0; i < stls.Length; i++)
-          stls[i] = true;
-        return stls; //no cell editing
+        var states = new Boolean[17];
+        for (int i = 0; i < states.Length; i++)
+          states[i] = true;
+        return states; //no cell editing
 
       }
     }
@@ -477,12 +477,12 @@ namespace UPTData
           var sortlst = new SortedList<string, object[]>();
           for (int i = 0; i < this.ParentData.DODats.Count; i++)
           {
-            var tl = this.ParentData.DODats[i];
+            var doData = this.ParentData.DODats[i];
 
             // Duplicate variable names keep only the first entry, and the list is sorted by name,
             // not by the drive object order.
-            if (tl != null && tl.DOVar != null && !tl.DOVar.IsArcVar && !sortlst.ContainsKey(tl.DOVar.DOVarName))
-              sortlst.Add(tl.DOVar.DOVarName, tl.DOVar.AdmRepresentationDisplayString);
+            if (doData != null && doData.DOVar != null && !doData.DOVar.IsArcVar && !sortlst.ContainsKey(doData.DOVar.DOVarName))
+              sortlst.Add(doData.DOVar.DOVarName, doData.DOVar.AdmRepresentationDisplayString);
           }
           for (int i = 0; i < sortlst.Values.Count; i++)
             items[i] = sortlst.Values[i];
@@ -500,14 +500,14 @@ namespace UPTData
     {
       get
       {
-        var urns = new DataGridViewComboBoxDisplayStyle[17];
+        var styles = new DataGridViewComboBoxDisplayStyle[17];
         // Dropdowns appear only when the setup is writable and an ADM mode is chosen.
-        var edt = !(ParentTopo.ReadOnly || this.ParentTopo.ADMMode == ADMMODE.NONE);
+        var editable = !(ParentTopo.ReadOnly || this.ParentTopo.ADMMode == ADMMODE.NONE);
 
-        urns[3] = this.AxData != null && this.DOData != null && edt ? DataGridViewComboBoxDisplayStyle.ComboBox : DataGridViewComboBoxDisplayStyle.Nothing;
-        urns[16] = this.AxData != null && edt ? DataGridViewComboBoxDisplayStyle.ComboBox : DataGridViewComboBoxDisplayStyle.Nothing;
-        urns[6] = this.DOData != null && this.AxData != null && edt ? DataGridViewComboBoxDisplayStyle.ComboBox : DataGridViewComboBoxDisplayStyle.Nothing;
-        return urns;
+        styles[3] = this.AxData != null && this.DOData != null && editable ? DataGridViewComboBoxDisplayStyle.ComboBox : DataGridViewComboBoxDisplayStyle.Nothing;
+        styles[16] = this.AxData != null && editable ? DataGridViewComboBoxDisplayStyle.ComboBox : DataGridViewComboBoxDisplayStyle.Nothing;
+        styles[6] = this.DOData != null && this.AxData != null && editable ? DataGridViewComboBoxDisplayStyle.ComboBox : DataGridViewComboBoxDisplayStyle.Nothing;
+        return styles;
 
       }
     }

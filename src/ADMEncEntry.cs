@@ -171,11 +171,11 @@ namespace UPTData
     {
       get
       {
-        var urns = base.ComboCellsDisplayStyle;
+        var styles = base.ComboCellsDisplayStyle;
         // A measuring system never gets the drive dropdown; the drive is chosen on the controlled
         // axis row.
-        urns[6] = DataGridViewComboBoxDisplayStyle.Nothing;
-        return urns;
+        styles[6] = DataGridViewComboBoxDisplayStyle.Nothing;
+        return styles;
       }
     }
 

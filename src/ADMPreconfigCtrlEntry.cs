@@ -87,10 +87,10 @@ namespace UPTData
         {
             get
             {
-                bool[] x = base.CellReadOnlyStates;
+                bool[] states = base.CellReadOnlyStates;
                 // Column 5 is not used for controller rows, so it stays read-only.
-                x[5] = true;
-                return x;
+                states[5] = true;
+                return states;
             }
         }
 
@@ -110,8 +110,8 @@ namespace UPTData
                 for (int idx = 0; idx < drList.Values.Count; idx++)
                     ccis[6][idx] = drList.Values[idx];
 
-                CTRLTYPE[] c = (CTRLTYPE[])Enum.GetValues(typeof(CTRLTYPE));
-                ccis[4] = c.Cast<object>().ToArray();
+                CTRLTYPE[] ctrlTypes = (CTRLTYPE[])Enum.GetValues(typeof(CTRLTYPE));
+                ccis[4] = ctrlTypes.Cast<object>().ToArray();
 
                 return ccis;
             }

@@ -109,9 +109,9 @@ namespace UPTData
         {
             get
             {
-                bool[] x = base.CellReadOnlyStates;
-                x[6] = x[3] = true;
-                return x;
+                bool[] states = base.CellReadOnlyStates;
+                states[6] = states[3] = true;
+                return states;
             }
         }
         [Browsable(false)]
@@ -133,16 +133,16 @@ namespace UPTData
             get
             {
                 object[][] ccis = base.ComboCellsItems;
-                SortedList<uint, string> driveList = new SortedList<uint, string>();
+                SortedList<uint, string> msList = new SortedList<uint, string>();
                 // Only two measuring-system choices are offered, matching the two encoder slots on
                 // AxData.
-                for (uint idx = 1; idx <= 2; idx++) { driveList.Add(idx, $"MS{idx}"); }
-                ccis[5] = new object[driveList.Values.Count];
-                for (int idx = 0; idx < driveList.Values.Count; idx++)
-                    ccis[5][idx] = driveList.Values[idx];
+                for (uint idx = 1; idx <= 2; idx++) { msList.Add(idx, $"MS{idx}"); }
+                ccis[5] = new object[msList.Values.Count];
+                for (int idx = 0; idx < msList.Values.Count; idx++)
+                    ccis[5][idx] = msList.Values[idx];
 
-                ENCTYPE[] c = (ENCTYPE[])Enum.GetValues(typeof(ENCTYPE));
-                ccis[4] = c.Cast<object>().ToArray();
+                ENCTYPE[] encTypes = (ENCTYPE[])Enum.GetValues(typeof(ENCTYPE));
+                ccis[4] = encTypes.Cast<object>().ToArray();
 
                 return ccis;
             }

@@ -36,11 +36,11 @@ namespace UPTData {
         if(item.Name == "Standard")
           return item;
       // The fallback is built in memory only and is not added to All or saved.
-      ConfigADM st = new ConfigADM();
+      ConfigADM fallback = new ConfigADM();
       // A new instance starts with an empty PropList, so Init is needed to fill in the standard
       // set.
-      st.Init();
-      return st;
+      fallback.Init();
+      return fallback;
     }
     /// <summary>
     /// Проверка существования каталога с файлами обновлений и загрузки файлов обновлений и нового ini файла

@@ -38,9 +38,9 @@ namespace UPTData
                 if (cfg.Name == "Standard") return cfg;
             }
 
-            ConfigTopo _cfg = new ConfigTopo();
-            _cfg.Init();
-            return _cfg;
+            ConfigTopo fallback = new ConfigTopo();
+            fallback.Init();
+            return fallback;
         }
 
         public static bool CheckUpdates()
@@ -154,9 +154,9 @@ namespace UPTData
             {
                 get
                 {
-                    System.Windows.Forms.DataGridViewCellStyle rds = new DataGridViewCellStyle();
-                    if (!Checkable) rds.BackColor = UPColors.BackReadOnly;
-                    return rds;
+                    System.Windows.Forms.DataGridViewCellStyle style = new DataGridViewCellStyle();
+                    if (!Checkable) style.BackColor = UPColors.BackReadOnly;
+                    return style;
                 }
             }
 
