@@ -57,8 +57,8 @@ namespace UPTData
 
             if (si != null && si.Device != null)
             {
-                Device devi = si.Device;
-                ComponentList comps = devi.GetInternalComps();
+                Device device = si.Device;
+                ComponentList comps = device.GetInternalComps();
                 int index = comps.IndexOf(si);
                 // Components of a multi-component device sit flush against each other. The right
                 // margin is dropped on every component but the last, and the left margin on every
@@ -66,7 +66,7 @@ namespace UPTData
                 // keeps Left=2 and Right=0, index 1 gets Left=0 and Right=0, and index 2 gets
                 // Left=0 and Right=2. If `si` is not in the list, IndexOf returns -1, so only the
                 // right margin is dropped.
-                if (devi is DMM || devi is CombiDevice || devi is HLA || devi is CUWithMMDevice || devi is TM54F || devi is S120M)
+                if (device is DMM || device is CombiDevice || device is HLA || device is CUWithMMDevice || device is TM54F || device is S120M)
                 {
                     if (index < comps.Count - 1)
                     {
@@ -173,7 +173,7 @@ namespace UPTData
             // centre.
             ptNew.X += Properties.GraphSettings.Default.WidthComp / 2;
 
-            CliqList cl = new CliqList();
+            CliqList cliqs = new CliqList();
             // Each device kind lays out a fixed number of socket slots per component. Slots that
             // do not belong to this component are filled with placeholder Cliqs (index 1000). The
             // placeholders are drawn but hidden, so sockets line up at the same height across
@@ -183,18 +183,18 @@ namespace UPTData
                 var device = this.Comp.Device;
                 if (device is CombiDevice)
                 {
-                    var cd = device as CombiDevice;
+                    var combi = device as CombiDevice;
                     // A combi device uses six slots. The line module shows only its first socket,
                     // followed by five placeholders.
                     int cliqCount = 6;
-                    if (this.Comp.Equals(cd.LM))
+                    if (this.Comp.Equals(combi.LM))
                     {
-                        cl.Add(this.Comp.Cliqs[0]);
+                        cliqs.Add(this.Comp.Cliqs[0]);
                         for (int i = 1; i < cliqCount; i++)
-                            cl.Add(new Cliq(1000));
+                            cliqs.Add(new Cliq(1000));
                     }
                     else
-                        for (int i = 0; i < cd.MMs.Length; i++)
+                        for (int i = 0; i < combi.MMs.Length; i++)
                         {
                             int pos = 0;
                             // For motor module i, i+1 placeholders come first, then socket 2. If
@@ -202,23 +202,23 @@ namespace UPTData
                             // extra placeholder when it is the third module. Otherwise the
                             // remaining slots up to six are padded. For example, with i=0 and not
                             // last, the list is: placeholder, socket 2, then four placeholders.
-                            if (this.Comp.Equals(cd.MMs[i]))
+                            if (this.Comp.Equals(combi.MMs[i]))
                             {
                                 for (; pos < i + 1; pos++)
-                                    cl.Add(new Cliq(1000));
-                                cl.Add(this.Comp.Cliqs[2]);
+                                    cliqs.Add(new Cliq(1000));
+                                cliqs.Add(this.Comp.Cliqs[2]);
 
-                                if (i == cd.MMs.Length - 1)
+                                if (i == combi.MMs.Length - 1)
                                 {
                                     if (i == 2)
-                                        cl.Add(new Cliq(1000));
-                                    cl.Add(this.Comp.Cliqs[1]);
+                                        cliqs.Add(new Cliq(1000));
+                                    cliqs.Add(this.Comp.Cliqs[1]);
                                     break;
                                 }
 
                                 pos++;
                                 for (; pos < cliqCount; pos++)
-                                    cl.Add(new Cliq(1000));
+                                    cliqs.Add(new Cliq(1000));
                                 break;
                             }
                         }
@@ -230,17 +230,17 @@ namespace UPTData
                     // 2, MM2 fills slots 1 and 3, so their sockets interleave across the pair.
                     if (this.Comp.Equals(dmm.MM1))
                     {
-                        cl.Add(this.Comp.Cliqs[0]);
-                        cl.Add(new Cliq(1000));
-                        cl.Add(this.Comp.Cliqs[2]);
-                        cl.Add(new Cliq(1000));
+                        cliqs.Add(this.Comp.Cliqs[0]);
+                        cliqs.Add(new Cliq(1000));
+                        cliqs.Add(this.Comp.Cliqs[2]);
+                        cliqs.Add(new Cliq(1000));
                     }
                     else if (this.Comp.Equals(dmm.MM2))
                     {
-                        cl.Add(new Cliq(1000));
-                        cl.Add(this.Comp.Cliqs[1]);
-                        cl.Add(new Cliq(1000));
-                        cl.Add(this.Comp.Cliqs[2]);
+                        cliqs.Add(new Cliq(1000));
+                        cliqs.Add(this.Comp.Cliqs[1]);
+                        cliqs.Add(new Cliq(1000));
+                        cliqs.Add(this.Comp.Cliqs[2]);
                     }
                 }
                 else if (device is HLA)
@@ -248,24 +248,24 @@ namespace UPTData
                     HLA hla = device as HLA;
                     if (this.Comp.Equals(hla.MM1))
                     {
-                        cl.Add(this.Comp.Cliqs[0]);
-                        cl.Add(new Cliq(1000));
-                        cl.Add(this.Comp.Cliqs[2]);
-                        cl.Add(new Cliq(1000));
+                        cliqs.Add(this.Comp.Cliqs[0]);
+                        cliqs.Add(new Cliq(1000));
+                        cliqs.Add(this.Comp.Cliqs[2]);
+                        cliqs.Add(new Cliq(1000));
                     }
                     else if (this.Comp.Equals(hla.MM2))
                     {
-                        cl.Add(new Cliq(1000));
-                        cl.Add(this.Comp.Cliqs[1]);
-                        cl.Add(new Cliq(1000));
-                        cl.Add(this.Comp.Cliqs[2]);
+                        cliqs.Add(new Cliq(1000));
+                        cliqs.Add(this.Comp.Cliqs[1]);
+                        cliqs.Add(new Cliq(1000));
+                        cliqs.Add(this.Comp.Cliqs[2]);
                     }
                 }
                 else if ((device is SMI || device is DQE))
                 {
                     // These devices show the component's own socket list unchanged. Reassigning
                     // the list means the fresh CliqList is discarded.
-                    cl = this.Comp.Cliqs;
+                    cliqs = this.Comp.Cliqs;
                 }
                 else if (device is TM54F)
                 {
@@ -273,37 +273,37 @@ namespace UPTData
                     // both boxes reach the same height.
                     if (this.Comp.Equals((device as TM54F).TM1))
                     {
-                        cl.Add(this.Comp.Cliqs[0]);
-                        cl.Add(this.Comp.Cliqs[1]);
+                        cliqs.Add(this.Comp.Cliqs[0]);
+                        cliqs.Add(this.Comp.Cliqs[1]);
                     }
                     else
                     {
-                        cl.Add(new Cliq(1000));
-                        cl.Add(new Cliq(1000));
+                        cliqs.Add(new Cliq(1000));
+                        cliqs.Add(new Cliq(1000));
                     }
                 }
                 else if (device is CU305)
                 {
                     if (this.Comp.Equals((device as CU305).CU))
-                        cl.Add(this.Comp.Cliqs[0]);
+                        cliqs.Add(this.Comp.Cliqs[0]);
                     else if (this.Comp.Equals((device as CU305).MM))
-                        cl.Add(new Cliq(1000));
+                        cliqs.Add(new Cliq(1000));
                     else if (this.Comp.Equals((device as CU305).SM))
-                        cl.Add(new Cliq(1000));
+                        cliqs.Add(new Cliq(1000));
                 }
                 else if (device is CU310)
                 {
                     if (this.Comp.Equals((device as CU310).CU))
-                        cl.Add(new Cliq(1000));
+                        cliqs.Add(new Cliq(1000));
                     else if (this.Comp.Equals((device as CU310).MM))
-                        cl.Add(this.Comp.Cliqs[0]);
+                        cliqs.Add(this.Comp.Cliqs[0]);
                     else if (this.Comp.Equals((device as CU310).SM))
-                        cl.Add(new Cliq(1000));
+                        cliqs.Add(new Cliq(1000));
                 }
                 else if (device is S120M && this.Comp is MotorModule)
                 {
-                    cl.Add(this.Comp.Cliqs[0]);
-                    cl.Add(this.Comp.Cliqs[1]);
+                    cliqs.Add(this.Comp.Cliqs[0]);
+                    cliqs.Add(this.Comp.Cliqs[1]);
                 }
                 else if (device is SingleCompDevice)
                 {
@@ -312,24 +312,24 @@ namespace UPTData
                     if (this.Comp is SineFilterModule)
                     {
                         for (int i = 0; i < this.Comp.ParentComp.CliqCount; i++)
-                            cl.Add(new Cliq(1000));
+                            cliqs.Add(new Cliq(1000));
                     }
                     else
                     {
-                        cl = this.Comp.Cliqs;
+                        cliqs = this.Comp.Cliqs;
                     }
                 }
 
-                if (cl != null)
+                if (cliqs != null)
                 {
                     // Cliqs von unten nach oben zeichnen
-                    for (int i = cl.Count - 1; i >= 0; i--)
+                    for (int i = cliqs.Count - 1; i >= 0; i--)
                     {
-                        GraphCliqObj goCliq = new GraphCliqObj(cl[i], this._printMode);
+                        GraphCliqObj goCliq = new GraphCliqObj(cliqs[i], this._printMode);
                         goCliq.Draw(ptNew);
                         // Index 1000 marks a padding slot. It still takes up height, but it is not
                         // painted.
-                        if (cl[i].Index == 1000)
+                        if (cliqs[i].Index == 1000)
                             goCliq.Visible = false;
                         this.GraphObjects.Add(goCliq);
                         ptNew.Y += goCliq.GetMarginBounds().Height;

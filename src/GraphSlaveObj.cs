@@ -84,29 +84,29 @@ namespace UPTData
             {
 
                 GraphCompObj cmpObjEnd = GraphObjects.GetCompObj(comp1);
-                TopoDOVar sd = (comp1 as IDOVarComp).DOVar;
+                TopoDOVar doVar = (comp1 as IDOVarComp).DOVar;
 
-                List<Type> alDevs = new List<Type>();
+                List<Type> startTypes = new List<Type>();
 
                 if (comp1 is EncoderComp && (comp1.Device is MotEnc))
                 {
-                    alDevs.Add(typeof(SensorModule));
+                    startTypes.Add(typeof(SensorModule));
                 }
                 else if (comp1 is EncoderComp && !(comp1.Device is SMI))
                 {
-                    alDevs.Add(typeof(MotorComp));
-                    alDevs.Add(typeof(HLAActComp));
+                    startTypes.Add(typeof(MotorComp));
+                    startTypes.Add(typeof(HLAActComp));
                 }
                 else if (comp1 is MotorComp && (comp1.Device is SMI || comp1.Device is S120M))
                 {
-                    alDevs.Add(typeof(MotorModule));
+                    startTypes.Add(typeof(MotorModule));
                 }
                 else if (comp1 is HLAActComp)
                 {
-                    alDevs.Add(typeof(EncoderComp));
+                    startTypes.Add(typeof(EncoderComp));
                 }
 
-                Component comp2 = Slave.GetIDOComps(sd).Find(c => alDevs.Contains(c.GetType())
+                Component comp2 = Slave.GetIDOComps(doVar).Find(c => startTypes.Contains(c.GetType())
                                                                   && !(c is SensorModule && (c as SensorModule).SmNr != 1));
 
                 GraphCompObj cmpObjStart = GraphObjects.GetCompObj(comp2);
@@ -205,10 +205,10 @@ namespace UPTData
                 if (di is CombiDevice)
                 {
                     CombiDevice cd = di as CombiDevice;
-                    int inD = 5;
+                    int cliqIdx = 5;
                     // draw LineModule
                     GraphCompObj gotLM = drawCompAndConnectUp(location, cd.LM, conCliqObj);
-                    cliqObjs.Add(gotLM.GraphCliqObjs[inD--]);
+                    cliqObjs.Add(gotLM.GraphCliqObjs[cliqIdx--]);
                     RectangleF MarBounds = gotLM.GetMarginBounds();
                     location = new PointF(MarBounds.Right, location.Y);
 
@@ -223,14 +223,14 @@ namespace UPTData
                         RectangleF MarBounds2 = gotMM.GetMarginBounds();
                         location = new PointF(MarBounds2.Right, location.Y);
 
-                        cliqObjs.Insert(0, gotMM.GraphCliqObjs[inD--]);
+                        cliqObjs.Insert(0, gotMM.GraphCliqObjs[cliqIdx--]);
                         if (jj == cd.MMs.Length - 1)
                         {
                             if (jj == 2)
                             {
-                                inD--;
+                                cliqIdx--;
                             }
-                            cliqObjs.Insert(0, gotMM.GraphCliqObjs[inD--]);
+                            cliqObjs.Insert(0, gotMM.GraphCliqObjs[cliqIdx--]);
                         }
                     }
                     // draw Sensoring
@@ -458,43 +458,43 @@ namespace UPTData
 
 
             int sumDrive = addLengthForDrive ? 2 : 1;
-            for (int c = 0; c < sumDrive; c++)
+            for (int pass = 0; pass < sumDrive; pass++)
             {
                 for (int ii = cliqObjs.Count - 1; ii >= 0; ii--)
                 {
                     if (cliqObjs[ii] != null)
                     {
-                        GraphCliqObj GroCIObj = cliqObjs[ii];
-                        Cliq ci = GroCIObj.Cliq;
-                        if (ci.Comp != null && !(ci.Comp is CuLink))
+                        GraphCliqObj cliqObj = cliqObjs[ii];
+                        Cliq cliq = cliqObj.Cliq;
+                        if (cliq.Comp != null && !(cliq.Comp is CuLink))
                         {
                             if (addLengthForDrive)
                             {
-                                if (c == 0)
+                                if (pass == 0)
                                 {
-                                    if ((si is MotorModule || si is MultiMMDevice) && !(ci.Comp is SensorModule))
+                                    if ((si is MotorModule || si is MultiMMDevice) && !(cliq.Comp is SensorModule))
                                     {
                                         continue;
                                     }
-                                    else if (si is LineModule && !(ci.Comp is VoltageSensingModule))
+                                    else if (si is LineModule && !(cliq.Comp is VoltageSensingModule))
                                     {
                                         continue;
                                     }
                                 }
-                                else if (c == 1)
+                                else if (pass == 1)
                                 {
-                                    if (((si is MotorModule || si is MultiMMDevice) && ci.Comp is SensorModule) ||
-                                        (si is LineModule && ci.Comp is VoltageSensingModule))
+                                    if (((si is MotorModule || si is MultiMMDevice) && cliq.Comp is SensorModule) ||
+                                        (si is LineModule && cliq.Comp is VoltageSensingModule))
                                     {
                                         continue;
                                     }
                                 }
                             }
 
-                            float ds = first ? getDistConns(cliqObjs.Count + 1) : getDistConns(insIdx);
+                            float dist = first ? getDistConns(cliqObjs.Count + 1) : getDistConns(insIdx);
 
-                            RectangleF dthis = GraphObjects.GetMarginBounds();
-                            drawComp(new PointF(dthis.Right + ds, location.Y), ci.Comp, GroCIObj);
+                            RectangleF bounds = GraphObjects.GetMarginBounds();
+                            drawComp(new PointF(bounds.Right + dist, location.Y), cliq.Comp, cliqObj);
 
                             first = false;
                         }

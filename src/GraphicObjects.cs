@@ -450,7 +450,7 @@ namespace UPTData
 
                 // Position of the port within its unit, 1-based; each port gets its own channel so
                 // parallel wires don't overlap.
-                int k = parentComp.GraphObjects.IndexOf(objStart) + 1;
+                int portNr = parentComp.GraphObjects.IndexOf(objStart) + 1;
 
                 RectangleF compBounds = parentComp.Parent.GetMarginBounds();
 
@@ -462,7 +462,7 @@ namespace UPTData
 
                 // Channel offset left of the station, e.g. margin right 5, left 5 and line width
                 // 2: port 1 gives 5, port 2 gives 17.
-                int corner = (int)((k * conn.Margin.Right) + ((k - 1) * (conn.Margin.Left + conn.LineWidth)));
+                int corner = (int)((portNr * conn.Margin.Right) + ((portNr - 1) * (conn.Margin.Left + conn.LineWidth)));
 
                 start += new SizeF(startBounds.Width / 2, startBounds.Height / 2);
                 end += new SizeF(endBounds.Width / 2, endBounds.Height / 2);
