@@ -530,27 +530,27 @@ namespace UPTData
                     if(doComp.DOVar != null)
                     {
                         #region DO-Nr: relative Adresse
-                        Component c_;
+                        Component clash;
                         List<Component> clist = comps.FindAll(c_1 => c_1 is DOComp && 
                             ((c_1 as DOComp).DOVar != null) && !(c_1 as DOComp).DOVar.NameEquals(doComp.DOVar));
                         
                         // A DO number of null or 0 never counts as a duplicate. A number clash is
                         // reported before a name clash, and only one of the two is reported per
                         // component.
-                        if((c_ = clist.Find(c1 => (((c1 as DOComp).DOVar.DONr != null) && 
+                        if((clash = clist.Find(c1 => (((c1 as DOComp).DOVar.DONr != null) && 
                             ((c1 as DOComp).DOVar.DONr != 0) && ((c1 as DOComp).DOVar.DONr == doComp.DONr)))) != null)
                         {
                             addResult(new VerifyResult(VERIFY_LEVEL.ERROR, VERIFY_CODE.DONR_INVALIDE, 
                                 StringsUPT.VerifyMultipleDONrMsg,
-                                StringsUPT.VerifyMultipleDONrInfoFormat(doComp.DONr, doComp.ParentSlave.Address, c_.Name), doComp,
+                                StringsUPT.VerifyMultipleDONrInfoFormat(doComp.DONr, doComp.ParentSlave.Address, clash.Name), doComp,
                                 doComp.GetType().GetProperty(PropertyHandler.GetPropertyName<TopoDOVar>(() => doComp.DOVar))));
                         }
-                        else if((c_ = clist.Find(c1 => (!string.IsNullOrEmpty((c1 as DOComp).DOVar.DOName) && 
+                        else if((clash = clist.Find(c1 => (!string.IsNullOrEmpty((c1 as DOComp).DOVar.DOName) && 
                             (c1 as DOComp).DOVar.DOName == doComp.DOName))) != null)
                         {
                             addResult(new VerifyResult(VERIFY_LEVEL.ERROR, VERIFY_CODE.DONAME_INVALIDE, 
                                 StringsUPT.VerifyMultipleDONameMsg,
-                                StringsUPT.VerifyMultipleDONameInfoFormat(doComp.DOName, doComp.ParentSlave.Address, c_.Name), doComp,
+                                StringsUPT.VerifyMultipleDONameInfoFormat(doComp.DOName, doComp.ParentSlave.Address, clash.Name), doComp,
                                 doComp.GetType().GetProperty(PropertyHandler.GetPropertyName<TopoDOVar>(() => doComp.DOVar))));
                         }
                         #endregion
@@ -839,22 +839,22 @@ namespace UPTData
                         // A number is a duplicate if another component on the slave uses it, or if
                         // this component lists it twice. In the second case the component itself
                         // is named as the conflict.
-                        Component cx = comp.ParentSlave.GetComps().GetComps(nr).Find(c => !c.Equals(comp));
+                        Component clash = comp.ParentSlave.GetComps().GetComps(nr).Find(c => !c.Equals(comp));
 
                         for(int j=0; j< comp.CompNrs.Length; j++)
                         {
                             if(i!=j && comp.CompNrs[j] == nr)
                             {
-                                cx = comp;
+                                clash = comp;
                                 break;
                             }
                         }
 
-                        if(cx != null)
+                        if(clash != null)
                         {
                             addResult(new VerifyResult(VERIFY_LEVEL.ERROR, VERIFY_CODE.COMP_NR_MULTI, 
                                 StringsUPT.VerifyCompNrMultipleMsg,
-                                StringsUPT.VerifyCompNrMultipleInfoFormat(nr, comp.ParentSlave.Address, cx.Name), comp,
+                                StringsUPT.VerifyCompNrMultipleInfoFormat(nr, comp.ParentSlave.Address, clash.Name), comp,
                                 comp.GetType().GetProperty(PropertyHandler.GetPropertyName<ushort?>(() => comp.CompNr))));
                         }
                     }
@@ -880,14 +880,14 @@ namespace UPTData
         {
             // Any DO component already carrying the name counts as a clash. The caller must pass a
             // variable that is not yet assigned, or it will find itself.
-            Component c_ = topo.GetComps().FindAll(c => c is DOComp && ((c as DOComp).DOVar != null)).Find(c =>
+            Component clash = topo.GetComps().FindAll(c => c is DOComp && ((c as DOComp).DOVar != null)).Find(c =>
                 (c as DOComp).DOVarName == var.Name);
 
-            if(c_ != null)
+            if(clash != null)
             {
                 return new VerifyResult(VERIFY_LEVEL.ERROR, VERIFY_CODE.DO_INVALIDE,
                     StringsUPT.VerifyMultipleDOVarMsg,
-                    StringsUPT.VerifyMultipleDOVarInfoFormat(var.Name, c_.Name), null);
+                    StringsUPT.VerifyMultipleDOVarInfoFormat(var.Name, clash.Name), null);
             }
             return null;
         }
@@ -900,19 +900,19 @@ namespace UPTData
             List<Component> clist = comps.FindAll(c => c is DOComp && ((c as DOComp).DOVar != null) && 
                         !(c as DOComp).DOVar.NameEquals(var));
 
-            Component c_;
+            Component clash;
             // As in verifySlave, a DO number of null or 0 never counts as a duplicate.
-            if((c_ = clist.Find(c => (((c as DOComp).DOVar.DONr != null) && ((c as DOComp).DOVar.DONr != 0) && 
+            if((clash = clist.Find(c => (((c as DOComp).DOVar.DONr != null) && ((c as DOComp).DOVar.DONr != 0) && 
                     ((c as DOComp).DOVar.DONr == var.DONr)))) != null)
             {
                 return new VerifyResult(VERIFY_LEVEL.ERROR, VERIFY_CODE.DONR_INVALIDE, 
-                            StringsUPT.VerifyMultipleDONrMsg, StringsUPT.VerifyMultipleDONrInfoFormat(var.DONr, slave.Address, c_.Name), null);
+                            StringsUPT.VerifyMultipleDONrMsg, StringsUPT.VerifyMultipleDONrInfoFormat(var.DONr, slave.Address, clash.Name), null);
             }
-            else if((c_ = clist.Find(c => (!string.IsNullOrEmpty((c as DOComp).DOVar.DOName) && 
+            else if((clash = clist.Find(c => (!string.IsNullOrEmpty((c as DOComp).DOVar.DOName) && 
                     (c as DOComp).DOVar.DOName == var.DOName))) != null)
             {
                 return new VerifyResult(VERIFY_LEVEL.ERROR, VERIFY_CODE.DONAME_INVALIDE, 
-                    StringsUPT.VerifyMultipleDONameMsg, StringsUPT.VerifyMultipleDONameInfoFormat(var.DOName, slave.Address, c_.Name), null);
+                    StringsUPT.VerifyMultipleDONameMsg, StringsUPT.VerifyMultipleDONameInfoFormat(var.DOName, slave.Address, clash.Name), null);
             }
             return null;
         }
