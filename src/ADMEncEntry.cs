@@ -128,7 +128,7 @@ namespace UPTData
             stls[i].BackColor = UPColors.Error;
           // In edit mode only encoder type, input number and drive object variable are editable,
           // so only those cells get normal text colour.
-          if (!this.ParentTopo.ReadOnly && this.ParentTopo.ADMMode != 0)
+          if (!this.ParentTopo.ReadOnly && this.ParentTopo.ADMMode != ADMMODE.NONE)
           {
             switch (i)
             {
@@ -157,7 +157,7 @@ namespace UPTData
       {
         var ret = base.CellReadOnlyStates;
 
-        if (!this.ParentTopo.ReadOnly && this.ParentTopo.ADMMode != 0)
+        if (!this.ParentTopo.ReadOnly && this.ParentTopo.ADMMode != ADMMODE.NONE)
         {
           ret[3] = ret[5] = ret[16] = false;
         }
@@ -171,11 +171,11 @@ namespace UPTData
     {
       get
       {
-        var urns = base.ComboCellsDisplayStyle;
+        var styles = base.ComboCellsDisplayStyle;
         // A measuring system never gets the drive dropdown; the drive is chosen on the controlled
         // axis row.
-        urns[6] = DataGridViewComboBoxDisplayStyle.Nothing;
-        return urns;
+        styles[6] = DataGridViewComboBoxDisplayStyle.Nothing;
+        return styles;
       }
     }
 
@@ -191,10 +191,10 @@ namespace UPTData
           var etypes = new List<object>();
           foreach (object tp in Enum.GetValues(typeof(ENCTYPE)))
           {
-            etypes.Add((ENCTYPE)tp);
+            etypes.Add(tp);
           }
 
-          ret[3] = etypes.ConvertAll(x => (object)x).ToArray();
+          ret[3] = etypes.ToArray();
         }
 
         return ret;

@@ -36,11 +36,11 @@ namespace UPTData {
         if(item.Name == "Standard")
           return item;
       // The fallback is built in memory only and is not added to All or saved.
-      ConfigADM st = new ConfigADM();
+      ConfigADM fallback = new ConfigADM();
       // A new instance starts with an empty PropList, so Init is needed to fill in the standard
       // set.
-      st.Init();
-      return st;
+      fallback.Init();
+      return fallback;
     }
     /// <summary>
     /// Проверка существования каталога с файлами обновлений и загрузки файлов обновлений и нового ini файла
@@ -139,7 +139,7 @@ namespace UPTData {
       [System.Xml.Serialization.XmlIgnore]
       public VIEW_ITEM_SHAPE_MASKS SHAPE { 
         // The row never carries shape flags, and assignments are ignored.
-        get { return (VIEW_ITEM_SHAPE_MASKS)0; }
+        get { return VIEW_ITEM_SHAPE_MASKS.DEFAULT; }
         set { }
       }
       [System.Xml.Serialization.XmlIgnore]

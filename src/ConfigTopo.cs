@@ -38,9 +38,9 @@ namespace UPTData
                 if (cfg.Name == "Standard") return cfg;
             }
 
-            ConfigTopo _cfg = new ConfigTopo();
-            _cfg.Init();
-            return _cfg;
+            ConfigTopo fallback = new ConfigTopo();
+            fallback.Init();
+            return fallback;
         }
 
         public static bool CheckUpdates()
@@ -121,7 +121,7 @@ namespace UPTData
 
             #region IDataGridViewRowAdapter
             [XmlIgnore]
-            public VIEW_ITEM_SHAPE_MASKS SHAPE { get => (VIEW_ITEM_SHAPE_MASKS)0; set { } }
+            public VIEW_ITEM_SHAPE_MASKS SHAPE { get => VIEW_ITEM_SHAPE_MASKS.DEFAULT; set { } }
             [XmlIgnore]
             public Type[] CellTypes
             {
@@ -154,9 +154,9 @@ namespace UPTData
             {
                 get
                 {
-                    System.Windows.Forms.DataGridViewCellStyle rds = new DataGridViewCellStyle();
-                    if (!Checkable) rds.BackColor = UPColors.BackReadOnly;
-                    return rds;
+                    System.Windows.Forms.DataGridViewCellStyle style = new DataGridViewCellStyle();
+                    if (!Checkable) style.BackColor = UPColors.BackReadOnly;
+                    return style;
                 }
             }
 
