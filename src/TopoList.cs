@@ -6,8 +6,8 @@ using UPTX;
 namespace UPTData
 {
     /// <summary>
-    /// List of topologies.
-    /// Topology names are meant to be unique.
+    /// 拓扑列表类。
+    /// 需要指定拓扑结构的名称为唯一。
     /// </summary>
     [Serializable]
     public class TopoList : List<Topo>
@@ -21,7 +21,7 @@ namespace UPTData
         #region Proreties
 
         /// <summary>
-        /// Gets or sets the project this topology list belongs to.
+        /// 获取或设置该拓扑列表关联的工程。
         /// </summary>
         public UPTProject ParentProject
         {

@@ -32,7 +32,7 @@ namespace UPTData {
 					//parent.shape
 					if ((_ta_shape & LVT.VIEW_ITEM_BACK_SHAPE_REF) == LVT.VIEW_ITEM_BACK_SHAPE_REF)
 						return (this.Parent as ITreeNodeItemAdapter).SHAPE;
-					//parent shape and shape
+					//親shapeとshape
 					if ((_ta_shape & LVT.VIEW_ITEM_SHAPE_POSSIBLE_FRONTGROUND) == LVT.VIEW_ITEM_SHAPE_POSSIBLE_FRONTGROUND)
 						return (this.Parent as ITreeNodeItemAdapter).SHAPE | _ta_shape;
 				}
@@ -115,7 +115,7 @@ namespace UPTData {
 					//parent.shape
 					if ((_la_shape & LVT.VIEW_ITEM_BACK_SHAPE_REF) == LVT.VIEW_ITEM_BACK_SHAPE_REF)
 						return (this.Parent as ITreeNodeItemAdapter).SHAPE;
-					//parent shape and shape
+					//親shapeとshape
 					if ((_la_shape & LVT.VIEW_ITEM_SHAPE_POSSIBLE_FRONTGROUND) == LVT.VIEW_ITEM_SHAPE_POSSIBLE_FRONTGROUND)
 						return (this.Parent as ITreeNodeItemAdapter).SHAPE | _la_shape;
 				}
@@ -174,7 +174,7 @@ namespace UPTData {
 					//parent.shape
 					if ((_ta_shape & LVT.VIEW_ITEM_BACK_SHAPE_REF) == LVT.VIEW_ITEM_BACK_SHAPE_REF)
 						return (this.Parent as ITreeNodeItemAdapter).SHAPE;
-					//parent shape and shape
+					//親shapeとshape
 					if ((_ta_shape & LVT.VIEW_ITEM_SHAPE_POSSIBLE_FRONTGROUND) == LVT.VIEW_ITEM_SHAPE_POSSIBLE_FRONTGROUND)
 						return (this.Parent as ITreeNodeItemAdapter).SHAPE | _ta_shape;
 				}
@@ -211,7 +211,7 @@ namespace UPTData {
 					//parent.shape
 					if ((_la_shape & LVT.VIEW_ITEM_BACK_SHAPE_REF) == LVT.VIEW_ITEM_BACK_SHAPE_REF)
 						return (this.Parent as ITreeNodeItemAdapter).SHAPE;
-					//parent shape and shape
+					//親shapeとshape
 					if ((_la_shape & LVT.VIEW_ITEM_SHAPE_POSSIBLE_FRONTGROUND) == LVT.VIEW_ITEM_SHAPE_POSSIBLE_FRONTGROUND)
 						return (this.Parent as ITreeNodeItemAdapter).SHAPE | _la_shape;
 				}
